@@ -1,0 +1,118 @@
+namespace Midafen.Framework.ViewModels
+{
+    #region VIEWSERVICE
+
+    using Midafen.Framework.Enums;
+    using Midafen.Framework.Models;
+    using Midafen.MVVM;
+    using Midafen.MVVM.Enums;
+
+    #endregion VIEWSERVICE
+
+    /// <summary>
+    /// Backs the reusable message dialog. The four button flags decide which answers are offered,
+    /// and callers read Result after the Message view has closed.
+    /// </summary>
+    public class VMMessage : ViewModelBase
+    {
+        #region Properties
+
+        public MVVMProp<string> Caption { get; set; }
+
+        public MVVMProp<string> Message { get; set; }
+
+        public MVVMProp<string> DetailMessage { get; set; }
+
+        public MVVMProp<bool> OkButton { get; set; }
+
+        public MVVMProp<bool> CancelButton { get; set; }
+
+        public MVVMProp<bool> YesButton { get; set; }
+
+        public MVVMProp<bool> NoButton { get; set; }
+
+        /// <summary>
+        /// Starts as OK, so a view closed without pressing any button reports OK.
+        /// </summary>
+        public MessageResult Result { get; set; }
+
+        #endregion Properties
+
+        #region Commands
+
+        public ViewModelCommand Yes { get; set; }
+
+        public ViewModelCommand No { get; set; }
+
+        public ViewModelCommand Ok { get; set; }
+
+        public ViewModelCommand Cancel { get; set; }
+
+        #endregion Commands
+
+        public VMMessage()
+        {
+            // These defaults are the same ones Reset applies, so a new instance and a reset
+            // instance both show an OK-only dialog with the "MessageBox" caption.
+            this.Caption = new MVVMProp<string>("MessageBox");
+            this.Message = new MVVMProp<string>(string.Empty);
+            this.DetailMessage = new MVVMProp<string>(string.Empty);
+            this.YesButton = new MVVMProp<bool>(false);
+            this.NoButton = new MVVMProp<bool>(false);
+            this.OkButton = new MVVMProp<bool>(true);
+            this.CancelButton = new MVVMProp<bool>(false);
+            this.Result = MessageResult.OK;
+
+            this.Yes = new ViewModelCommand(this.DoYes);
+            this.No = new ViewModelCommand(this.DoNo);
+            this.Ok = new ViewModelCommand(this.DoOk);
+            this.Cancel = new ViewModelCommand(this.DoCancel);
+        }
+
+        /// <summary>
+        /// Puts back the constructor defaults so one instance can show successive messages without
+        /// keeping the text, buttons or answer from the previous one.
+        /// </summary>
+        public void Reset()
+        {
+            this.Caption.Value = "MessageBox";
+            this.Message.Value = string.Empty;
+            this.DetailMessage.Value = string.Empty;
+            this.YesButton.Value = false;
+            this.NoButton.Value = false;
+            this.OkButton.Value = true;
+            this.CancelButton.Value = false;
+            this.Result = MessageResult.OK;
+        }
+
+        #region Commands-Execute
+
+        private void DoYes(object notUsed)
+        {
+            // Result is set before Close so the answer is already in place when code waiting on
+            // the closed view reads it.
+            this.Result = MessageResult.YES;
+            ViewService.Instance.Close(EEntityViews.Message);
+        }
+
+        private void DoNo(object notUsed)
+        {
+            this.Result = MessageResult.NO;
+            ViewService.Instance.Close(EEntityViews.Message);
+        }
+
+        private void DoOk(object notUsed)
+        {
+            this.Result = MessageResult.OK;
+            ViewService.Instance.Close(EEntityViews.Message);
+        }
+
+        private void DoCancel(object notUsed)
+        {
+            this.Result = MessageResult.CANCEL;
+            ViewService.Instance.Close(EEntityViews.Message);
+        }
+
+        #endregion Commands-Execute
+    }
+}

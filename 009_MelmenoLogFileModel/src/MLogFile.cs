@@ -1,0 +1,1733 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Runtime.InteropServices;
+using System.Text.RegularExpressions;
+using System.Threading;
+using Melmeno.Common;
+using Melmeno.Common.DebugLog;
+using Melmeno.Common.Enums;
+using Melmeno.Common.Maths;
+using Melmeno.Common.SettingsData;
+using Melmeno.Common.USMData;
+using Melmeno.ModelInterface;
+
+namespace Melmeno.LogFileModel
+{
+    /// <summary>
+    /// Replays a recorded meter session from a file on a background thread. It raises
+    /// ParametersArrived once for the configuration, ObservationArrived once per data row, and
+    /// Result with the final outcome.
+    /// </summary>
+    public class MLogFile : ICollectMeterData
+    {
+        #region Members
+
+        private readonly Settings mAppliedSetting;
+        private string mLogFileName;
+        private EMeasurementUnits mUnit;
+
+        private Thread mCollectData;
+        #endregion
+
+        /// <summary>
+        /// Native converter that turns a .log recording into the plain text report that LoadFile
+        /// parses. The export is looked up by its decorated C++ name, so the name must match the
+        /// DLL exactly.
+        /// </summary>
+        [DllImport("UniformLogConverter.dll", EntryPoint = "?ConvertLogFiles@@YAHPBD00H00@Z", CallingConvention = CallingConvention.Cdecl)]
+        private static extern long ConvertLogFiles(string sourceFile, string destinationFile, string uniformDbxFile, int measurementUnit, string productName, string productVersion);
+        
+        #region Properties
+
+        public string LogFileName
+        {
+            get { return mLogFileName; }
+            set { mLogFileName = value; }
+        }
+        #endregion
+        #region Eventhandlers
+
+        public event Action<UsParameters> ParametersArrived;
+        public event Action<UsObservation> ObservationArrived;
+        public event Action<UsControl> ControlsArrived;
+        public event Action<EProcessResult> Result;
+        #endregion
+
+        public MLogFile(Settings appliedSetting)
+        {
+            mAppliedSetting = appliedSetting;
+        }
+
+        /// <summary>
+        /// Checks the file name, then starts LoadFile on a fresh background thread. A null name
+        /// gets past the empty check and fails in File.Exists or later. Any exception raised while
+        /// starting is reported as NotStart instead of being thrown to the caller.
+        /// </summary>
+        public void ConnectionStart()
+        {
+            try
+            {
+                // The unit is captured when the load starts, so changing the settings during a
+                // replay does not affect the replay already running.
+                mUnit = mAppliedSetting.Unit;
+                if (mLogFileName == string.Empty)
+                {
+                    PublishResult(EProcessResult.NameEmpty);
+                    return;
+                }
+                if (!File.Exists(mLogFileName))
+                {
+                    PublishResult(EProcessResult.FileNotFound);
+                    return;
+                }
+
+                // Only one loader may run at a time. A replay still in progress is aborted, and
+                // its thread then reports UserStop before the new one starts.
+                if (mCollectData != null && mCollectData.IsAlive)
+                {
+                    mCollectData.Abort();
+                }
+                // The invariant culture makes Convert and Parse on this thread read '.' as the
+                // decimal separator, whatever the machine locale is.
+                mCollectData = new Thread(LoadFile)
+                               {IsBackground = true, Priority = ThreadPriority.Normal, CurrentCulture = System.Globalization.CultureInfo.InvariantCulture};
+                mCollectData.Start();
+            }
+            catch (Exception oEx)
+            {
+                Logger.WriteException(oEx);
+                PublishResult(EProcessResult.NotStart);
+            }
+        }
+
+        /// <summary>
+        /// Aborting the loader makes it publish UserStop from its ThreadAbortException handler.
+        /// Calling this when nothing is running does nothing.
+        /// </summary>
+        public void ConnectionStop()
+        {
+            if (mCollectData != null && mCollectData.IsAlive)
+            {
+                mCollectData.Abort();
+            }
+        }
+
+        /// <summary>
+        /// This source has no communication view, so the call does nothing.
+        /// </summary>
+        public void ShowCommView()
+        {
+            return;
+        }
+
+        #region Private equipment specific methods
+        #region File reading
+
+        /// <summary>
+        /// Chooses a parser from the file name. A .log file is first converted to text by the
+        /// native DLL. A name containing ".csv" is read as a parameter file plus CSV rows. Anything
+        /// else is read as a text report.
+        /// </summary>
+        private void LoadFile()
+        {
+            //Temporarily save an appdomain
+            string path = AppDomain.CurrentDomain.BaseDirectory;
+
+            var usControl = new UsControl();
+            var parameters = new UsParameters{Unit = mUnit};
+            // Stays false until a Diameter line is seen. Values parsed before that line are never
+            // converted, so the Diameter line must come before any converted quantity.
+            var isNeedUnitConvert = false;
+            var number = 0;
+            var monitorPathLine = false;
+            // Serves both as the section marker that tells apart the repeated "Lower Limit:",
+            // "Upper Limit:" and "pN:" labels, and as the line that follows InstrumentType, which
+            // the path regex reads later.
+            var numbeOfLine = string.Empty;
+            var valueKeyPair = new List<KeyValuePair<int, string>>();
+            var isSubstitution = false;
+            StreamReader oRd = null;
+            // Timestamp taken from the last "Time:" or "Log opened:" line. Observation dates are
+            // offset from it.
+            DateTime objUnixTime = new DateTime();
+            // Holds the Interval value of the first row after that timestamp, not a microsecond
+            // count. Dates are computed in seconds relative to it.
+            var unixTimeMicroseconds = (long)0;
+            var isNeedInitUnitTime = false;
+            var isHaveUnixTime = false;
+            string fileName;
+
+            try
+            {
+                if (mLogFileName.ToLower().EndsWith(".log"))
+                {
+                    // The converter needs its database and index files next to the application, so
+                    // all three are checked before calling it.
+                    if (File.Exists(path + "Uniform.dbx") && File.Exists(path + "Uniform.idx") && File.Exists(path + "UniformLogConverter.dll"))
+                    {
+                        FileInfo file = new FileInfo(mLogFileName);
+                        Guid guid = new Guid();
+
+                        string datFile = file.DirectoryName + guid + ".txt";
+                        if (File.Exists(datFile))
+                        {
+                            File.Delete(datFile);
+                        }
+                        // The converter takes unit code 0 for English and 1 otherwise. A negative
+                        // return means conversion failed, and then no output file name is used.
+                        long lRes = ConvertLogFiles(mLogFileName, datFile, "Uniform.dbx", mUnit == EMeasurementUnits.English ? 0 : 1, "Melmeno", "3.0");
+
+                        fileName = lRes >= 0 ? datFile : string.Empty;
+
+                        // File.Exists on an empty name returns false, so a failed conversion ends
+                        // here with FileNoValid.
+                        if (!File.Exists(fileName))
+                        {
+                            PublishResult(EProcessResult.FileNoValid);
+                            // The abort is caught below as ThreadAbortException, so UserStop is
+                            // also published after FileNoValid.
+                            Thread.CurrentThread.Abort();
+                        }
+                    }
+                    else
+                    {
+                        PublishResult(EProcessResult.FileDbxNotFound);
+                        Thread.CurrentThread.Abort();
+                        return;
+                    }
+                }
+                else
+                {
+                    fileName = mLogFileName;
+                }
+
+                // The parameter file is read first so that ParametersArrived fires before any
+                // ObservationArrived from the CSV. Both methods rethrow, and the catch blocks
+                // below turn their errors into a Result.
+                if (fileName.Contains(".csv"))
+                {
+                    var fileBinary = Path.ChangeExtension(fileName, Constants.FilesInfo.ReportDatFileExtention);
+                    LoadDatFile(fileBinary);
+                    LoadCSVFile(fileName);
+                }
+                else
+                {
+                    oRd = new StreamReader(fileName);
+                    var sString = string.Empty;
+                    var sLastString = string.Empty;
+                    var lPathType = new List<string>();
+                    while ((sString = oRd.ReadLine()) != null)
+                    {
+                        // While false, the loop is in the header phase. The else-if chain is
+                        // order-sensitive: the first matching label wins. For example, "Velocity
+                        // of Sound Range:" must be tested before the generic "Range:".
+                        if (!monitorPathLine)
+                        {
+                            // GetNumber takes the first number on the line. For example,
+                            // "InstrumentType: 12" gives 12.
+                            if (sString.IndexOf("InstrumentType:") >= 0)
+                            {
+                                parameters.MeterType = (ushort)GetNumber(sString);
+                            }
+                            else if (sString.IndexOf(">") >= 0 && sLastString.Contains("InstrumentType:"))
+                            {
+                                numbeOfLine = sString;
+                            }
+                            else if (sString.IndexOf("UNIFORM point-to-point") >= 0)
+                            {
+                                usControl.DeviceProtocol = "UNIFORM";
+                            }
+                            else if (sString.IndexOf("UNIFORM multi-drop") >= 0)
+                            {
+                                usControl.DeviceProtocol = "ModbusMaster";
+                            }
+                            else if (sString.IndexOf("Modbus") >= 0)
+                            {
+                                usControl.DeviceProtocol = "ModbusMaster";
+                            }
+                            else if (sString.IndexOf("N,") >= 0)
+                            {
+                                usControl.DeviceComSetting = sString.Trim();
+                            }
+                            else if (sString.IndexOf("Parameter 1:") >= 0 && !isSubstitution)
+                            {
+                                // The label is removed first so that GetNumber or the hex parse
+                                // does not pick up the digit in "Parameter 1".
+                                sString = sString.Replace("Parameter 1:", string.Empty);
+                                parameters.Control = Convert.ToUInt32(sString.Trim(), 16);
+                            }
+                            else if (sString.IndexOf("Parameter 2:") >= 0 && !isSubstitution)
+                            {
+                                sString = sString.Replace("Parameter 2:", string.Empty);
+                                parameters.DetThreshold = Convert.ToInt32(sString.Trim(), 16);
+                            }
+                            else if (sString.IndexOf("Parameter 3:") >= 0 && !isSubstitution)
+                            {
+                                sString = sString.Replace("Parameter 3:", string.Empty);
+                                parameters.DetCriterion = Convert.ToUInt32(sString.Trim(), 16);
+                            }
+                            else if (sString.IndexOf("Parameter 4:") >= 0 && !isSubstitution)
+                            {
+                                sString = sString.Replace("Parameter 4:", string.Empty);
+                                parameters.OptocouplerControl = Convert.ToUInt32(sString.Trim(), 16);
+                            }
+                            else if (sString.IndexOf("Parameter 5:") >= 0 && !isSubstitution)
+                            {
+                                sString = sString.Replace("Parameter 5:", string.Empty);
+                                parameters.ConfigCheckSum = Convert.ToInt32(sString.Trim(), 16);
+                            }
+                            else if (sString.IndexOf("Parameter 6:") >= 0 && !isSubstitution)
+                            {
+                                sString = sString.Replace("Parameter 6:", string.Empty);
+                                parameters.MiscellaneousControl = Convert.ToUInt32(sString.Trim(), 16);
+                            }
+                            else if (sString.IndexOf("Flowmeter Serial Number:") >= 0)
+                            {
+                                parameters.SerialNumber = (ulong)GetNumber(sString);
+                            }
+                            else if (sString.IndexOf("Software Version:") >= 0)
+                            {
+                                sString = sString.Replace("Software Version:", string.Empty);
+                                parameters.SoftwareVersion = sString.Trim();
+                            }
+                            else if (sString.IndexOf("Flowmeter Identification:") >= 0)
+                            {
+                                sString = sString.Replace("Flowmeter Identification:", string.Empty);
+                                parameters.IdString = sString.Trim();
+                            }
+                            else if (sString.IndexOf("Pulse High Time:") >= 0)
+                            {
+                                parameters.PulseHigh = (int)GetNumber(sString);
+                            }
+                            else if (sString.IndexOf("Pulse Low Time:") >= 0)
+                            {
+                                parameters.PulseLow = (int)GetNumber(sString);
+                            }
+                            else if (sString.IndexOf("Number of Pulses:") >= 0)
+                            {
+                                parameters.NumPulse = (int)GetNumber(sString);
+                            }
+                            else if (sString.IndexOf("Repetition Start Time:") >= 0)
+                            {
+                                parameters.TRepStart = (int)GetNumber(sString);
+                            }
+                            else if (sString.IndexOf("Repetition Stop Time:") >= 0)
+                            {
+                                parameters.TRepStop = (int)GetNumber(sString);
+                            }
+                            else if (sString.IndexOf("Number of Single Bursts:") >= 0)
+                            {
+                                parameters.NumBurst = (int)GetNumber(sString);
+                            }
+                            else if (sString.IndexOf("Number of Multiple Bursts:") >= 0)
+                            {
+                                parameters.NumMultipleBurst = (int)GetNumber(sString);
+                            }
+                            else if (sString.IndexOf("Diameter:") >= 0)
+                            {
+                                if (sString.IndexOf(" m") >= 0)
+                                {
+                                    isNeedUnitConvert = parameters.Unit != EMeasurementUnits.English;
+                                }
+                                else if (sString.IndexOf("Inch") >= 0)
+                                {
+                                    isNeedUnitConvert = parameters.Unit == EMeasurementUnits.English;
+                                }
+                                
+                                parameters.Diameter = GetNumber(sString);
+                                parameters.Diameter = isNeedUnitConvert ? UnitConverter.Switch(parameters.Diameter, parameters.Unit, EMeasurementTypes.Length) : parameters.Diameter;
+                            }
+                            else if (sString.IndexOf("Line 1") >= 0 || sString.IndexOf("Line 2") >= 0 || sString.IndexOf("Line 3") >= 0 || sString.IndexOf("Line 4") >= 0 || sString.IndexOf("Line 5") >= 0)
+                            {
+                                number = (int)GetNumber(sString);
+                            }
+                            else if (sString.IndexOf("Path Length:") >= 0)
+                            {
+                                if (sLastString.ToUpper().Contains("SWIRL"))
+                                {
+                                    lPathType.Add("SWIRL");
+                                }
+                                else if (sLastString.ToUpper().Contains("AXIAL"))
+                                {
+                                    lPathType.Add("AXIAL");
+                                }
+
+                                double pathLength = GetNumber(sString);
+                                pathLength = isNeedUnitConvert ? UnitConverter.Switch(pathLength, parameters.Unit, EMeasurementTypes.Length) : pathLength;
+                                parameters.PathLengths.Add(pathLength);
+                                parameters.NumPaths = (ushort)number;
+                            }
+                            else if ( sString.IndexOf("Beam Angle:") >= 0)
+                            {
+                                if (sLastString.ToUpper().Contains("SWIRL"))
+                                {
+                                    lPathType.Add("SWIRL");
+                                }
+                                else if (sLastString.ToUpper().Contains("AXIAL"))
+                                {
+                                    lPathType.Add("AXIAL");
+                                }
+                                parameters.PathAngles.Add(GetNumber(sString));
+                            }
+                            else if (sString.IndexOf("Velocity of Sound Range:") >= 0)
+                            {
+                                numbeOfLine = "VOSRange";
+                            }
+                            else if (sString.IndexOf("Gas Velocity  Range:") >= 0)
+                            {
+                                numbeOfLine = "GASRange";
+                            }
+                            else if (sString.IndexOf("Lower Limit:") >= 0 && numbeOfLine == "GASRange")
+                            {
+                                double number1 = GetNumber(sString);
+                                number1 = isNeedUnitConvert ? UnitConverter.Switch(number1, parameters.Unit, EMeasurementTypes.SpeedOfSound) : number1;
+                                parameters.GasVelocityLowLimit = number1;
+                            }
+                            else if (sString.IndexOf("Upper Limit:") >= 0 && numbeOfLine == "GASRange")
+                            {
+                                double number1 = GetNumber(sString);
+                                number1 = isNeedUnitConvert ? UnitConverter.Switch(number1, parameters.Unit, EMeasurementTypes.SpeedOfSound) : number1;
+                                parameters.GasVelocityHighLimit = number1;
+                            }
+                            else if (sString.IndexOf("Lower Limit:") >= 0 && numbeOfLine == "VOSRange")
+                            {
+                                double number1 = GetNumber(sString);
+                                number1 = isNeedUnitConvert ? UnitConverter.Switch(number1, parameters.Unit, EMeasurementTypes.SpeedOfSound) : number1;
+                                parameters.VosLowLimit = number1;
+                            }
+                            else if (sString.IndexOf("Upper Limit:") >= 0 && numbeOfLine == "VOSRange")
+                            {
+                                double number1 = GetNumber(sString);
+                                number1 = isNeedUnitConvert ? UnitConverter.Switch(number1, parameters.Unit, EMeasurementTypes.SpeedOfSound) : number1;
+                                parameters.VosHighLimit = number1;
+                            }
+                            else if (sString.IndexOf("Sample Rate:") >= 0)
+                            {
+                                parameters.SampleRateSet = (uint)GetNumber(sString);
+                            }
+                            else if (sString.IndexOf("Timing Constant 1:") >= 0)
+                            {
+                                // "Constant n:" is removed so that GetNumber returns the value and
+                                // not the constant's index.
+                                sString = sString.Replace("Constant 1:", string.Empty);
+                                parameters.TimingConstants[0] = (uint)GetNumber(sString);
+                            }
+                            else if (sString.IndexOf("Timing Constant 2:") >= 0)
+                            {
+                                sString = sString.Replace("Constant 2:", string.Empty);
+                                parameters.TimingConstants[1] = (uint)GetNumber(sString);
+                            }
+                            else if (sString.IndexOf("Timing Constant 3:") >= 0)
+                            {
+                                sString = sString.Replace("Constant 3:", string.Empty);
+                                parameters.TimingConstants[2] = (uint)GetNumber(sString);
+                            }
+                            else if (sString.IndexOf("Pulse Length:") >= 0)
+                            {
+                                parameters.PulseLength = (uint)GetNumber(sString);
+                            }
+                            else if (sString.IndexOf("Density:") >= 0)
+                            {
+                                double number1 = GetNumber(sString); 
+                                number1 = isNeedUnitConvert ? UnitConverter.Switch(number1, parameters.Unit, EMeasurementTypes.Density) : number1;
+                                parameters.Density = number1;
+                            }
+                            else if (sString.IndexOf("Dynamic Viscosity:") >= 0)
+                            {
+                                double number1 = GetNumber(sString);
+                                number1 = isNeedUnitConvert ? UnitConverter.Switch(number1, parameters.Unit, EMeasurementTypes.Viscosity) : number1;
+                                parameters.Viscosity = number1;
+                            }
+                            else if (sString.IndexOf("Axial Path") >= 0)
+                            {
+                                numbeOfLine = "AxPath";
+                            }
+                            else if (sString.IndexOf("Swirl Path") >= 0)
+                            {
+                                numbeOfLine = "SwPath";
+                            }
+                            else if (sString.IndexOf("p1:") >= 0 && numbeOfLine == "AxPath")
+                            {
+                                sString = sString.Replace("p1:", string.Empty);
+                                parameters.AxialProfiles[0] = GetNumber(sString);
+                            }
+                            else if (sString.IndexOf("p2:") >= 0 && numbeOfLine == "AxPath")
+                            {
+                                sString = sString.Replace("p2:", string.Empty);
+                                parameters.AxialProfiles[1] = GetNumber(sString);
+                            }
+                            else if (sString.IndexOf("p3:") >= 0 && numbeOfLine == "AxPath")
+                            {
+                                sString = sString.Replace("p3:", string.Empty);
+                                parameters.AxialProfiles[2] = GetNumber(sString);
+                            }
+                            else if (sString.IndexOf("p4:") >= 0 && numbeOfLine == "AxPath")
+                            {
+                                sString = sString.Replace("p4:", string.Empty);
+                                parameters.AxialProfiles[3] = GetNumber(sString);
+                            }
+                            else if (sString.IndexOf("p5:") >= 0 && numbeOfLine == "AxPath")
+                            {
+                                sString = sString.Replace("p5:", string.Empty);
+                                parameters.AxialProfiles[4] = GetNumber(sString);
+                            }
+                            else if (sString.IndexOf("p6:") >= 0 && numbeOfLine == "AxPath")
+                            {
+                                sString = sString.Replace("p6:", string.Empty);
+                                parameters.AxialProfiles[5] = GetNumber(sString);
+                            }
+                            else if (sString.IndexOf("p1:") >= 0 && numbeOfLine == "SwPath")
+                            {
+                                sString = sString.Replace("p1:", string.Empty);
+                                parameters.SwirlProfiles[0] = GetNumber(sString);
+                            }
+                            else if (sString.IndexOf("p2:") >= 0 && numbeOfLine == "SwPath")
+                            {
+                                sString = sString.Replace("p2:", string.Empty);
+                                parameters.SwirlProfiles[1] = GetNumber(sString);
+                            }
+                            else if (sString.IndexOf("p3:") >= 0 && numbeOfLine == "SwPath")
+                            {
+                                sString = sString.Replace("p3:", string.Empty);
+                                parameters.SwirlProfiles[2] = GetNumber(sString);
+                            }
+                            else if (sString.IndexOf("p4:") >= 0 && numbeOfLine == "SwPath")
+                            {
+                                sString = sString.Replace("p4:", string.Empty);
+                                parameters.SwirlProfiles[3] = GetNumber(sString);
+                            }
+                            else if (sString.IndexOf("p5:") >= 0 && numbeOfLine == "SwPath")
+                            {
+                                sString = sString.Replace("p5:", string.Empty);
+                                parameters.SwirlProfiles[4] = GetNumber(sString);
+                            }
+                            else if (sString.IndexOf("p6:") >= 0 && numbeOfLine == "SwPath")
+                            {
+                                sString = sString.Replace("p6:", string.Empty);
+                                parameters.SwirlProfiles[5] = GetNumber(sString);
+                            }
+                            else if (sString.IndexOf("s=1") >= 0)
+                            {
+                                sString = sString.Replace("s=1", string.Empty).Trim();
+                                sString = sString.Replace("  ", " ");
+                                string[] coe = sString.Split(Convert.ToChar(" "));
+
+                                if (coe.Count() == 4)
+                                {
+                                    parameters.Coefficients[0, 0] = Convert.ToDouble(coe[0]);
+                                    parameters.Coefficients[0, 1] = Convert.ToDouble(coe[1]);
+                                    parameters.Coefficients[0, 2] = Convert.ToDouble(coe[2]);
+                                    parameters.Coefficients[0, 3] = Convert.ToDouble(coe[3]);
+                                }
+                            }
+                            else if (sString.IndexOf("s=2") >= 0)
+                            {
+                                sString = sString.Replace("s=2", string.Empty).Trim();
+                                sString = sString.Replace("  ", " ");
+                                string[] coe = sString.Split(Convert.ToChar(" "));
+
+                                if (coe.Count() == 4)
+                                {
+                                    parameters.Coefficients[1, 0] = Convert.ToDouble(coe[0]);
+                                    parameters.Coefficients[1, 1] = Convert.ToDouble(coe[1]);
+                                    parameters.Coefficients[1, 2] = Convert.ToDouble(coe[2]);
+                                    parameters.Coefficients[1, 3] = Convert.ToDouble(coe[3]);
+                                }
+                            }
+                            else if (sString.IndexOf("s=3") >= 0)
+                            {
+                                sString = sString.Replace("s=3", string.Empty).Trim();
+                                sString = sString.Replace("  ", " ");
+                                string[] coe = sString.Split(Convert.ToChar(" "));
+
+                                if (coe.Count() == 4)
+                                {
+                                    parameters.Coefficients[2, 0] = Convert.ToDouble(coe[0]);
+                                    parameters.Coefficients[2, 1] = Convert.ToDouble(coe[1]);
+                                    parameters.Coefficients[2, 2] = Convert.ToDouble(coe[2]);
+                                    parameters.Coefficients[2, 3] = Convert.ToDouble(coe[3]);
+                                }
+                            }
+                            else if (sString.IndexOf("s=4") >= 0)
+                            {
+                                sString = sString.Replace("s=4", string.Empty).Trim();
+                                sString = sString.Replace("  ", " ");
+                                string[] coe = sString.Split(Convert.ToChar(" "));
+
+                                if (coe.Count() == 4)
+                                {
+                                    parameters.Coefficients[3, 0] = Convert.ToDouble(coe[0]);
+                                    parameters.Coefficients[3, 1] = Convert.ToDouble(coe[1]);
+                                    parameters.Coefficients[3, 2] = Convert.ToDouble(coe[2]);
+                                    parameters.Coefficients[3, 3] = Convert.ToDouble(coe[3]);
+                                }
+                            }
+                            else if (sString.IndexOf("s=5") >= 0)
+                            {
+                                sString = sString.Replace("s=5", string.Empty).Trim();
+                                sString = sString.Replace("  ", " ");
+                                string[] coe = sString.Split(Convert.ToChar(" "));
+
+                                if (coe.Count() == 4)
+                                {
+                                    parameters.Coefficients[4, 0] = Convert.ToDouble(coe[0]);
+                                    parameters.Coefficients[4, 1] = Convert.ToDouble(coe[1]);
+                                    parameters.Coefficients[4, 2] = Convert.ToDouble(coe[2]);
+                                    parameters.Coefficients[4, 3] = Convert.ToDouble(coe[3]);
+                                }
+                            }
+                            else if (sString.IndexOf("s=6") >= 0)
+                            {
+                                sString = sString.Replace("s=6", string.Empty).Trim();
+                                sString = sString.Replace("  ", " ");
+                                string[] coe = sString.Split(Convert.ToChar(" "));
+
+                                if (coe.Count() == 4)
+                                {
+                                    parameters.Coefficients[5, 0] = Convert.ToDouble(coe[0]);
+                                    parameters.Coefficients[5, 1] = Convert.ToDouble(coe[1]);
+                                    parameters.Coefficients[5, 2] = Convert.ToDouble(coe[2]);
+                                    parameters.Coefficients[5, 3] = Convert.ToDouble(coe[3]);
+                                }
+                            }
+                            else if (sString.IndexOf("Substitution Parameters") >= 0)
+                            {
+                                isSubstitution = true;
+                            }
+                            else if (sString.IndexOf("Mode:") >= 0 && isSubstitution)
+                            {
+                                if (sString.IndexOf("On") >= 0)
+                                {
+                                    parameters.SubstitutionMode = 0x01;
+                                }
+                                else if (sString.IndexOf("Off") >= 0)
+                                {
+                                    parameters.SubstitutionMode = 0x00;
+                                }
+                            }
+                            else if (sString.IndexOf("Parameter 1:") >= 0 && isSubstitution)
+                            {
+                                sString = sString.Replace("Parameter 1:", string.Empty);
+                                parameters.SubstitutionParameters[0] = GetNumber(sString);
+                            }
+                            else if (sString.IndexOf("Parameter 2:") >= 0 && isSubstitution)
+                            {
+                                sString = sString.Replace("Parameter 2:", string.Empty);
+                                parameters.SubstitutionParameters[1] = GetNumber(sString);
+                            }
+                            else if (sString.IndexOf("Parameter 3:") >= 0 && isSubstitution)
+                            {
+                                sString = sString.Replace("Parameter 3:", string.Empty);
+                                parameters.SubstitutionParameters[2] = GetNumber(sString);
+                                isSubstitution = false;
+                            }
+                            else if (sString.IndexOf("Adjust Factor:") >= 0)
+                            {
+                                parameters.Adjust = GetNumber(sString);
+                            }
+                            else if (sString.IndexOf("Low Flow Cut-off:") >= 0 && sString.IndexOf("On") >= 0)
+                            {
+                                parameters.LowCutMode = 1;
+                            }
+                            else if (sString.IndexOf("Low Flow Cut-off:") >= 0 && sString.IndexOf("Off") >= 0)
+                            {
+                                parameters.LowCutMode = 0;
+                            }
+                            else if (sString.IndexOf("Low Cut Threshold:") >= 0)
+                            {
+                                double number1 = GetNumber(sString);
+                                number1 = isNeedUnitConvert ? UnitConverter.Switch(number1, parameters.Unit, EMeasurementTypes.Volume) : number1;
+                                parameters.Threshold = number1;
+                            }
+                            else if (sString.IndexOf("Range:") >= 0)
+                            {
+                                numbeOfLine = "VFlow";
+                            }
+                            else if (sString.IndexOf("Frequency Range") >= 0)
+                            {
+                                numbeOfLine = "FRange";
+                            }
+                            else if (sString.IndexOf("Lower Limit:") >= 0 && numbeOfLine == "VFlow")
+                            {
+                                // Only the lower limit records the unit text. GetUnit returns
+                                // whatever follows the number and a space.
+                                double number1 = GetNumber(sString);
+                                string unit = GetUnit(sString);
+                                number1 = isNeedUnitConvert ? UnitConverter.Switch(number1, parameters.Unit, EMeasurementTypes.FlowRate) : number1;
+                                parameters.FreqOutUnit = unit;
+                                parameters.FreqOutLowValue = number1;
+                            }
+                            else if (sString.IndexOf("Upper Limit:") >= 0 && numbeOfLine == "VFlow")
+                            {
+                                double number1 = GetNumber(sString);
+                                number1 = isNeedUnitConvert ? UnitConverter.Switch(number1, parameters.Unit, EMeasurementTypes.FlowRate) : number1;
+                                parameters.FreqOutHighValue = number1;
+                            }
+                            else if (sString.IndexOf("Lower Limit:") >= 0 && numbeOfLine == "FRange")
+                            {
+                                parameters.FreqOutLowFreq = GetNumber(sString);
+                            }
+                            else if (sString.IndexOf("Upper Limit:") >= 0 && numbeOfLine == "FRange")
+                            {
+                                parameters.FreqOutHighFreq = GetNumber(sString);
+                            }
+                            else if (sString.IndexOf("Error:") >= 0 && numbeOfLine == "FRange")
+                            {
+                                parameters.FreqOutErrFreq = GetNumber(sString);
+                            }
+                            else if (sString.IndexOf("Meter Factor:") >= 0)
+                            {
+                                double number1 = GetNumber(sString);
+                                number1 = isNeedUnitConvert ? UnitConverter.Switch(number1, parameters.Unit, EMeasurementTypes.SpeedOfSound) : number1;
+                                parameters.MeterFactor = number1;
+                            }
+                            else if (sString.IndexOf("Column  Item") >= 0)
+                            {
+                                monitorPathLine = true;
+
+                                // Parameters are only finalized and raised when someone is
+                                // subscribed. The path remap below therefore runs only in that
+                                // case.
+                                if (ParametersArrived !=null)
+                                {
+                                    int[] an = UsCalculations.GetAxialPaths((int)parameters.MeterType, false);
+                                    int[] sn = UsCalculations.GetSwirlPaths((int)parameters.MeterType, false);
+                                    var intApCount = 0;
+                                    // When the meter type has no known path layout, the path count
+                                    // is taken from the digit after "Q.Sonic -" in the saved line.
+                                    // If there is no match, the count is 0 and the path lists end
+                                    // up empty.
+                                    if (an.Length == 0 && sn.Length == 0)
+                                    {
+                                        var regex = new Regex(@"^(.*)(Q.Sonic)(\s)*(-)(\s)*([0-9])(.*)$");
+                                        if (regex.IsMatch(numbeOfLine))
+                                        {
+                                            var match = regex.Match(numbeOfLine);
+                                            intApCount = Convert.ToInt32(match.Groups[6].Value);
+                                        }
+
+                                        an = UsCalculations.GetAxialPaths(intApCount, true);
+                                        sn = UsCalculations.GetSwirlPaths(intApCount, true);
+
+                                        var intAxialIndex = lPathType.IndexOf("AXIAL");
+                                        var intSwirlIndex = lPathType.IndexOf("SWIRL");
+                                        var newPathlengths = new List<double>();
+                                        var newPathAngles = new List<double>();
+
+                                        // Expands the recorded per-type values to one entry per
+                                        // path. Each axial index gets the length and angle of the
+                                        // first AXIAL entry, and each swirl index gets those of
+                                        // the first SWIRL entry.
+                                        for (var i = 0; i < intApCount; i++)
+                                        {
+                                            if (an.Contains(i))
+                                            {
+                                                newPathlengths.Add(parameters.PathLengths[intAxialIndex]);
+                                                newPathAngles.Add(parameters.PathAngles[intAxialIndex]);
+                                            }
+                                            else if (sn.Contains(i))
+                                            {
+                                                newPathlengths.Add(parameters.PathLengths[intSwirlIndex]);
+                                                newPathAngles.Add(parameters.PathAngles[intSwirlIndex]);
+                                            }
+                                        }
+
+                                        parameters.NumPaths = (ushort)intApCount;
+                                        // The observations created later are sized with this
+                                        // count.
+                                        number = intApCount;
+                                        parameters.PathLengths.Clear();
+                                        parameters.PathAngles.Clear();
+                                        parameters.PathLengths = newPathlengths;
+                                        parameters.PathAngles = newPathAngles;
+                                    }
+
+                                    ParametersArrived(parameters);
+                                }
+                            }
+                            else if (sString.IndexOf("Frequency Output:") >= 0)
+                            {
+                                double number1 = GetNumber(sString);
+                                parameters.FreqOutSelect = Convert.ToInt32(number1);
+                            }
+                            // Kept so the next line can look back at its label: the path type
+                            // before Path Length, or the InstrumentType before the '>' line.
+                            sLastString = sString;
+                        }
+                        else
+                        {
+                            // Runs of spaces are collapsed so that splitting on a single space
+                            // gives exactly one field per column.
+                            while ((sString.IndexOf("  ") >= 0))
+                            {
+                                sString = sString.Replace("  ", " ").Trim();
+                            }
+                            if ((sString.IndexOf("Time:") >= 0) || (sString.IndexOf("Log opened:") >= 0))
+                            {
+                                sString = sString.Replace("Time:", string.Empty);
+                                sString = sString.Replace("Log opened:", string.Empty);
+                                sString = sString.Trim();
+                                // The expected date layout depends on the unit setting. The
+                                // English layout puts the weekday first and the metric one puts
+                                // the month first. A line in the other layout fails to parse and
+                                // leaves the time unset.
+                                var fmt = parameters.Unit == EMeasurementUnits.English ? "dddd MMMM dd HH:mm:ss yyyy" : "MMMM dddd dd HH:mm:ss yyyy";
+                                if (DateTime.TryParseExact(sString, fmt, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AllowWhiteSpaces, out objUnixTime))
+                                {
+                                    isHaveUnixTime = true;
+                                    // Re-arms the base interval, so the first row after each time
+                                    // line becomes the new zero point.
+                                    isNeedInitUnitTime = true;
+                                }
+                            }
+                            // A tab marks a column definition "n<TAB>label". n is the 1-based
+                            // column number used below.
+                            if (sString.IndexOf('\t') >= 0)
+                            {
+                                var s1 = sString.Split(Convert.ToChar("\t"));
+                                valueKeyPair.Add(new KeyValuePair<int, string>(Convert.ToInt32(s1[0]), s1[1]));
+                            }
+                            else
+                            {
+                                var s1 = sString.Split(Convert.ToChar(" "));
+                                // A row is decoded only when its field count equals the number of
+                                // columns defined. Lines with any other count, including leftover
+                                // header text, are ignored.
+                                if (s1.Count() == valueKeyPair.Count())
+                                {
+                                    // We process data that is fully read in.
+                                    var obj = new UsObservation((ushort)number);
+                                    foreach (var keyPair in valueKeyPair)
+                                    {
+                                        // Column numbers are 1-based. Key 3 reads s1[2].
+                                        var no = keyPair.Key - 1;
+                                        var numTp = 0.0;
+                                        var numInt = (uint)0;
+                                        var numLong = (long)0;
+                                        // Labels not listed here are skipped. Each value that
+                                        // fails to parse is stored as 0.
+                                        switch (keyPair.Value)
+                                        {
+                                            case "Sample Rate; [Hz]":
+                                                uint.TryParse(s1[no], out numInt);
+                                                obj.SampRate = numInt;
+                                                break;
+                                            case "Valid Samples path 1":
+                                                uint.TryParse(s1[no], out numInt);
+                                                obj.ValidSamples[0] = numInt;
+                                                break;
+                                            case "Valid Samples path 2":
+                                                uint.TryParse(s1[no], out numInt);
+                                                obj.ValidSamples[1] = numInt;
+                                                break;
+                                            case "Valid Samples path 3":
+                                                uint.TryParse(s1[no], out numInt);
+                                                obj.ValidSamples[2] = numInt;
+                                                break;
+                                            case "Valid Samples path 4":
+                                                uint.TryParse(s1[no], out numInt);
+                                                obj.ValidSamples[3] = numInt;
+                                                break;
+                                            case "Valid Samples path 5":
+                                                uint.TryParse(s1[no], out numInt);
+                                                obj.ValidSamples[4] = numInt;
+                                                break;
+                                            case "V.o.S.; [m/s]":
+                                            case "V.o.S.; [ft/s]":
+                                                double.TryParse(s1[no], out numTp);
+                                                obj.SpdOfSnd = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.SpeedOfSound) : numTp;
+                                                break;
+                                            case "Gas Velocity; [m/s]":
+                                            case "Gas Velocity; [ft/s]":
+                                                double.TryParse(s1[no], out numTp);
+                                                obj.GasVel = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.SpeedOfSound) : numTp;
+                                                break;
+                                            case "Vol. Flow (Line Cond.); [m3/h]":
+                                            case "Vol. Flow (Line Cond.); [CFH]":
+                                                double.TryParse(s1[no], out numTp);
+                                                obj.LVFR = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.FlowRate) : numTp;
+                                                break;
+                                            case "SwirlAngle; [deg]":
+                                                double.TryParse(s1[no], out numTp);
+                                                obj.SwirlAngle = numTp;
+                                                break;
+                                            case "Pressure; [kPa]":
+                                            case "Pressure; [psia]":
+                                                double.TryParse(s1[no], out numTp);
+                                                obj.PT = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.Pressure) : numTp;
+                                                break;
+                                            case "Temperature; [K]":
+                                            case "Temperature; [F]":
+                                                double.TryParse(s1[no], out numTp);
+                                                obj.TT = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.Temperature) : numTp;
+                                                break;
+                                            case "Vol. Flow (Base Cond.); [m3/h]":
+                                            case "Vol. Flow (Base Cond.); [CFH]":
+                                                double.TryParse(s1[no], out numTp);
+                                                obj.BFR = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.FlowRate) : numTp;
+                                                break;
+
+                                            case "AGC Level (Trd.A) path 1":
+                                                uint.TryParse(s1[no], out numInt);
+                                                obj.AGCLevelA[0] = numInt;
+                                                break;
+                                            case "AGC Level (Trd.B) path 1":
+                                                uint.TryParse(s1[no], out numInt);
+                                                obj.AGCLevelB[0] = numInt;
+                                                break;
+                                            case "AGC Level (Trd.A) path 2":
+                                                uint.TryParse(s1[no], out numInt);
+                                                obj.AGCLevelA[1] = numInt;
+                                                break;
+                                            case "AGC Level (Trd.B) path 2":
+                                                uint.TryParse(s1[no], out numInt);
+                                                obj.AGCLevelB[1] = numInt;
+                                                break;
+                                            case "AGC Level (Trd.A) path 3":
+                                                uint.TryParse(s1[no], out numInt);
+                                                obj.AGCLevelA[2] = numInt;
+                                                break;
+                                            case "AGC Level (Trd.B) path 3":
+                                                uint.TryParse(s1[no], out numInt);
+                                                obj.AGCLevelB[2] = numInt;
+                                                break;
+                                            case "AGC Level (Trd.A) path 4":
+                                                uint.TryParse(s1[no], out numInt);
+                                                obj.AGCLevelA[3] = numInt;
+                                                break;
+                                            case "AGC Level (Trd.B) path 4":
+                                                uint.TryParse(s1[no], out numInt);
+                                                obj.AGCLevelB[3] = numInt;
+                                                break;
+                                            case "AGC Level (Trd.A) path 5":
+                                                uint.TryParse(s1[no], out numInt);
+                                                obj.AGCLevelA[4] = numInt;
+                                                break;
+                                            case "AGC Level (Trd.B) path 5":
+                                                uint.TryParse(s1[no], out numInt);
+                                                obj.AGCLevelB[4] = numInt;
+                                                break;
+                                            case "AGC Limit (Trd.A) path 1":
+                                                uint.TryParse(s1[no], out numInt);
+                                                obj.AGCLimitA[0] = numInt;
+                                                break;
+                                            case "AGC Limit (Trd.B) path 1":
+                                                uint.TryParse(s1[no], out numInt);
+                                                obj.AGCLimitB[0] = numInt;
+                                                break;
+                                            case "AGC Limit (Trd.A) path 2":
+                                                uint.TryParse(s1[no], out numInt);
+                                                obj.AGCLimitA[1] = numInt;
+                                                break;
+                                            case "AGC Limit (Trd.B) path 2":
+                                                uint.TryParse(s1[no], out numInt);
+                                                obj.AGCLimitB[1] = numInt;
+                                                break;
+                                            case "AGC Limit (Trd.A) path 3":
+                                                uint.TryParse(s1[no], out numInt);
+                                                obj.AGCLimitA[2] = numInt;
+                                                break;
+                                            case "AGC Limit (Trd.B) path 3":
+                                                uint.TryParse(s1[no], out numInt);
+                                                obj.AGCLimitB[2] = numInt;
+                                                break;
+                                            case "AGC Limit (Trd.A) path 4":
+                                                uint.TryParse(s1[no], out numInt);
+                                                obj.AGCLimitA[3] = numInt;
+                                                break;
+                                            case "AGC Limit (Trd.B) path 4":
+                                                uint.TryParse(s1[no], out numInt);
+                                                obj.AGCLimitB[3] = numInt;
+                                                break;
+                                            case "AGC Limit (Trd.A) path 5":
+                                                uint.TryParse(s1[no], out numInt);
+                                                obj.AGCLimitA[4] = numInt;
+                                                break;
+                                            case "AGC Limit (Trd.B) path 5":
+                                                uint.TryParse(s1[no], out numInt);
+                                                obj.AGCLimitB[4] = numInt;
+                                                break;
+                                            case "V.o.S. path 1; [m/s]":
+                                            case "V.o.S. path 1; [ft/s]":
+                                                double.TryParse(s1[no], out numTp);
+                                                obj.SpeedOfSound[0] = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.SpeedOfSound) : numTp;
+                                                break;
+                                            case "V.o.S. path 2; [m/s]":
+                                            case "V.o.S. path 2; [ft/s]":
+                                                double.TryParse(s1[no], out numTp);
+                                                obj.SpeedOfSound[1] = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.SpeedOfSound) : numTp;
+                                                break;
+                                            case "V.o.S. path 3; [m/s]":
+                                            case "V.o.S. path 3; [ft/s]":
+                                                double.TryParse(s1[no], out numTp);
+                                                obj.SpeedOfSound[2] = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.SpeedOfSound) : numTp;
+                                                break;
+                                            case "V.o.S. path 4; [m/s]":
+                                            case "V.o.S. path 4; [ft/s]":
+                                                double.TryParse(s1[no], out numTp);
+                                                obj.SpeedOfSound[3] = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.SpeedOfSound) : numTp;
+                                                break;
+                                            case "V.o.S. path 5; [m/s]":
+                                            case "V.o.S. path 5; [ft/s]":
+                                                double.TryParse(s1[no], out numTp);
+                                                obj.SpeedOfSound[4] = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.SpeedOfSound) : numTp;
+                                                break;
+                                            case "V path 1; [m/s]":
+                                            case "V path 1; [ft/s]":
+                                                double.TryParse(s1[no], out numTp);
+                                                obj.GasVelocity[0] = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.SpeedOfSound) : numTp;
+                                                break;
+                                            case "V path 2; [m/s]":
+                                            case "V path 2; [ft/s]":
+                                                double.TryParse(s1[no], out numTp);
+                                                obj.GasVelocity[1] = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.SpeedOfSound) : numTp;
+                                                break;
+                                            case "V path 3; [m/s]":
+                                            case "V path 3; [ft/s]":
+                                                double.TryParse(s1[no], out numTp);
+                                                obj.GasVelocity[2] = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.SpeedOfSound) : numTp;
+                                                break;
+                                            case "V path 4; [m/s]":
+                                            case "V path 4; [ft/s]":
+                                                double.TryParse(s1[no], out numTp);
+                                                obj.GasVelocity[3] = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.SpeedOfSound) : numTp;
+                                                break;
+                                            case "V path 5; [m/s]":
+                                            case "V path 5; [ft/s]":
+                                                double.TryParse(s1[no], out numTp);
+                                                obj.GasVelocity[4] = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.SpeedOfSound) : numTp;
+                                                break;
+                                            case "Interval #":
+                                                long.TryParse(s1[no], out numLong);
+                                                obj.Interval = numLong;
+                                                // The first Interval after a time line becomes the
+                                                // base for the dates that follow.
+                                                if (isNeedInitUnitTime)
+                                                {
+                                                    unixTimeMicroseconds = obj.Interval;
+                                                    isNeedInitUnitTime = false;
+                                                }
+                                                break;
+                                            case "Diagnostic Bits path 1":
+                                                uint.TryParse(s1[no], out numInt);
+                                                obj.DiagBits[0] = numInt;
+                                                break;
+                                            case "Diagnostic Bits path 2":
+                                                uint.TryParse(s1[no], out numInt);
+                                                obj.DiagBits[1] = numInt;
+                                                break;
+                                            case "Diagnostic Bits path 3":
+                                                uint.TryParse(s1[no], out numInt);
+                                                obj.DiagBits[2] = numInt;
+                                                break;
+                                            case "Diagnostic Bits path 4":
+                                                uint.TryParse(s1[no], out numInt);
+                                                obj.DiagBits[3] = numInt;
+                                                break;
+                                            case "Diagnostic Bits path 5":
+                                                uint.TryParse(s1[no], out numInt);
+                                                obj.DiagBits[4] = numInt;
+                                                break;
+                                        }
+                                    }
+                                    if (ObservationArrived != null)
+                                    {
+                                        if (isHaveUnixTime)
+                                        {
+                                            // The date is the logged time plus the interval
+                                            // difference, counted in seconds. For example, logged
+                                            // 10:00:00 with base 120 and Interval 135 gives
+                                            // 10:00:15.
+                                            obj.Date = objUnixTime.AddSeconds(obj.Interval - unixTimeMicroseconds);
+                                        }
+                                        ObservationArrived(obj);
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+                // Reached after a normal end of file, including a file with no data rows.
+                PublishResult(EProcessResult.NoError);
+            }
+            catch (IOException ex)
+            {
+                Logger.WriteException((ex));
+                PublishResult(EProcessResult.NotOpened);
+            }
+            catch (ThreadAbortException ex)
+            {
+                Logger.WriteException((ex));
+                PublishResult(EProcessResult.UserStop);
+            }
+            catch (Exception ex)
+            {
+                Logger.WriteException(ex);
+                PublishResult(EProcessResult.UnknowError);
+            }
+            finally
+            {
+                if (oRd != null)
+                {
+                    oRd.Close();
+                    oRd.Dispose();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Reads the key/value parameter file that goes with a CSV export, stops at "Begin Data
+        /// CSV", and raises ParametersArrived once. The branches use Contains, so the first
+        /// matching name wins; for example, DetThreshold is tested before Threshold. "Control" uses
+        /// StartsWith so that names ending in Control do not land in that branch.
+        /// </summary>
+        private void LoadDatFile(string filename)
+        {
+            try
+            {
+                var oRd = new StreamReader(filename);
+                string strTemp;
+                UsParameters parameters = new UsParameters();
+                // Group 5 is the text after the first colon. Commas are removed before conversion
+                // so that thousands separators parse.
+                Regex regx = new Regex(@"^(.*)([0-9]*):()( *)(.*)$");
+                // Group 3 is the index number after the name, for example 2 in "TimingConstant 2:
+                // ...". It selects the array slot.
+                Regex regx1 = new Regex(@"^(\w+)(\s+)(\d+)(:)(.*)$");
+
+                while ((strTemp = oRd.ReadLine()) != null)
+                {
+                    if (strTemp.Contains("Unit"))
+                    {
+                        // The number is cast straight to the enum, so the file must use the enum's
+                        // integer values.
+                        parameters.Unit = (EMeasurementUnits)Convert.ToInt32(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
+                    }
+                    else if (strTemp.Contains("NumberPaths"))
+                    {
+                        parameters.NumPaths = Convert.ToUInt16(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
+                    }
+                    else if (strTemp.Contains("MeterType"))
+                    {
+                        parameters.MeterType = Convert.ToUInt16(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
+                    }
+                    else if (strTemp.StartsWith("Control"))
+                    {
+                        parameters.Control = Convert.ToUInt32(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
+                    }
+                    else if (strTemp.Contains("DetThreshold"))
+                    {
+                        parameters.DetThreshold = Convert.ToInt32(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
+                    }
+                    else if (strTemp.Contains("DetCriterion"))
+                    {
+                        parameters.DetCriterion = Convert.ToUInt32(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
+                    }
+                    else if (strTemp.Contains("Optocoupler"))
+                    {
+                        parameters.OptocouplerControl = Convert.ToUInt32(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
+                    }
+                    else if (strTemp.Contains("MiscellaneousControl"))
+                    {
+                        parameters.MiscellaneousControl = Convert.ToUInt32(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
+                    }
+                    else if (strTemp.Contains("SerialNumber"))
+                    {
+                        parameters.SerialNumber = Convert.ToUInt64(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
+                    }
+                    else if (strTemp.Contains("SoftwareVersion"))
+                    {
+                        parameters.SoftwareVersion = regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty).ToString();
+                    }
+                    else if (strTemp.Contains("IdString"))
+                    {
+                        parameters.IdString = regx.Match(strTemp).Groups[5].Value.ToString();
+                    }
+                    else if (strTemp.Contains("Diameter"))
+                    {
+                        parameters.Diameter = Convert.ToDouble(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
+                    }
+                    else if (strTemp.Contains("PathAngle"))
+                    {
+                        parameters.PathAngles.Add(Convert.ToDouble(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty)));
+                    }
+                    else if (strTemp.Contains("PathLength"))
+                    {
+                        parameters.PathLengths.Add(Convert.ToDouble(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty)));
+                    }
+                    else if (strTemp.Contains("VosLowLimit"))
+                    {
+                        parameters.VosLowLimit = Convert.ToDouble(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
+                    }
+                    else if (strTemp.Contains("VosHighLimit"))
+                    {
+                        parameters.VosHighLimit = Convert.ToDouble(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
+                    }
+                    else if (strTemp.Contains("GasVelocityLowLimit"))
+                    {
+                        parameters.GasVelocityLowLimit = Convert.ToDouble(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
+                    }
+                    else if (strTemp.Contains("GasVelocityHighLimit"))
+                    {
+                        parameters.GasVelocityHighLimit = Convert.ToDouble(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
+                    }
+                    else if (strTemp.Contains("SampleRateSet"))
+                    {
+                        parameters.SampleRateSet = Convert.ToUInt32(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
+                    }
+                    else if (strTemp.Contains("TimingConstant"))
+                    {
+                        int no = Convert.ToInt32(regx1.Match(strTemp).Groups[3].Value.Replace(",", string.Empty));
+                        parameters.TimingConstants[no] = Convert.ToUInt32(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
+                    }
+                    else if (strTemp.Contains("PulseLength"))
+                    {
+                        parameters.PulseLength = Convert.ToUInt32(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
+                    }
+                    else if (strTemp.Contains("Density"))
+                    {
+                        parameters.Density = Convert.ToDouble(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
+                    }
+                    else if (strTemp.Contains("Viscosity"))
+                    {
+                        parameters.Viscosity = Convert.ToDouble(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
+                    }
+                    else if (strTemp.Contains("AxialProfiles"))
+                    {
+                        int no = Convert.ToInt32(regx1.Match(strTemp).Groups[3].Value.Replace(",", string.Empty));
+                        parameters.AxialProfiles[no] = Convert.ToDouble(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
+                    }
+                    else if (strTemp.Contains("Coefficients"))
+                    {
+                        int no = Convert.ToInt32(regx1.Match(strTemp).Groups[3].Value.Replace(",", string.Empty));
+                        // Coefficients are stored as a flat index, row-major. With 4 columns,
+                        // index 9 goes to [2,1].
+                        int col = parameters.Coefficients.GetLength(1);
+                        int colNo = no / col;
+                        int rowNo = no % col;
+                        parameters.Coefficients[colNo, rowNo] = Convert.ToDouble(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
+                    }
+                    else if (strTemp.Contains("Adjust"))
+                    {
+                        parameters.Adjust = Convert.ToDouble(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
+                    }
+                    else if (strTemp.Contains("LowCutMode"))
+                    {
+                        parameters.LowCutMode = Convert.ToInt32(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
+                    }
+                    else if (strTemp.Contains("Threshold"))
+                    {
+                        parameters.Threshold = Convert.ToDouble(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
+                    }
+                    else if (strTemp.Contains("CurrOutSelect"))
+                    {
+                        parameters.CurrOutSelect = Convert.ToInt32(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
+                    }
+                    else if (strTemp.Contains("CurrOutLowCutEnable"))
+                    {
+                        parameters.CurrOutLowCutEnable = Convert.ToInt32(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
+                    }
+                    else if (strTemp.Contains("CurrOutLowCurrent"))
+                    {
+                        parameters.CurrOutLowCurrent = Convert.ToInt32(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
+                    }
+                    else if (strTemp.Contains("CurrOutHighCurrent"))
+                    {
+                        parameters.CurrOutHighCurrent = Convert.ToInt32(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
+                    }
+                    else if (strTemp.Contains("CurrOutErrorCurrent"))
+                    {
+                        parameters.CurrOutErrorCurrent = Convert.ToInt32(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));   
+                    }
+                    else if (strTemp.Contains("CurrOutLowValue"))
+                    {
+                        parameters.CurrOutLowValue = Convert.ToInt32(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));   
+                    }
+                    else if (strTemp.Contains("CurrOutHighValue"))
+                    {
+                        parameters.CurrOutHighValue = Convert.ToInt32(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));   
+                    }
+                    else if (strTemp.Contains("CurrLowCutValue"))
+                    {
+                        parameters.CurrLowCutValue = Convert.ToInt32(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));  
+                    }
+                    else if (strTemp.Contains("FreqOutSelect"))
+                    {
+                        parameters.FreqOutSelect = Convert.ToInt32(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
+                    }
+                    else if (strTemp.Contains("FreqOutLowCutEnable"))
+                    {
+                        parameters.FreqOutLowCutEnable = Convert.ToInt32(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));   
+                    }
+                    else if (strTemp.Contains("FreqOutLowFreq"))
+                    {
+                        parameters.FreqOutLowFreq = Convert.ToInt32(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));   
+                    }
+                    else if (strTemp.Contains("FreqOutHighFreq"))
+                    {
+                        parameters.FreqOutHighFreq = Convert.ToInt32(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));  
+                    }
+                    else if (strTemp.Contains("FreqOutErrFreq"))
+                    {
+                        parameters.FreqOutErrFreq = Convert.ToInt32(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));  
+                    }
+                    else if (strTemp.Contains("FreqOutLowValue"))
+                    {
+                        parameters.FreqOutLowValue = Convert.ToInt32(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));  
+                    }
+                    else if (strTemp.Contains("FreqOutHighValue"))
+                    {
+                        parameters.FreqOutHighValue = Convert.ToDouble(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));  
+                    }
+                    else if (strTemp.Contains("FreqOutLowCutValue"))
+                    {
+                        parameters.FreqOutLowCutValue = Convert.ToDouble(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty)); 
+                    }
+                    else if (strTemp.Contains("ConfigCheckSum"))
+                    {
+                        parameters.ConfigCheckSum = Convert.ToInt32(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));   
+                    }
+                    else if (strTemp.Contains("PulseHigh"))
+                    {
+                        parameters.PulseHigh = Convert.ToInt32(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty)); 
+                    }
+                    else if (strTemp.Contains("PulseLow"))
+                    {
+                        parameters.PulseLow = Convert.ToInt32(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty)); 
+                    }
+                    else if (strTemp.Contains("NumPulse"))
+                    {
+                        parameters.NumPulse = Convert.ToInt32(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
+                    }
+                    else if (strTemp.Contains("TRepStart"))
+                    {
+                        parameters.TRepStart = Convert.ToInt32(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
+                    }
+                    else if (strTemp.Contains("TRepStop"))
+                    {
+                        parameters.TRepStop = Convert.ToInt32(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
+                    }
+                    else if (strTemp.Contains("NumBurst"))
+                    {
+                        parameters.NumBurst = Convert.ToInt32(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
+                    }
+                    else if (strTemp.Contains("NumMultipleBurst"))
+                    {
+                        parameters.NumMultipleBurst = Convert.ToInt32(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
+                    }
+                    else if (strTemp.Contains("SubstitutionMode"))
+                    {
+                        parameters.SubstitutionMode = Convert.ToInt32(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));  
+                    }
+                    else if (strTemp.Contains("SubstitutionParameters"))
+                    {
+                        int no = Convert.ToInt32(regx1.Match(strTemp).Groups[3].Value.Replace(",", string.Empty));
+                        parameters.SubstitutionParameters[no] = Convert.ToDouble(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
+                    }
+                    else if (strTemp.Contains("MeterFactor"))
+                    {
+                        parameters.MeterFactor = Convert.ToInt32(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
+                    }
+                    else if (strTemp.Contains("Begin Data CSV"))// to reach observation data part
+                    {
+                        // The parameter section ends here. The data rows are read separately from
+                        // the CSV file.
+                        break;
+                    }
+                }
+
+                if (ParametersArrived != null)
+                {
+                    ParametersArrived(parameters);
+                }
+            }
+            catch (Exception ex)
+            {
+                Logger.WriteException(ex);
+                // Rethrown so that LoadFile publishes a Result that matches the exception type.
+                throw;
+            }
+        }
+
+        /// <summary>
+        /// The first line is the header, and each later line becomes one observation matched column
+        /// by column. Values are used as they are, with no unit conversion.
+        /// </summary>
+        private void LoadCSVFile(string filename)
+        {
+            try
+            {
+                var oRd = new StreamReader(filename);
+                string[] valueString = new string[1];
+                string strTemp;
+                var monitor = true;
+                var isMoreProcess = true;
+                while ((strTemp = oRd.ReadLine()) != null)
+                {
+                    if (monitor)
+                    {
+                        valueString = strTemp.Split(new char[] { ',' });
+                        monitor = false;
+                    }
+                    else
+                    {
+                        var value = strTemp.Split(new char[] { ',' });
+                        // We process data that is fully read in.
+                        var obj = new UsObservation((ushort)5);
+                        for (var i = 0; i < value.Length; i++)
+                        {
+                            var numInt = (uint)0;
+                            var numTp = 0.0;
+                            isMoreProcess = true;
+                            // The "AVG" summary row ends processing of that row and is not raised.
+                            if (value[0].ToString().ToUpper() == "AVG")
+                            {
+                                isMoreProcess = false;
+                                break;
+                            }
+
+                            if (strTemp == string.Empty || strTemp == null)
+                            {
+                                isMoreProcess = false;
+                            }
+
+                            // Columns are matched by exact header text. Sample and efficiency
+                            // columns are read but not stored.
+                            if (valueString[i].ToString() == "Sample")
+                            {
+                            }
+                            else if (valueString[i].ToString() == "Number of Paths")
+                            {
+                                obj = new UsObservation(Convert.ToUInt16(value[i]));
+                                obj.NumPaths = Convert.ToUInt16(value[i]);
+                            }
+                            else if (valueString[i].ToString() == "Sample Rate")
+                            {
+                                uint.TryParse(value[i], out numInt);
+                                obj.SampRate = numInt;
+                            }
+                            else if (valueString[i].ToString() == "Number of valid samples path 1")
+                            {
+                                uint.TryParse(value[i], out numInt);
+                                obj.ValidSamples[0] = numInt;
+                            }
+                            else if (valueString[i].ToString() == "Number of valid samples path 2")
+                            {
+                                uint.TryParse(value[i], out numInt);
+                                obj.ValidSamples[1] = numInt;
+                            }
+                            else if (valueString[i].ToString() == "Number of valid samples path 3")
+                            {
+                                uint.TryParse(value[i], out numInt);
+                                obj.ValidSamples[2] = numInt;
+                            }
+                            else if (valueString[i].ToString() == "Number of valid samples path 4")
+                            {
+                                uint.TryParse(value[i], out numInt);
+                                obj.ValidSamples[3] = numInt;
+                            }
+                            else if (valueString[i].ToString() == "Number of valid samples path 5")
+                            {
+                                uint.TryParse(value[i], out numInt);
+                                obj.ValidSamples[4] = numInt;
+                            }
+                            else if (valueString[i].ToString() == "AGC level transducer A path 1")
+                            {
+                                uint.TryParse(value[i], out numInt);
+                                obj.AGCLevelA[0] = numInt;
+                            }
+                            else if (valueString[i].ToString() == "AGC level transducer A path 2")
+                            {
+                                uint.TryParse(value[i], out numInt);
+                                obj.AGCLevelA[1] = numInt;
+                            }
+                            else if (valueString[i].ToString() == "AGC level transducer A path 3")
+                            {
+                                uint.TryParse(value[i], out numInt);
+                                obj.AGCLevelA[2] = numInt;
+                            }
+                            else if (valueString[i].ToString() == "AGC level transducer A path 4")
+                            {
+                                uint.TryParse(value[i], out numInt);
+                                obj.AGCLevelA[3] = numInt;
+                            }
+                            else if (valueString[i].ToString() == "AGC level transducer A path 5")
+                            {
+                                uint.TryParse(value[i], out numInt);
+                                obj.AGCLevelA[4] = numInt;
+                            }
+                            else if (valueString[i].ToString() == "AGC level transducer B path 1")
+                            {
+                                uint.TryParse(value[i], out numInt);
+                                obj.AGCLevelB[0] = numInt;
+                            }
+                            else if (valueString[i].ToString() == "AGC level transducer B path 2")
+                            {
+                                uint.TryParse(value[i], out numInt);
+                                obj.AGCLevelB[1] = numInt;
+                            }
+                            else if (valueString[i].ToString() == "AGC level transducer B path 3")
+                            {
+                                uint.TryParse(value[i], out numInt);
+                                obj.AGCLevelB[2] = numInt;
+                            }
+                            else if (valueString[i].ToString() == "AGC level transducer B path 4")
+                            {
+                                uint.TryParse(value[i], out numInt);
+                                obj.AGCLevelB[3] = numInt;
+                            }
+                            else if (valueString[i].ToString() == "AGC level transducer B path 5")
+                            {
+                                uint.TryParse(value[i], out numInt);
+                                obj.AGCLevelB[4] = numInt;
+                            }
+                            else if (valueString[i].ToString() == "AGC limit transducer A path 1")
+                            {
+                                uint.TryParse(value[i], out numInt);
+                                obj.AGCLimitA[0] = numInt;
+                            }
+                            else if (valueString[i].ToString() == "AGC limit transducer A path 2")
+                            {
+                                uint.TryParse(value[i], out numInt);
+                                obj.AGCLimitA[1] = numInt;
+                            }
+                            else if (valueString[i].ToString() == "AGC limit transducer A path 3")
+                            {
+                                uint.TryParse(value[i], out numInt);
+                                obj.AGCLimitA[2] = numInt;
+                            }
+                            else if (valueString[i].ToString() == "AGC limit transducer A path 4")
+                            {
+                                uint.TryParse(value[i], out numInt);
+                                obj.AGCLimitA[3] = numInt;
+                            }
+                            else if (valueString[i].ToString() == "AGC limit transducer A path 5")
+                            {
+                                uint.TryParse(value[i], out numInt);
+                                obj.AGCLimitA[4] = numInt;
+                            }
+                            else if (valueString[i].ToString() == "AGC limit transducer B path 1")
+                            {
+                                uint.TryParse(value[i], out numInt);
+                                obj.AGCLimitB[0] = numInt;
+                            }
+                            else if (valueString[i].ToString() == "AGC limit transducer B path 2")
+                            {
+                                uint.TryParse(value[i], out numInt);
+                                obj.AGCLimitB[1] = numInt;
+                            }
+                            else if (valueString[i].ToString() == "AGC limit transducer B path 3")
+                            {
+                                uint.TryParse(value[i], out numInt);
+                                obj.AGCLimitB[2] = numInt;
+                            }
+                            else if (valueString[i].ToString() == "AGC limit transducer B path 4")
+                            {
+                                uint.TryParse(value[i], out numInt);
+                                obj.AGCLimitB[3] = numInt;
+                            }
+                            else if (valueString[i].ToString() == "AGC limit transducer B path 5")
+                            {
+                                uint.TryParse(value[i], out numInt);
+                                obj.AGCLimitB[4] = numInt;
+                            }
+                            else if (valueString[i].ToString() == "Gas velocity after profile correction")
+                            {
+                                double.TryParse(value[i], out numTp);
+                                obj.GasVel = numTp;
+                            }
+                            else if (valueString[i].ToString() == "Velocity of sound in path 1")
+                            {
+                                double.TryParse(value[i], out numTp);
+                                obj.SpeedOfSound[0] = numTp;
+                            }
+                            else if (valueString[i].ToString() == "Velocity of sound in path 2")
+                            {
+                                double.TryParse(value[i], out numTp);
+                                obj.SpeedOfSound[1] = numTp;
+                            }
+                            else if (valueString[i].ToString() == "Velocity of sound in path 3")
+                            {
+                                double.TryParse(value[i], out numTp);
+                                obj.SpeedOfSound[2] = numTp;
+                            }
+                            else if (valueString[i].ToString() == "Velocity of sound in path 4")
+                            {
+                                double.TryParse(value[i], out numTp);
+                                obj.SpeedOfSound[3] = numTp;
+                            }
+                            else if (valueString[i].ToString() == "Velocity of sound in path 5")
+                            {
+                                double.TryParse(value[i], out numTp);
+                                obj.SpeedOfSound[4] = numTp;
+                            }
+                            else if (valueString[i].ToString() == "Gas velocity in path 1")
+                            {
+                                double.TryParse(value[i], out numTp);
+                                obj.GasVelocity[0] = numTp;
+                            }
+                            else if (valueString[i].ToString() == "Gas velocity in path 2")
+                            {
+                                double.TryParse(value[i], out numTp);
+                                obj.GasVelocity[1] = numTp;
+                            }
+                            else if (valueString[i].ToString() == "Gas velocity in path 3")
+                            {
+                                double.TryParse(value[i], out numTp);
+                                obj.GasVelocity[2] = numTp;
+                            }
+                            else if (valueString[i].ToString() == "Gas velocity in path 4")
+                            {
+                                double.TryParse(value[i], out numTp);
+                                obj.GasVelocity[3] = numTp;
+                            }
+                            else if (valueString[i].ToString() == "Gas velocity in path 5")
+                            {
+                                double.TryParse(value[i], out numTp);
+                                obj.GasVelocity[4] = numTp;
+                            }
+                            else if (valueString[i].ToString() == "Diagnostic information for path 1")
+                            {
+                                uint.TryParse(value[i], out numInt);
+                                obj.DiagBits[0] = numInt;
+                            }
+                            else if (valueString[i].ToString() == "Diagnostic information for path 2")
+                            {
+                                uint.TryParse(value[i], out numInt);
+                                obj.DiagBits[1] = numInt;
+                            }
+                            else if (valueString[i].ToString() == "Diagnostic information for path 3")
+                            {
+                                uint.TryParse(value[i], out numInt);
+                                obj.DiagBits[2] = numInt;
+                            }
+                            else if (valueString[i].ToString() == "Diagnostic information for path 4")
+                            {
+                                uint.TryParse(value[i], out numInt);
+                                obj.DiagBits[3] = numInt;
+                            }
+                            else if (valueString[i].ToString() == "Diagnostic information for path 5")
+                            {
+                                uint.TryParse(value[i], out numInt);
+                                obj.DiagBits[4] = numInt;
+                            }
+                            else if (valueString[i].ToString() == "Calculated efficiency for path 1" ||
+                                     valueString[i].ToString() == "Calculated efficiency for path 2" ||
+                                     valueString[i].ToString() == "Calculated efficiency for path 3" ||
+                                     valueString[i].ToString() == "Calculated efficiency for path 4" ||
+                                     valueString[i].ToString() == "Calculated efficiency for path 5")
+                            {
+                            }
+                            else if (valueString[i].ToString() == "Line Flow Rate")
+                            {
+                                double.TryParse(value[i], out numTp);
+                                obj.LVFR = numTp;
+                            }
+                            else if (valueString[i].ToString() == "Temperature")
+                            {
+                                double.TryParse(value[i], out numTp);
+                                obj.TT = numTp;
+                            }
+                            else if (valueString[i].ToString() == "Pressure")
+                            {
+                                double.TryParse(value[i], out numTp);
+                                obj.PT = numTp;
+                            }
+                            else if (valueString[i].ToString() == "Swirl Angle")
+                            {
+                                double.TryParse(value[i], out numTp);
+                                obj.SwirlAngle = numTp;
+                            }
+                            else if (valueString[i].ToString() == "Speed of sound")
+                            {
+                                double.TryParse(value[i], out numTp);
+                                obj.SpdOfSnd = numTp;
+                            }
+                            else if (valueString[i].ToString() == "Observation Time")
+                            {
+                                // Convert.ToDateTime uses the thread's invariant culture, so the
+                                // date must be in a layout that culture accepts. Otherwise the
+                                // exception ends the whole load.
+                                obj.Date = Convert.ToDateTime(value[i]);
+                            }
+                        }
+                        // isMoreProcess reflects the last column checked, so a row that ends in an
+                        // empty value or that started with AVG is not raised.
+                        if ((ObservationArrived != null) && isMoreProcess)
+                        {
+                            ObservationArrived(obj);
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                Logger.WriteException(ex);
+                throw;
+            }
+        }
+        #endregion
+
+        #endregion
+
+        #region private helper methods
+
+        /// <summary>
+        /// Returns the first number in the text, including a sign and an exponent, or 0 when there
+        /// is none or it cannot be converted. For example, "Diameter: 0.3 m" gives 0.3.
+        /// </summary>
+        private static double GetNumber(string mTempString)
+        {
+            var num = 0.0;
+            try
+            {
+                Regex regx = new Regex(@"[-+]?(?:\b[0-9]+(?:\.[0-9]*)?|\.[0-9]+\b)(?:[eE][-+]?[0-9]+\b)?");
+                var match = regx.Match(mTempString);
+                num = match.Success ? Convert.ToDouble(match.Value) : 0;
+            }
+            catch (Exception ex)
+            {
+                Logger.WriteException(ex);
+            }
+            return num;
+        }
+
+
+        /// <summary>
+        /// Returns the text after the first number and one space. For example, "Lower Limit: 10
+        /// m3/h" gives "m3/h". It returns an empty string when there is no number.
+        /// </summary>
+        private static string GetUnit(string mTempString)
+        {
+            var strUnit = string.Empty;
+            try
+            {
+                Regex regx = new Regex(@"[-+]?(?:\b[0-9]+(?:\.[0-9]*)?|\.[0-9]+\b)(?:[eE][-+]?[0-9]+\b)?( )(.*)");
+                var match = regx.Match(mTempString);
+                strUnit = match.Groups[2].Value;
+            }
+            catch (Exception ex)
+            {
+                Logger.WriteException(ex);
+            }
+            return strUnit;
+        }
+
+
+        /// <summary>
+        /// Raise Result event
+        /// </summary>
+        /// <param name="eioResult"> Result enum.</param>
+        private void PublishResult(EProcessResult eioResult)
+        {
+            // The Result event may have no subscribers, in which case the outcome is dropped.
+            if (Result != null)
+            {
+                Result(eioResult);
+            }
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,54 @@
+using System;
+using System.Linq;
+using Melmeno.ModelInterface;
+using System.Runtime.Serialization.Formatters.Soap;
+using Melmeno.Common.SettingsData;
+using System.IO;
+using Melmeno.Common.Enums;
+using Melmeno.Common.DebugLog;
+using System.Runtime.Serialization.Formatters;
+
+namespace Melmeno.SettingsFileModel {
+    public class MSettingsFile : ISettings {
+        /// <summary>
+        /// Save settings to a file
+        /// </summary>
+        /// <param name="settings">Settings data</param>
+        /// <param name="path">file path</param>
+        public EProcessResult Save(Settings settings, string path) {
+            try {
+                FileStream fs = new FileStream(path, FileMode.Create, FileAccess.Write, FileShare.None);
+                SoapFormatter formatter = new SoapFormatter { TypeFormat = FormatterTypeStyle.XsdString };
+                formatter.Serialize(fs, settings);
+                fs.Close();
+                return EProcessResult.Success;
+            } catch (IOException ex) {
+                Logger.WriteException(ex);
+                return EProcessResult.Load_Save_FileException;
+            } catch (Exception ex) {
+                Logger.WriteException(ex);
+                return EProcessResult.Load_Save_Exception;
+            }
+        }
+
+        /// <summary>
+        /// Load settings from file
+        /// </summary>
+        /// <param name="path">file path</param>
+        public Settings Load(string path) {
+            try {
+                FileStream fs = new FileStream(path, FileMode.Open);
+                SoapFormatter formatter = new SoapFormatter { TypeFormat = FormatterTypeStyle.XsdString };
+                Settings settings = (Settings)formatter.Deserialize(fs);
+                fs.Close();
+                return settings;
+            } catch (IOException ex) {
+                Logger.WriteException(ex);
+                return null;
+            } catch (Exception ex) {
+                Logger.WriteException(ex);
+                return null;
+            }
+        }
+    }
+}
