@@ -129,8 +129,8 @@ namespace Melmeno.Common.ProcessData
                     switch (oldUnit)
                     {
                         case EMeasurementUnits.ImperialGauge:
-                            this.BasePressure = ToImperial.PsiaToPsig(this.BasePressure, atmosPressure);
-                            this.ProcessPressure = ToImperial.PsiaToPsig(this.ProcessPressure, atmosPressure);
+                            this.BasePressure = ToImperial.PsigToPsia(this.BasePressure, atmosPressure);
+                            this.ProcessPressure = ToImperial.PsigToPsia(this.ProcessPressure, atmosPressure);
                             break;
                         case EMeasurementUnits.Metric:
                             this.BaseTemperature = ToImperial.CelciusToFahrenheit(this.BaseTemperature);
