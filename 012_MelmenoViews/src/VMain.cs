@@ -97,6 +97,8 @@ namespace Melmeno.Views
                 Assembly a = Assembly.LoadFrom(@"Midafen.Styles.dll");
                 ResourceDictionary dictStyles = new ResourceDictionary();
                 dictStyles.Source = new Uri("pack://application:,,,/Midafen.Styles;component/Styles.xaml");
+                // Every window the service shows takes this dictionary as its resources.
+                ViewService.Instance.Resources = dictStyles;
             }
             catch (Exception e)
             {
