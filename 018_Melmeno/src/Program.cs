@@ -25,7 +25,9 @@ namespace Melmeno
             var application = new Application { ShutdownMode = ShutdownMode.OnMainWindowClose };
             application.Startup += (sender, e) =>
             {
-                // LANGUAGE SETUP (pending i3)
+                // Every view's language manager reads the Languages folder next to
+                // Midafen.Languages.dll and keeps the files whose root element is this name.
+                ViewBase.LanguageIdentification = LanguageIdentification;
 
                 ViewService.Instance.AddView(Melmeno.Common.Enums.Views.Main, typeof(VMain));
                 ViewService.Instance.AddView(Melmeno.Common.Enums.Views.Settings, typeof(VSettings));
