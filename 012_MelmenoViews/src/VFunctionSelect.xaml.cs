@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Windows;
 using System.Windows.Data;
 using Midafen.MVVM;
 
@@ -11,6 +12,14 @@ namespace Melmeno.Views
         {
             // This loads the two radio buttons declared in the XAML and does no other setup.
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// The inherited DataContext is VMain's view model, which translates with VMain's language
+        /// manager (the one the Language menu switches); this nested view does not hand on its own.
+        /// </summary>
+        protected override void OnDataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
         }
     }
 
