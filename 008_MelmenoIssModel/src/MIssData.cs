@@ -15,6 +15,7 @@ namespace Melmeno.IssModel
     using Melmeno.ModelInterface;
     using Timer=System.Timers.Timer;
     using ElapsedEventArgs=System.Timers.ElapsedEventArgs;
+    using DebugLog = Common.DebugLog;
     using Enums = Common.Enums;
     using Settings = Common.SettingsData.Settings;
     using UsControl = Common.USMData.UsControl;
@@ -125,7 +126,7 @@ namespace Melmeno.IssModel
             TimesUp = false;
             // AllParameterTags is raised only from MelmeNoClientNewTagValue. This subscription
             // makes that single raise publish the parameter set and the
-            // CollectorDataParametersPublished result.
+            // IssEngineParametersArrived result.
             AllParameterTags += AllParameterTagsReceived;
         }
 
@@ -138,9 +139,9 @@ namespace Melmeno.IssModel
             {
                 mUpdateRate = mAppliedSetting.UpdateRate;
                 mMeasurementUnit = mAppliedSetting.Unit;
-                // Unit conversion is skipped only for EIO_Score. Every other unit sends the raw
-                // tag values through UnitConverter.Switch in the tag handlers.
-                mSwitchUnit = mMeasurementUnit != Enums.EMeasurementUnits.EIO_Score;
+                // Unit conversion is skipped only for Metric, the meter's own units. Every other
+                // unit sends the raw tag values through UnitConverter.Switch in the tag handlers.
+                mSwitchUnit = mMeasurementUnit != Enums.EMeasurementUnits.Metric;
 
                 //Allow a maximum of 30 seconds to collect all needed data.
                 mDataCollectTimer = new Timer(mUpdateRate * 1000)
@@ -193,9 +194,9 @@ namespace Melmeno.IssModel
                 // This flag is reset so that a later cycle can publish the parameter set again.
                 mAllParameterTags = false;
 
-                // Subscribers get CollectorStopped only if every step above succeeded. An
+                // Subscribers get IssEngineDisconnected only if every step above succeeded. An
                 // exception skips this line, because it is only logged.
-                PublishResult(Enums.EProcessResult.CollectorStopped);
+                PublishResult(Enums.EProcessResult.IssEngineDisconnected);
             }
             catch (Exception e)
             {
@@ -252,7 +253,7 @@ namespace Melmeno.IssModel
                 if(ParametersArrived != null)
                 {
                     ParametersArrived(mDeviceParameters); //publish parameter value list
-                    PublishResult(Enums.EProcessResult.CollectorDataParametersPublished);
+                    PublishResult(Enums.EProcessResult.IssEngineParametersArrived);
                 }
             }
             catch (Exception ex)
@@ -274,9 +275,9 @@ namespace Melmeno.IssModel
                 DeviceDefinition _device = new DeviceDefinition();
 
                 char parityChar;
-                // Parity is passed to the device settings string as a single letter. Any
-                // unrecognised text, including a different letter case, falls back to 'n'.
-                switch (mAppliedSetting.ParityChar)
+                // Parity is passed to the device settings string as a single letter, whatever the
+                // letter case of the setting ("Even" gives 'e'). Unrecognised text falls back to 'n'.
+                switch (mAppliedSetting.ParityChar?.ToLowerInvariant())
                 {
                     case "even": parityChar = 'e'; break;
                     case "odd": parityChar = 'o'; break;
@@ -302,7 +303,7 @@ namespace Melmeno.IssModel
                     // Serial settings string, port first and then baud, parity, data bits and stop
                     // bits. For example, COM1 at 9600 baud with no parity, 8 data bits and 1 stop
                     // bit gives "COM1:9600,n,8,1".
-                    _device.Settings = $"{mAppliedSetting.SelectedPort}:{mAppliedSetting.BaudRate},{parityChar},{mAppliedSetting.DataBits},{mAppliedSetting.SelectedStopBits}";
+                    _device.Settings = FormattableString.Invariant($"{mAppliedSetting.SelectedPort}:{mAppliedSetting.BaudRate},{parityChar},{mAppliedSetting.DataBits},{mAppliedSetting.SelectedStopBits}");
                 }
                 else if (mAppliedSetting.Protocol.Equals("modbus", StringComparison.CurrentCultureIgnoreCase))
                 {
@@ -315,7 +316,7 @@ namespace Melmeno.IssModel
                     _device.DeviceName = "US1";
                     _device.DeviceId = mAppliedSetting.DeviceId;
                     _device.Options = "deviceaddress=" + mAppliedSetting.DeviceId;
-                    _device.Settings = $"{mAppliedSetting.SelectedPort}:{mAppliedSetting.BaudRate},{parityChar},{mAppliedSetting.DataBits},{mAppliedSetting.SelectedStopBits}";
+                    _device.Settings = FormattableString.Invariant($"{mAppliedSetting.SelectedPort}:{mAppliedSetting.BaudRate},{parityChar},{mAppliedSetting.DataBits},{mAppliedSetting.SelectedStopBits}");
                 }
 
                 // The tag base and poll blocks come from the protocol folder chosen above, so both
@@ -685,6 +686,11 @@ namespace Melmeno.IssModel
                     {
                         mDeviceParameters.Control = GetUintFromTag(isstag as IssTag);
                     };
+                IssTag tagConfigCheckSum = mCommManager.Tags[ETags.US_ConfigCheckSum.ToString()];
+                tagConfigCheckSum.TagValueChanged += delegate(object isstag, object prevVal)
+                    {
+                        mDeviceParameters.ConfigCheckSum = GetIntFromTag(isstag as IssTag);
+                    };
                 IssTag tagDetThreshold = mCommManager.Tags[ETags.US_DetThreshold.ToString()];
                 tagDetThreshold.TagValueChanged += delegate(object isstag, object prevVal)
                     {
@@ -728,7 +734,7 @@ namespace Melmeno.IssModel
                 tagDiameter.TagValueChanged += delegate(object isstag, object prevVal)
                     {
                         // The diameter is a length and is converted only when a unit other than
-                        // EIO_Score was chosen.
+                        // Metric was chosen.
                         mDeviceParameters.Diameter = mSwitchUnit
                                                          ? UnitConverter.Switch(GetDoubleFromTag(isstag as IssTag),
                                                                                 mMeasurementUnit,
@@ -741,7 +747,7 @@ namespace Melmeno.IssModel
                         mDeviceParameters.VosLowLimit = mSwitchUnit
                                                             ? UnitConverter.Switch(GetDoubleFromTag(isstag as IssTag),
                                                                                    mMeasurementUnit,
-                                                                                   Enums.EMeasurementTypes.Speed)
+                                                                                   Enums.EMeasurementTypes.Velocity)
                                                             : GetDoubleFromTag(isstag as IssTag);
                     };
                 IssTag tagVosHighLimit = mCommManager.Tags[ETags.US_VosHighLimit.ToString()];
@@ -750,7 +756,7 @@ namespace Melmeno.IssModel
                         mDeviceParameters.VosHighLimit = mSwitchUnit
                                                              ? UnitConverter.Switch(GetDoubleFromTag(isstag as IssTag),
                                                                                     mMeasurementUnit,
-                                                                                    Enums.EMeasurementTypes.Speed)
+                                                                                    Enums.EMeasurementTypes.Velocity)
                                                              : GetDoubleFromTag(isstag as IssTag);
                     };
                 IssTag tagGasVelocityLowLimit = mCommManager.Tags[ETags.US_GasVelocityLowLimit.ToString()];
@@ -760,7 +766,7 @@ namespace Melmeno.IssModel
                                                                     ? UnitConverter.Switch(
                                                                         GetDoubleFromTag(isstag as IssTag),
                                                                         mMeasurementUnit,
-                                                                        Enums.EMeasurementTypes.Speed)
+                                                                        Enums.EMeasurementTypes.Velocity)
                                                                     : GetDoubleFromTag(isstag as IssTag);
                     };
                 IssTag tagGasVelocityHighLimit = mCommManager.Tags[ETags.US_GasVelocityHighLimit.ToString()];
@@ -770,7 +776,7 @@ namespace Melmeno.IssModel
                                                                      ? UnitConverter.Switch(
                                                                          GetDoubleFromTag(isstag as IssTag),
                                                                          mMeasurementUnit,
-                                                                         Enums.EMeasurementTypes.Speed)
+                                                                         Enums.EMeasurementTypes.Velocity)
                                                                      : GetDoubleFromTag(isstag as IssTag);
                     };
                 IssTag tagSampleRateSet = mCommManager.Tags[ETags.US_SampleRateSet.ToString()];
@@ -819,7 +825,7 @@ namespace Melmeno.IssModel
                         mDeviceParameters.Threshold = mSwitchUnit
                                                           ? UnitConverter.Switch(GetDoubleFromTag(isstag as IssTag),
                                                                                  mMeasurementUnit,
-                                                                                 Enums.EMeasurementTypes.Speed)
+                                                                                 Enums.EMeasurementTypes.Velocity)
                                                           : GetDoubleFromTag(isstag as IssTag);
                     };
                 IssTag tagCurrOutSelect = mCommManager.Tags[ETags.US_CurrOutSelect.ToString()];
@@ -1226,7 +1232,7 @@ namespace Melmeno.IssModel
                         mDeviceObservation.SpdOfSnd = mSwitchUnit
                                                           ? UnitConverter.Switch(
                                                               GetDoubleFromTag(isstag as IssTag, true),
-                                                              mMeasurementUnit, Enums.EMeasurementTypes.Speed)
+                                                              mMeasurementUnit, Enums.EMeasurementTypes.Velocity)
                                                           : GetDoubleFromTag(isstag as IssTag, true);
                     };
                 IssTag tagGasVel = mCommManager.Tags[ETags.US_GasVel.ToString()];
@@ -1235,7 +1241,7 @@ namespace Melmeno.IssModel
                         mDeviceObservation.GasVel = mSwitchUnit
                                                         ? UnitConverter.Switch(GetDoubleFromTag(isstag as IssTag, true),
                                                                                mMeasurementUnit,
-                                                                               Enums.EMeasurementTypes.Speed)
+                                                                               Enums.EMeasurementTypes.Velocity)
                                                         : GetDoubleFromTag(isstag as IssTag, true);
                     };
                 IssTag tagBFR = mCommManager.Tags[ETags.US_BFR.ToString()];
@@ -1500,7 +1506,7 @@ namespace Melmeno.IssModel
                                                                     ? UnitConverter.Switch(
                                                                         GetDoubleFromTag(isstag as IssTag, true),
                                                                         mMeasurementUnit,
-                                                                        Enums.EMeasurementTypes.Speed)
+                                                                        Enums.EMeasurementTypes.Velocity)
                                                                     : GetDoubleFromTag(isstag as IssTag, true);
                     };
                 IssTag tagVpp21 = mCommManager.Tags[ETags.US_Vpp21.ToString()];
@@ -1511,7 +1517,7 @@ namespace Melmeno.IssModel
                                                                     ? UnitConverter.Switch(
                                                                         GetDoubleFromTag(isstag as IssTag, true),
                                                                         mMeasurementUnit,
-                                                                        Enums.EMeasurementTypes.Speed)
+                                                                        Enums.EMeasurementTypes.Velocity)
                                                                     : GetDoubleFromTag(isstag as IssTag, true);
                     };
                 IssTag tagVpp31 = mCommManager.Tags[ETags.US_Vpp31.ToString()];
@@ -1522,7 +1528,7 @@ namespace Melmeno.IssModel
                                                                     ? UnitConverter.Switch(
                                                                         GetDoubleFromTag(isstag as IssTag, true),
                                                                         mMeasurementUnit,
-                                                                        Enums.EMeasurementTypes.Speed)
+                                                                        Enums.EMeasurementTypes.Velocity)
                                                                     : GetDoubleFromTag(isstag as IssTag, true);
                     };
                 IssTag tagVpp41 = mCommManager.Tags[ETags.US_Vpp41.ToString()];
@@ -1533,7 +1539,7 @@ namespace Melmeno.IssModel
                                                                     ? UnitConverter.Switch(
                                                                         GetDoubleFromTag(isstag as IssTag, true),
                                                                         mMeasurementUnit,
-                                                                        Enums.EMeasurementTypes.Speed)
+                                                                        Enums.EMeasurementTypes.Velocity)
                                                                     : GetDoubleFromTag(isstag as IssTag, true);
                     };
                 IssTag tagVpp51 = mCommManager.Tags[ETags.US_Vpp51.ToString()];
@@ -1544,7 +1550,7 @@ namespace Melmeno.IssModel
                                                                     ? UnitConverter.Switch(
                                                                         GetDoubleFromTag(isstag as IssTag, true),
                                                                         mMeasurementUnit,
-                                                                        Enums.EMeasurementTypes.Speed)
+                                                                        Enums.EMeasurementTypes.Velocity)
                                                                     : GetDoubleFromTag(isstag as IssTag, true);
                     };
 
@@ -1556,7 +1562,7 @@ namespace Melmeno.IssModel
                                                                      ? UnitConverter.Switch(
                                                                          GetDoubleFromTag(isstag as IssTag, true),
                                                                          mMeasurementUnit,
-                                                                         Enums.EMeasurementTypes.Speed)
+                                                                         Enums.EMeasurementTypes.Velocity)
                                                                      : GetDoubleFromTag(isstag as IssTag, true);
                     };
                 IssTag tagCpp21 = mCommManager.Tags[ETags.US_Cpp21.ToString()];
@@ -1567,7 +1573,7 @@ namespace Melmeno.IssModel
                                                                      ? UnitConverter.Switch(
                                                                          GetDoubleFromTag(isstag as IssTag, true),
                                                                          mMeasurementUnit,
-                                                                         Enums.EMeasurementTypes.Speed)
+                                                                         Enums.EMeasurementTypes.Velocity)
                                                                      : GetDoubleFromTag(isstag as IssTag, true);
                     };
                 IssTag tagCpp31 = mCommManager.Tags[ETags.US_Cpp31.ToString()];
@@ -1578,7 +1584,7 @@ namespace Melmeno.IssModel
                                                                      ? UnitConverter.Switch(
                                                                          GetDoubleFromTag(isstag as IssTag, true),
                                                                          mMeasurementUnit,
-                                                                         Enums.EMeasurementTypes.Speed)
+                                                                         Enums.EMeasurementTypes.Velocity)
                                                                      : GetDoubleFromTag(isstag as IssTag, true);
                     };
                 IssTag tagCpp41 = mCommManager.Tags[ETags.US_Cpp41.ToString()];
@@ -1589,7 +1595,7 @@ namespace Melmeno.IssModel
                                                                      ? UnitConverter.Switch(
                                                                          GetDoubleFromTag(isstag as IssTag, true),
                                                                          mMeasurementUnit,
-                                                                         Enums.EMeasurementTypes.Speed)
+                                                                         Enums.EMeasurementTypes.Velocity)
                                                                      : GetDoubleFromTag(isstag as IssTag, true);
                     };
                 IssTag tagCpp51 = mCommManager.Tags[ETags.US_Cpp51.ToString()];
@@ -1600,7 +1606,7 @@ namespace Melmeno.IssModel
                                                                      ? UnitConverter.Switch(
                                                                          GetDoubleFromTag(isstag as IssTag, true),
                                                                          mMeasurementUnit,
-                                                                         Enums.EMeasurementTypes.Speed)
+                                                                         Enums.EMeasurementTypes.Velocity)
                                                                      : GetDoubleFromTag(isstag as IssTag, true);
                     };
 
@@ -1678,6 +1684,13 @@ namespace Melmeno.IssModel
                         IssTag tag = isstag as IssTag;
                         if (tag != null)
                             mDeviceParameters.NumBurst = GetIntFromTag(tag);
+                    };
+                IssTag tagNumMultipleBurst = mCommManager.Tags[ETags.US_NumMultipleBurst.ToString()];
+                tagNumMultipleBurst.TagValueChanged += delegate(object isstag, object prevVal)
+                    {
+                        IssTag tag = isstag as IssTag;
+                        if (tag != null)
+                            mDeviceParameters.NumMultipleBurst = GetIntFromTag(tag);
                     };
                 IssTag tagSubstitutionMode = mCommManager.Tags[ETags.US_SubstitutionMode.ToString()];
                 tagSubstitutionMode.TagValueChanged += delegate(object isstag, object prevVal)

@@ -8,7 +8,11 @@ namespace Melmeno.Common.Enums
         /// <summary>
         /// Kinds of quantity a unit conversion applies to.
         /// </summary>
-        Length, Distance, Velocity, Density, Viscosity, Pressure, Temperature, Flow, Volume
+        Length, Distance, Velocity, Density, Viscosity, Pressure, Temperature, Flow, Volume,
+        /// <summary>
+        /// Time per distance (s/m, s/ft), the inverse of a velocity.
+        /// </summary>
+        ReciprocalSpeed
     }
 
     /// <summary>

@@ -88,6 +88,17 @@ namespace Melmeno.Common.Maths
                     }
                     return ToImperial.MeterCubedToGallons(value);
 
+                // MIssData converts the meter's AccVF_F/AccVF_R values and their errors as
+                // reciprocal speeds, a time per distance (s/m, s/ft). Its factor is the inverse of
+                // Velocity's, so Velocity's two conversions swap here: 1 s/ft is 3.2808 s/m and
+                // 1 s/m is 0.3048 s/ft. Nothing is divided, so 0 stays 0 and NaN stays NaN.
+                case EMeasurementTypes.ReciprocalSpeed:
+                    if (units == EMeasurementUnits.Metric)
+                    {
+                        return ToImperial.MeterToFeet(value);
+                    }
+                    return ToMetric.FeetToMeter(value);
+
                 // Measurement types with no case here, such as Angle or Percentage, return 0.0 and
                 // not the input value, so callers must not send them here expecting them to pass
                 // through.
