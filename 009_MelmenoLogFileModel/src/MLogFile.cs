@@ -63,7 +63,7 @@ namespace Melmeno.LogFileModel
         /// <summary>
         /// Checks the file name, then starts LoadFile on a fresh background thread. A null name
         /// gets past the empty check and fails in File.Exists or later. Any exception raised while
-        /// starting is reported as NotStart instead of being thrown to the caller.
+        /// starting is reported as LogFileConnectFailed instead of being thrown to the caller.
         /// </summary>
         public void ConnectionStart()
         {
@@ -74,7 +74,7 @@ namespace Melmeno.LogFileModel
                 mUnit = mAppliedSetting.Unit;
                 if (mLogFileName == string.Empty)
                 {
-                    PublishResult(EProcessResult.NameEmpty);
+                    PublishResult(EProcessResult.EmptyFileName);
                     return;
                 }
                 if (!File.Exists(mLogFileName))
@@ -84,7 +84,7 @@ namespace Melmeno.LogFileModel
                 }
 
                 // Only one loader may run at a time. A replay still in progress is aborted, and
-                // its thread then reports UserStop before the new one starts.
+                // its thread then reports ThreadAborted before the new one starts.
                 if (mCollectData != null && mCollectData.IsAlive)
                 {
                     mCollectData.Abort();
@@ -98,12 +98,12 @@ namespace Melmeno.LogFileModel
             catch (Exception oEx)
             {
                 Logger.WriteException(oEx);
-                PublishResult(EProcessResult.NotStart);
+                PublishResult(EProcessResult.LogFileConnectFailed);
             }
         }
 
         /// <summary>
-        /// Aborting the loader makes it publish UserStop from its ThreadAbortException handler.
+        /// Aborting the loader makes it publish ThreadAborted from its ThreadAbortException handler.
         /// Calling this when nothing is running does nothing.
         /// </summary>
         public void ConnectionStop()
@@ -142,10 +142,11 @@ namespace Melmeno.LogFileModel
             var isNeedUnitConvert = false;
             var number = 0;
             var monitorPathLine = false;
-            // Serves both as the section marker that tells apart the repeated "Lower Limit:",
-            // "Upper Limit:" and "pN:" labels, and as the line that follows InstrumentType, which
-            // the path regex reads later.
+            // The section marker that tells apart the repeated "Lower Limit:", "Upper Limit:" and
+            // "pN:" labels.
             var numbeOfLine = string.Empty;
+            // The meter-model line that follows InstrumentType, which the path regex reads later.
+            var meterModelLine = string.Empty;
             var valueKeyPair = new List<KeyValuePair<int, string>>();
             var isSubstitution = false;
             StreamReader oRd = null;
@@ -175,25 +176,25 @@ namespace Melmeno.LogFileModel
                         {
                             File.Delete(datFile);
                         }
-                        // The converter takes unit code 0 for English and 1 otherwise. A negative
+                        // The converter takes unit code 0 for Metric and 1 otherwise. A negative
                         // return means conversion failed, and then no output file name is used.
-                        long lRes = ConvertLogFiles(mLogFileName, datFile, "Uniform.dbx", mUnit == EMeasurementUnits.English ? 0 : 1, "Melmeno", "3.0");
+                        long lRes = ConvertLogFiles(mLogFileName, datFile, "Uniform.dbx", mUnit == EMeasurementUnits.Metric ? 0 : 1, "Melmeno", "3.0");
 
                         fileName = lRes >= 0 ? datFile : string.Empty;
 
                         // File.Exists on an empty name returns false, so a failed conversion ends
-                        // here with FileNoValid.
+                        // here with InvalidData.
                         if (!File.Exists(fileName))
                         {
-                            PublishResult(EProcessResult.FileNoValid);
-                            // The abort is caught below as ThreadAbortException, so UserStop is
-                            // also published after FileNoValid.
+                            PublishResult(EProcessResult.InvalidData);
+                            // The abort is caught below as ThreadAbortException, so ThreadAborted is
+                            // also published after InvalidData.
                             Thread.CurrentThread.Abort();
                         }
                     }
                     else
                     {
-                        PublishResult(EProcessResult.FileDbxNotFound);
+                        PublishResult(EProcessResult.RequiredFilesNotFound);
                         Thread.CurrentThread.Abort();
                         return;
                     }
@@ -208,7 +209,7 @@ namespace Melmeno.LogFileModel
                 // below turn their errors into a Result.
                 if (fileName.Contains(".csv"))
                 {
-                    var fileBinary = Path.ChangeExtension(fileName, Constants.FilesInfo.ReportDatFileExtention);
+                    var fileBinary = Path.ChangeExtension(fileName, Melmeno.Common.Constants.FilesInfo.ReportDatFileExtention);
                     LoadDatFile(fileBinary);
                     LoadCSVFile(fileName);
                 }
@@ -233,7 +234,7 @@ namespace Melmeno.LogFileModel
                             }
                             else if (sString.IndexOf(">") >= 0 && sLastString.Contains("InstrumentType:"))
                             {
-                                numbeOfLine = sString;
+                                meterModelLine = sString;
                             }
                             else if (sString.IndexOf("UNIFORM point-to-point") >= 0)
                             {
@@ -329,11 +330,11 @@ namespace Melmeno.LogFileModel
                             {
                                 if (sString.IndexOf(" m") >= 0)
                                 {
-                                    isNeedUnitConvert = parameters.Unit != EMeasurementUnits.English;
+                                    isNeedUnitConvert = parameters.Unit != EMeasurementUnits.Metric;
                                 }
                                 else if (sString.IndexOf("Inch") >= 0)
                                 {
-                                    isNeedUnitConvert = parameters.Unit == EMeasurementUnits.English;
+                                    isNeedUnitConvert = parameters.Unit == EMeasurementUnits.Metric;
                                 }
                                 
                                 parameters.Diameter = GetNumber(sString);
@@ -382,25 +383,25 @@ namespace Melmeno.LogFileModel
                             else if (sString.IndexOf("Lower Limit:") >= 0 && numbeOfLine == "GASRange")
                             {
                                 double number1 = GetNumber(sString);
-                                number1 = isNeedUnitConvert ? UnitConverter.Switch(number1, parameters.Unit, EMeasurementTypes.SpeedOfSound) : number1;
+                                number1 = isNeedUnitConvert ? UnitConverter.Switch(number1, parameters.Unit, EMeasurementTypes.Velocity) : number1;
                                 parameters.GasVelocityLowLimit = number1;
                             }
                             else if (sString.IndexOf("Upper Limit:") >= 0 && numbeOfLine == "GASRange")
                             {
                                 double number1 = GetNumber(sString);
-                                number1 = isNeedUnitConvert ? UnitConverter.Switch(number1, parameters.Unit, EMeasurementTypes.SpeedOfSound) : number1;
+                                number1 = isNeedUnitConvert ? UnitConverter.Switch(number1, parameters.Unit, EMeasurementTypes.Velocity) : number1;
                                 parameters.GasVelocityHighLimit = number1;
                             }
                             else if (sString.IndexOf("Lower Limit:") >= 0 && numbeOfLine == "VOSRange")
                             {
                                 double number1 = GetNumber(sString);
-                                number1 = isNeedUnitConvert ? UnitConverter.Switch(number1, parameters.Unit, EMeasurementTypes.SpeedOfSound) : number1;
+                                number1 = isNeedUnitConvert ? UnitConverter.Switch(number1, parameters.Unit, EMeasurementTypes.Velocity) : number1;
                                 parameters.VosLowLimit = number1;
                             }
                             else if (sString.IndexOf("Upper Limit:") >= 0 && numbeOfLine == "VOSRange")
                             {
                                 double number1 = GetNumber(sString);
-                                number1 = isNeedUnitConvert ? UnitConverter.Switch(number1, parameters.Unit, EMeasurementTypes.SpeedOfSound) : number1;
+                                number1 = isNeedUnitConvert ? UnitConverter.Switch(number1, parameters.Unit, EMeasurementTypes.Velocity) : number1;
                                 parameters.VosHighLimit = number1;
                             }
                             else if (sString.IndexOf("Sample Rate:") >= 0)
@@ -655,14 +656,14 @@ namespace Melmeno.LogFileModel
                                 // whatever follows the number and a space.
                                 double number1 = GetNumber(sString);
                                 string unit = GetUnit(sString);
-                                number1 = isNeedUnitConvert ? UnitConverter.Switch(number1, parameters.Unit, EMeasurementTypes.FlowRate) : number1;
+                                number1 = isNeedUnitConvert ? UnitConverter.Switch(number1, parameters.Unit, EMeasurementTypes.Flow) : number1;
                                 parameters.FreqOutUnit = unit;
                                 parameters.FreqOutLowValue = number1;
                             }
                             else if (sString.IndexOf("Upper Limit:") >= 0 && numbeOfLine == "VFlow")
                             {
                                 double number1 = GetNumber(sString);
-                                number1 = isNeedUnitConvert ? UnitConverter.Switch(number1, parameters.Unit, EMeasurementTypes.FlowRate) : number1;
+                                number1 = isNeedUnitConvert ? UnitConverter.Switch(number1, parameters.Unit, EMeasurementTypes.Flow) : number1;
                                 parameters.FreqOutHighValue = number1;
                             }
                             else if (sString.IndexOf("Lower Limit:") >= 0 && numbeOfLine == "FRange")
@@ -680,12 +681,16 @@ namespace Melmeno.LogFileModel
                             else if (sString.IndexOf("Meter Factor:") >= 0)
                             {
                                 double number1 = GetNumber(sString);
-                                number1 = isNeedUnitConvert ? UnitConverter.Switch(number1, parameters.Unit, EMeasurementTypes.SpeedOfSound) : number1;
+                                number1 = isNeedUnitConvert ? UnitConverter.Switch(number1, parameters.Unit, EMeasurementTypes.Velocity) : number1;
                                 parameters.MeterFactor = number1;
                             }
                             else if (sString.IndexOf("Column  Item") >= 0)
                             {
                                 monitorPathLine = true;
+                                if (ControlsArrived != null)
+                                {
+                                    ControlsArrived(usControl);
+                                }
 
                                 // Parameters are only finalized and raised when someone is
                                 // subscribed. The path remap below therefore runs only in that
@@ -702,9 +707,9 @@ namespace Melmeno.LogFileModel
                                     if (an.Length == 0 && sn.Length == 0)
                                     {
                                         var regex = new Regex(@"^(.*)(Q.Sonic)(\s)*(-)(\s)*([0-9])(.*)$");
-                                        if (regex.IsMatch(numbeOfLine))
+                                        if (regex.IsMatch(meterModelLine))
                                         {
-                                            var match = regex.Match(numbeOfLine);
+                                            var match = regex.Match(meterModelLine);
                                             intApCount = Convert.ToInt32(match.Groups[6].Value);
                                         }
 
@@ -770,10 +775,10 @@ namespace Melmeno.LogFileModel
                                 sString = sString.Replace("Log opened:", string.Empty);
                                 sString = sString.Trim();
                                 // The expected date layout depends on the unit setting. The
-                                // English layout puts the weekday first and the metric one puts
+                                // Metric layout puts the weekday first and the imperial one puts
                                 // the month first. A line in the other layout fails to parse and
                                 // leaves the time unset.
-                                var fmt = parameters.Unit == EMeasurementUnits.English ? "dddd MMMM dd HH:mm:ss yyyy" : "MMMM dddd dd HH:mm:ss yyyy";
+                                var fmt = parameters.Unit == EMeasurementUnits.Metric ? "dddd MMMM dd HH:mm:ss yyyy" : "MMMM dddd dd HH:mm:ss yyyy";
                                 if (DateTime.TryParseExact(sString, fmt, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AllowWhiteSpaces, out objUnixTime))
                                 {
                                     isHaveUnixTime = true;
@@ -837,17 +842,17 @@ namespace Melmeno.LogFileModel
                                             case "V.o.S.; [m/s]":
                                             case "V.o.S.; [ft/s]":
                                                 double.TryParse(s1[no], out numTp);
-                                                obj.SpdOfSnd = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.SpeedOfSound) : numTp;
+                                                obj.SpdOfSnd = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.Velocity) : numTp;
                                                 break;
                                             case "Gas Velocity; [m/s]":
                                             case "Gas Velocity; [ft/s]":
                                                 double.TryParse(s1[no], out numTp);
-                                                obj.GasVel = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.SpeedOfSound) : numTp;
+                                                obj.GasVel = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.Velocity) : numTp;
                                                 break;
                                             case "Vol. Flow (Line Cond.); [m3/h]":
                                             case "Vol. Flow (Line Cond.); [CFH]":
                                                 double.TryParse(s1[no], out numTp);
-                                                obj.LVFR = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.FlowRate) : numTp;
+                                                obj.LVFR = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.Flow) : numTp;
                                                 break;
                                             case "SwirlAngle; [deg]":
                                                 double.TryParse(s1[no], out numTp);
@@ -866,7 +871,7 @@ namespace Melmeno.LogFileModel
                                             case "Vol. Flow (Base Cond.); [m3/h]":
                                             case "Vol. Flow (Base Cond.); [CFH]":
                                                 double.TryParse(s1[no], out numTp);
-                                                obj.BFR = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.FlowRate) : numTp;
+                                                obj.BFR = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.Flow) : numTp;
                                                 break;
 
                                             case "AGC Level (Trd.A) path 1":
@@ -952,52 +957,52 @@ namespace Melmeno.LogFileModel
                                             case "V.o.S. path 1; [m/s]":
                                             case "V.o.S. path 1; [ft/s]":
                                                 double.TryParse(s1[no], out numTp);
-                                                obj.SpeedOfSound[0] = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.SpeedOfSound) : numTp;
+                                                obj.SpeedOfSound[0] = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.Velocity) : numTp;
                                                 break;
                                             case "V.o.S. path 2; [m/s]":
                                             case "V.o.S. path 2; [ft/s]":
                                                 double.TryParse(s1[no], out numTp);
-                                                obj.SpeedOfSound[1] = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.SpeedOfSound) : numTp;
+                                                obj.SpeedOfSound[1] = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.Velocity) : numTp;
                                                 break;
                                             case "V.o.S. path 3; [m/s]":
                                             case "V.o.S. path 3; [ft/s]":
                                                 double.TryParse(s1[no], out numTp);
-                                                obj.SpeedOfSound[2] = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.SpeedOfSound) : numTp;
+                                                obj.SpeedOfSound[2] = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.Velocity) : numTp;
                                                 break;
                                             case "V.o.S. path 4; [m/s]":
                                             case "V.o.S. path 4; [ft/s]":
                                                 double.TryParse(s1[no], out numTp);
-                                                obj.SpeedOfSound[3] = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.SpeedOfSound) : numTp;
+                                                obj.SpeedOfSound[3] = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.Velocity) : numTp;
                                                 break;
                                             case "V.o.S. path 5; [m/s]":
                                             case "V.o.S. path 5; [ft/s]":
                                                 double.TryParse(s1[no], out numTp);
-                                                obj.SpeedOfSound[4] = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.SpeedOfSound) : numTp;
+                                                obj.SpeedOfSound[4] = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.Velocity) : numTp;
                                                 break;
                                             case "V path 1; [m/s]":
                                             case "V path 1; [ft/s]":
                                                 double.TryParse(s1[no], out numTp);
-                                                obj.GasVelocity[0] = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.SpeedOfSound) : numTp;
+                                                obj.GasVelocity[0] = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.Velocity) : numTp;
                                                 break;
                                             case "V path 2; [m/s]":
                                             case "V path 2; [ft/s]":
                                                 double.TryParse(s1[no], out numTp);
-                                                obj.GasVelocity[1] = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.SpeedOfSound) : numTp;
+                                                obj.GasVelocity[1] = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.Velocity) : numTp;
                                                 break;
                                             case "V path 3; [m/s]":
                                             case "V path 3; [ft/s]":
                                                 double.TryParse(s1[no], out numTp);
-                                                obj.GasVelocity[2] = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.SpeedOfSound) : numTp;
+                                                obj.GasVelocity[2] = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.Velocity) : numTp;
                                                 break;
                                             case "V path 4; [m/s]":
                                             case "V path 4; [ft/s]":
                                                 double.TryParse(s1[no], out numTp);
-                                                obj.GasVelocity[3] = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.SpeedOfSound) : numTp;
+                                                obj.GasVelocity[3] = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.Velocity) : numTp;
                                                 break;
                                             case "V path 5; [m/s]":
                                             case "V path 5; [ft/s]":
                                                 double.TryParse(s1[no], out numTp);
-                                                obj.GasVelocity[4] = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.SpeedOfSound) : numTp;
+                                                obj.GasVelocity[4] = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.Velocity) : numTp;
                                                 break;
                                             case "Interval #":
                                                 long.TryParse(s1[no], out numLong);
@@ -1050,22 +1055,22 @@ namespace Melmeno.LogFileModel
                     }
                 }
                 // Reached after a normal end of file, including a file with no data rows.
-                PublishResult(EProcessResult.NoError);
+                PublishResult(EProcessResult.Success);
             }
             catch (IOException ex)
             {
                 Logger.WriteException((ex));
-                PublishResult(EProcessResult.NotOpened);
+                PublishResult(EProcessResult.IOExeption);
             }
             catch (ThreadAbortException ex)
             {
                 Logger.WriteException((ex));
-                PublishResult(EProcessResult.UserStop);
+                PublishResult(EProcessResult.ThreadAborted);
             }
             catch (Exception ex)
             {
                 Logger.WriteException(ex);
-                PublishResult(EProcessResult.UnknowError);
+                PublishResult(EProcessResult.UnknownException);
             }
             finally
             {
@@ -1101,9 +1106,8 @@ namespace Melmeno.LogFileModel
                 {
                     if (strTemp.Contains("Unit"))
                     {
-                        // The number is cast straight to the enum, so the file must use the enum's
-                        // integer values.
-                        parameters.Unit = (EMeasurementUnits)Convert.ToInt32(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
+                        // The unit is written by name; Enum.Parse also takes the enum's integer values.
+                        parameters.Unit = (EMeasurementUnits)Enum.Parse(typeof(EMeasurementUnits), regx.Match(strTemp).Groups[5].Value.Trim());
                     }
                     else if (strTemp.Contains("NumberPaths"))
                     {
@@ -1199,6 +1203,11 @@ namespace Melmeno.LogFileModel
                         int no = Convert.ToInt32(regx1.Match(strTemp).Groups[3].Value.Replace(",", string.Empty));
                         parameters.AxialProfiles[no] = Convert.ToDouble(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
                     }
+                    else if (strTemp.Contains("SwirlProfiles"))
+                    {
+                        int no = Convert.ToInt32(regx1.Match(strTemp).Groups[3].Value.Replace(",", string.Empty));
+                        parameters.SwirlProfiles[no] = Convert.ToDouble(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
+                    }
                     else if (strTemp.Contains("Coefficients"))
                     {
                         int no = Convert.ToInt32(regx1.Match(strTemp).Groups[3].Value.Replace(",", string.Empty));
@@ -1231,27 +1240,27 @@ namespace Melmeno.LogFileModel
                     }
                     else if (strTemp.Contains("CurrOutLowCurrent"))
                     {
-                        parameters.CurrOutLowCurrent = Convert.ToInt32(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
+                        parameters.CurrOutLowCurrent = Convert.ToDouble(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
                     }
                     else if (strTemp.Contains("CurrOutHighCurrent"))
                     {
-                        parameters.CurrOutHighCurrent = Convert.ToInt32(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
+                        parameters.CurrOutHighCurrent = Convert.ToDouble(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
                     }
                     else if (strTemp.Contains("CurrOutErrorCurrent"))
                     {
-                        parameters.CurrOutErrorCurrent = Convert.ToInt32(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));   
+                        parameters.CurrOutErrorCurrent = Convert.ToDouble(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));   
                     }
                     else if (strTemp.Contains("CurrOutLowValue"))
                     {
-                        parameters.CurrOutLowValue = Convert.ToInt32(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));   
+                        parameters.CurrOutLowValue = Convert.ToDouble(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));   
                     }
                     else if (strTemp.Contains("CurrOutHighValue"))
                     {
-                        parameters.CurrOutHighValue = Convert.ToInt32(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));   
+                        parameters.CurrOutHighValue = Convert.ToDouble(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));   
                     }
                     else if (strTemp.Contains("CurrLowCutValue"))
                     {
-                        parameters.CurrLowCutValue = Convert.ToInt32(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));  
+                        parameters.CurrLowCutValue = Convert.ToDouble(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));  
                     }
                     else if (strTemp.Contains("FreqOutSelect"))
                     {
@@ -1263,19 +1272,19 @@ namespace Melmeno.LogFileModel
                     }
                     else if (strTemp.Contains("FreqOutLowFreq"))
                     {
-                        parameters.FreqOutLowFreq = Convert.ToInt32(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));   
+                        parameters.FreqOutLowFreq = Convert.ToDouble(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));   
                     }
                     else if (strTemp.Contains("FreqOutHighFreq"))
                     {
-                        parameters.FreqOutHighFreq = Convert.ToInt32(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));  
+                        parameters.FreqOutHighFreq = Convert.ToDouble(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));  
                     }
                     else if (strTemp.Contains("FreqOutErrFreq"))
                     {
-                        parameters.FreqOutErrFreq = Convert.ToInt32(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));  
+                        parameters.FreqOutErrFreq = Convert.ToDouble(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));  
                     }
                     else if (strTemp.Contains("FreqOutLowValue"))
                     {
-                        parameters.FreqOutLowValue = Convert.ToInt32(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));  
+                        parameters.FreqOutLowValue = Convert.ToDouble(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));  
                     }
                     else if (strTemp.Contains("FreqOutHighValue"))
                     {
@@ -1328,7 +1337,7 @@ namespace Melmeno.LogFileModel
                     }
                     else if (strTemp.Contains("MeterFactor"))
                     {
-                        parameters.MeterFactor = Convert.ToInt32(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
+                        parameters.MeterFactor = Convert.ToDouble(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
                     }
                     else if (strTemp.Contains("Begin Data CSV"))// to reach observation data part
                     {

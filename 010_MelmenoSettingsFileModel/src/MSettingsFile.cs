@@ -24,10 +24,10 @@ namespace Melmeno.SettingsFileModel {
                 return EProcessResult.Success;
             } catch (IOException ex) {
                 Logger.WriteException(ex);
-                return EProcessResult.Load_Save_FileException;
+                return EProcessResult.IOExeption;
             } catch (Exception ex) {
                 Logger.WriteException(ex);
-                return EProcessResult.Load_Save_Exception;
+                return EProcessResult.Exception;
             }
         }
 

@@ -461,9 +461,7 @@ namespace Melmeno.ViewModels.DeviceData
 
                 for (counterloop = 0; counterloop < this.MeterInformation.SwirlProfiles.Count; counterloop++)
                 {
-                    // These rows carry the same label as the axial rows. They can only be told
-                    // apart by their position after the axial block.
-                    AddCsvRow("AxialProfiles " + counterloop + ": " + this.MeterInformation.SwirlProfiles[counterloop].ToString(), ref numberRows, preferenceCsv);
+                    AddCsvRow("SwirlProfiles " + counterloop + ": " + this.MeterInformation.SwirlProfiles[counterloop].ToString(), ref numberRows, preferenceCsv);
                 }
 
                 for (counterloop = 0; counterloop < this.MeterInformation.Coefficients.Count; counterloop++)
