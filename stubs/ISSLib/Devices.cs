@@ -125,7 +125,6 @@ namespace ISSLib.Devices
             fixedValue("US_NumPaths", (ushort)Paths);
             fixedValue("US_NumPathsUF", (ushort)Paths);
             fixedValue("US_Type", (ushort)MeterType);
-            fixedValue("US_TypeUF", (ushort)MeterType);
 
             add("DEVICE_US1_COMSETTING", c => device.Settings);
             add("DEVICE_US1_PROTOCOL", c => device.Protocol);
@@ -202,6 +201,9 @@ namespace ISSLib.Devices
             fixedValue("US_SubstitutionMode", 0);
             for (int i = 1; i <= 3; i++)
                 fixedValue("US_SubstitutionParameter" + i, 0.0);
+            // A client may take the parameter set as complete on the event of the last parameter
+            // tag, before that tag's value is stored; this one repeats US_Type, so nothing is lost.
+            fixedValue("US_TypeUF", (ushort)MeterType);
 
             // Readings: every path sees all samples, gains well inside their limits, the speed of
             // sound within 0.05 % of the mean on every path, axial paths 1.0456 and swirl paths

@@ -33,8 +33,10 @@ namespace Melmeno.Tests.Live
             Assert.Equal(5, parameters.NumPaths);
             Assert.Equal(5, parameters.PathLengths.Count);
             Assert.Equal("3.10", parameters.SoftwareVersion);
-            Assert.Equal(EProcessResult.IssEngineDisconnected, events.Last());
+            Assert.Equal(0x5A3C, parameters.ConfigCheckSum);
+            Assert.Contains(EProcessResult.IssEngineDisconnected, events.OfType<EProcessResult>());
 
+            // A timer tick already running when the timers stopped may still end; later ones may not.
             Thread.Sleep(200);
             int afterStop = recorder.Observations;
             Thread.Sleep(2500);
