@@ -19,7 +19,7 @@ namespace Midafen.MVVM
         /// The resource key under which each view offers its language manager to its bindings
         /// (e.g. as the Source of a LanguageBinding).
         /// </summary>
-        public const string LanguageResourceKey = "languageDataProvider";
+        private const string LanguageResourceKey = "languageDataProvider";
 
         private readonly LanguageManager mLanguageManager;
 

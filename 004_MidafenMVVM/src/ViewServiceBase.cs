@@ -1333,6 +1333,9 @@ namespace Midafen.MVVM
                     // The false argument is passed so that pushing the language does not raise
                     // LanguageChanged again on each view.
                     viewBase.SetLanguage(mLanguage, false);
+                    // So every window's title and caption tooltips are renewed, not only those of
+                    // the view that switched.
+                    ViewBaseLanguageChanged(viewBase, e);
                 }
             }
         }
