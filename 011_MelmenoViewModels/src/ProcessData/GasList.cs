@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Collections;
+using Melmeno.ViewModels.GasData;
 
 namespace Melmeno.ViewModels.ProcessData
 {
