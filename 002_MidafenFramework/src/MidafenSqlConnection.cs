@@ -110,19 +110,20 @@ namespace Midafen.Framework
                     entryAssembly = Assembly.GetExecutingAssembly();
 
                 var titles = entryAssembly.GetCustomAttributes(typeof(AssemblyTitleAttribute), false);
-                // A missing title is thrown, caught and logged, and the method then returns an
-                // empty string.
+                // A missing title is thrown, caught and traced, and the method then returns an
+                // empty string. It is not logged: every log entry needs this name, so logging it
+                // would come back here without end.
                 if(titles.Length != 1)
-                    throw new ApplicationException(string.Format("Title is not found in entry assembly: {0}. Please fill in the 'Assembly Information' of the properties!!!", Assembly.GetEntryAssembly().FullName));
+                    throw new ApplicationException(string.Format("Title is not found in entry assembly: {0}. Please fill in the 'Assembly Information' of the properties!!!", entryAssembly.FullName));
 
                 if(string.IsNullOrEmpty(((AssemblyTitleAttribute)titles[0]).Title))
-                    throw new ApplicationException(string.Format("Title is not set in entry assembly: {0}. Please fill in the 'Assembly Information' of the properties!!!", Assembly.GetEntryAssembly().FullName));
+                    throw new ApplicationException(string.Format("Title is not set in entry assembly: {0}. Please fill in the 'Assembly Information' of the properties!!!", entryAssembly.FullName));
 
                 return ((AssemblyTitleAttribute)titles[0]).Title;
             }
             catch (Exception ex)
             {
-                Logging.LogException(ex);
+                System.Diagnostics.Trace.WriteLine(ex.Message);
             }
 
             return string.Empty;

@@ -22,5 +22,7 @@ namespace Midafen.Framework.Enums
 		LogInLog,
         FileExport,
         FileImport,
+        Synchronize,
+        Settings,
     }
 }

@@ -61,7 +61,7 @@ namespace Midafen.Framework.Models
 
                 // The database key is stored encrypted under name plus password. Only a correct
                 // sign-in can unlock the other databases.
-                var decryptor = new Rijndael(username + password);
+                var decryptor = new Rijndael(username + password, null);
                 var decryptedDbKey = decryptor.Decrypt(userLogin.DbKey);
                 Synchronization.SaveLocalPassword(decryptedDbKey);
 
@@ -69,7 +69,7 @@ namespace Midafen.Framework.Models
                 mLoggingConnection = new MidafenSqlConnection(typeof(LoggingEntities), ESqlVersion.Ce35, LOGGING_DB_NAME, string.Empty, decryptedDbKey);
                 // Logging is switched to the user's encrypted logging database before it is
                 // synced.
-                Logging.Connection = mLoggingConnection;
+                Midafen.Framework.Logging.Connection = mLoggingConnection;
 
                 // synchronized ends up true only if all three syncs worked.
                 synchronized &= Synchronization.Synchronize(new EfaCacheSyncAgent(), mEfaConnection, EFA_ID);
@@ -91,7 +91,7 @@ namespace Midafen.Framework.Models
             }
             catch (Exception ex)
             {
-                Logging.LogException(ex);
+                Midafen.Framework.Logging.LogException(ex);
             }
             return null;
         }
@@ -117,7 +117,7 @@ namespace Midafen.Framework.Models
                 // Hash and key must be rebuilt together; if only the hash changed, the old
                 // credentials would still be needed to decrypt the key.
                 userLogin.HashCode = Hash.ComputeHash(updatedUser.LoginName + password);
-                var encryptor = new Rijndael(updatedUser.LoginName + password);
+                var encryptor = new Rijndael(updatedUser.LoginName + password, null);
                 userLogin.DbKey = encryptor.Encrypt(Synchronization.GetLocalPassword());
 
                 user.Name = updatedUser.Name;
@@ -132,7 +132,7 @@ namespace Midafen.Framework.Models
             }
             catch (Exception ex)
             {
-                Logging.LogException(ex);
+                Midafen.Framework.Logging.LogException(ex);
             }
             return false;
         }
@@ -172,7 +172,7 @@ namespace Midafen.Framework.Models
             }
             catch (Exception ex)
             {
-                Logging.LogException(ex);
+                Midafen.Framework.Logging.LogException(ex);
             }
 
             return null;
@@ -199,7 +199,7 @@ namespace Midafen.Framework.Models
             }
             catch (Exception ex)
             {
-                Logging.LogException(ex);
+                Midafen.Framework.Logging.LogException(ex);
             }
         }
 

@@ -253,7 +253,7 @@ namespace Midafen.Framework.ViewModels
             if (LoggedOnUser.SuperUser)
             {
                 // Superusers skip the permission and synchronization-age checks completely.
-                Midafen.MVVM.ViewService.Instance.Close(EEntityViews.Login, ViewResult.Okay);
+                Midafen.MVVM.ViewService.Instance.Close(EEntityViews.Login, ViewResult.Ok);
                 Logging.LogInfo(string.Format("Superuser {0} successfully logged on", this.Loginname.Value));
 
                 return;
@@ -320,7 +320,7 @@ namespace Midafen.Framework.ViewModels
             // synchronize the databases in background (don't wait for results)
             Synchronization.SynchronizeDatabases(mModel, mDbParameters, false);
         
-            Midafen.MVVM.ViewService.Instance.Close(EEntityViews.Login, ViewResult.Okay);
+            Midafen.MVVM.ViewService.Instance.Close(EEntityViews.Login, ViewResult.Ok);
         }
 
         private void ShowVerifying(object sender, DoWorkEventArgs e)

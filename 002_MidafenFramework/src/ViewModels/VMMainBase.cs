@@ -55,8 +55,9 @@ namespace Midafen.Framework.ViewModels {
                 VMLogin vmLogin = new VMLogin(mModel, mDbParameters, LanguageManager);
                 ViewService.Instance.AddView(EEntityViews.Login, typeof(VLogin));
                 ViewResult result = ViewService.Instance.ShowView(EEntityViews.Login, vmLogin, true, null);
-                // Escape closes the main view and skips OnLoginCompleted.
-                if (result == ViewResult.Escape) {
+                // Only a sign-in that passed every check ends with Ok; anything else (escaped, or a
+                // refused user closing the window) closes the main view and skips OnLoginCompleted.
+                if (result != ViewResult.Ok) {
                     ViewService.Instance.Close(mMainView, ViewResult.None);
                     return;
                 }

@@ -61,7 +61,7 @@ namespace Midafen.Framework.ViewModels
             this.NoButton = new MVVMProp<bool>(false);
             this.OkButton = new MVVMProp<bool>(true);
             this.CancelButton = new MVVMProp<bool>(false);
-            this.Result = MessageResult.OK;
+            this.Result = MessageResult.Ok;
 
             this.Yes = new ViewModelCommand(this.DoYes);
             this.No = new ViewModelCommand(this.DoNo);
@@ -82,7 +82,7 @@ namespace Midafen.Framework.ViewModels
             this.NoButton.Value = false;
             this.OkButton.Value = true;
             this.CancelButton.Value = false;
-            this.Result = MessageResult.OK;
+            this.Result = MessageResult.Ok;
         }
 
         #region Commands-Execute
@@ -91,26 +91,26 @@ namespace Midafen.Framework.ViewModels
         {
             // Result is set before Close so the answer is already in place when code waiting on
             // the closed view reads it.
-            this.Result = MessageResult.YES;
-            ViewService.Instance.Close(EEntityViews.Message);
+            this.Result = MessageResult.Yes;
+            ViewService.Instance.Close(EEntityViews.Message, ViewResult.Yes);
         }
 
         private void DoNo(object notUsed)
         {
-            this.Result = MessageResult.NO;
-            ViewService.Instance.Close(EEntityViews.Message);
+            this.Result = MessageResult.No;
+            ViewService.Instance.Close(EEntityViews.Message, ViewResult.Cancel);
         }
 
         private void DoOk(object notUsed)
         {
-            this.Result = MessageResult.OK;
-            ViewService.Instance.Close(EEntityViews.Message);
+            this.Result = MessageResult.Ok;
+            ViewService.Instance.Close(EEntityViews.Message, ViewResult.Ok);
         }
 
         private void DoCancel(object notUsed)
         {
-            this.Result = MessageResult.CANCEL;
-            ViewService.Instance.Close(EEntityViews.Message);
+            this.Result = MessageResult.Cancel;
+            ViewService.Instance.Close(EEntityViews.Message, ViewResult.Cancel);
         }
 
         #endregion Commands-Execute
