@@ -95,6 +95,20 @@ namespace System.Data.SqlServerCe
     }
 
     /// <summary>
+    /// The provider factory registered in a host's configuration under the invariant name
+    /// "System.Data.SqlServerCe.3.5"; it makes the connections.
+    /// </summary>
+    public sealed class SqlCeProviderFactory : DbProviderFactory
+    {
+        public static readonly SqlCeProviderFactory Instance = new SqlCeProviderFactory();
+
+        public override DbConnection CreateConnection()
+        {
+            return new SqlCeConnection(null);
+        }
+    }
+
+    /// <summary>
     /// A SQL statement on a connection.
     /// </summary>
     public class SqlCeCommand

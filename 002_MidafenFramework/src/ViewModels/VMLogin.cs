@@ -245,7 +245,7 @@ namespace Midafen.Framework.ViewModels
             // check result
             if (!((bool)e.Result))
             {
-                ViewService.Instance.ShowMessage("User not found!", "Login error");
+                VMMessage.Show("User not found!", "Login error");
                 return;
             }
 
@@ -270,7 +270,7 @@ namespace Midafen.Framework.ViewModels
             // credentials matched.
             if (permission == null)
             {
-                ViewService.Instance.ShowMessage("Access not permitted<br>You have not the rights to use this application!", "Error");
+                VMMessage.Show("Access not permitted<br>You have not the rights to use this application!", "Error");
                 Logging.LogInfo(string.Format("User {0} tried to logon, but has no sufficient rights", this.Loginname.Value));
 
                 return;
@@ -291,7 +291,7 @@ namespace Midafen.Framework.ViewModels
                 var days = span.Days;
 
                 var message = string.Format("Access not permitted<br>You cannot use the application because you haven't synchronized your application with the server within the last {0} days. Please start this application with a valid Internet connection to synchronize!", days);
-                ViewService.Instance.ShowMessage(message, "Error");
+                VMMessage.Show(message, "Error");
                 
                 Logging.LogInfo(string.Format("User {0} tried to logon, but its account has expired due to no synchronization", this.Loginname.Value));
 
@@ -304,7 +304,7 @@ namespace Midafen.Framework.ViewModels
                 var days = ERROR_DAYS - (DateTime.Now - permission.LoginDate).Days;
 
                 var message = string.Format("Synchronization required<br>In order to keep on working with this application, you have to synchronize the local databases with the server within {0} days. Make sure to loggon using a valid Internet connection within the next {0} days", days);
-                ViewService.Instance.ShowMessage(message, "Information");
+                VMMessage.Show(message, "Information");
             }
 
             Logging.LogInfo(string.Format("User {0} successfully logged on", this.Loginname.Value));

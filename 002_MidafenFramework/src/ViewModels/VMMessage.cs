@@ -85,6 +85,23 @@ namespace Midafen.Framework.ViewModels
             this.Result = MessageResult.Ok;
         }
 
+        /// <summary>
+        /// Shows a text in the Message view and returns the answer: the part before a "&lt;br&gt;"
+        /// is the message, the rest the detail.
+        /// </summary>
+        internal static MessageResult Show(string text, string caption)
+        {
+            var parts = text.Split(new[] { "<br>" }, 2, System.StringSplitOptions.None);
+            var vmMessage = new VMMessage();
+            vmMessage.Caption.Value = caption;
+            vmMessage.Message.Value = parts[0];
+            vmMessage.DetailMessage.Value = parts.Length > 1 ? parts[1] : string.Empty;
+
+            ViewService.Instance.AddView(EEntityViews.Message, typeof(Views.VMessage));
+            ViewService.Instance.ShowView(EEntityViews.Message, vmMessage, true, null);
+            return vmMessage.Result;
+        }
+
         #region Commands-Execute
 
         private void DoYes(object notUsed)
