@@ -551,7 +551,7 @@ namespace Melmeno.ViewModels
                 Symbols = new Symbols(AppliedSetting.Unit);
 
                 DetermineEnables(EApplicationStates.Home);
-                UpdateStatus(EStatusMessage.Welcome);                
+                UpdateStatus(EStatusMessage.StatusWelcome);                
 
                 HealthCheckResultAvailable = false;
                 GoHome = true;
@@ -593,7 +593,7 @@ namespace Melmeno.ViewModels
                     HealthCheckResultAvailable = false;
                     MeterHealthCheckResult = null;
                     DetermineEnables(EApplicationStates.Home);
-                    UpdateStatus(EStatusMessage.Welcome);
+                    UpdateStatus(EStatusMessage.StatusWelcome);
                 }
             }
             catch (Exception e)
@@ -652,7 +652,7 @@ namespace Melmeno.ViewModels
             try
             {
                 ProcessConditionsVM = new VMProcessConditions(AppliedGasComposition, AppliedProcessConditions, AppliedSetting,Symbols);
-                ViewService.Instance.ShowView(Views.Gases, ProcessConditionsVM, true);
+                ViewService.Instance.ShowView(Views.ProcessConditions, ProcessConditionsVM, true);
 
                 //save applied setting to upgrade
                 MelmeNoSettings.Default.MelmenoGases = AppliedGasComposition.SerializedGasList();
@@ -692,19 +692,19 @@ namespace Melmeno.ViewModels
                         // Handlers are attached before the connection starts so parameters
                         // arriving at once are not missed.
                         AttachEventHandlers(mCollectDataModel);
-                        UpdateStatus(EStatusMessage.CollectingParameters);
+                        UpdateStatus(EStatusMessage.StatusCollectingParameters);
                         mCollectDataModel.ConnectionStart();
                         DetermineEnables(EApplicationStates.WaitingParameterOrFile);
                         break;
                     case EFunctionTypes.EAGACalculation:
                         ProcessConditionsVM = new VMProcessConditions(AppliedGasComposition, AppliedProcessConditions, AppliedSetting, Symbols);
-                        ViewService.Instance.ShowView(Views.Gases, ProcessConditionsVM, true);
+                        ViewService.Instance.ShowView(Views.ProcessConditions, ProcessConditionsVM, true);
                         StartFunction.ExecuteEnable = true;
                         break;
                     case EFunctionTypes.EAnalyzeOfflineData:
                         SelectLogFile.ExecuteEnable = true;
                         mDataCaptureStarted = false;
-                        UpdateStatus(EStatusMessage.WaitingOfflineLogFile);
+                        UpdateStatus(EStatusMessage.StatusWaitingLogFile);
                         DetermineEnables(EApplicationStates.WaitingParameterOrFile);
                         break;
                 }
@@ -747,7 +747,7 @@ namespace Melmeno.ViewModels
             try
             {
                 string lastLocation = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
-                if (!string.IsNullOrEmpty(MelmeNoSettings.Default.LogLastLocation))
+                if (!string.IsNullOrEmpty(MelmeNoSettings.Default.LastLocation))
                 {
                     if (Directory.Exists(MelmeNoSettings.Default.LastLocation))
                     {
@@ -799,8 +799,9 @@ namespace Melmeno.ViewModels
                 switch (SelectedFunction)
                 {
                     case EFunctionTypes.EAnalyzeOfflineData:
-                        mCollectDataModel.ConnectionStart();
+                        // The gate opens before the loader thread starts, so its first rows are kept.
                         mDataCaptureStarted = true;
+                        mCollectDataModel.ConnectionStart();
                         PauseDataCapture.ExecuteEnable = false;
                         ResumeDataCapture.ExecuteEnable = false;
                         break;
@@ -808,7 +809,7 @@ namespace Melmeno.ViewModels
                         mDataCaptureStarted = true;
                         PauseDataCapture.ExecuteEnable = true;
                         ResumeDataCapture.ExecuteEnable = false;
-                        UpdateStatus(EStatusMessage.CollectingData);
+                        UpdateStatus(EStatusMessage.StatusCollectingData);
                         break;
                 }
             }
@@ -833,7 +834,7 @@ namespace Melmeno.ViewModels
             {
                 if (HealthCheckObservations.Count < AppliedSetting.RequiredRecords)
                 {
-                    ViewService.Instance.ShowMessage(LanguageManager.GetText(Messages.MsgRecordNotEnough), Messages.HeadingMelmeno);
+                    ViewService.Instance.ShowMessage(LanguageManager.GetText(Messages.MsgRecordNotEnough), LanguageManager.GetText(Messages.HeadingMelmeno));
                     return;
                 }
                 else
@@ -873,7 +874,7 @@ namespace Melmeno.ViewModels
 
         private void DoClose(object notused)
         {
-            ViewService.Instance.Close(Views.Main, ViewResult.OK);
+            ViewService.Instance.Close(Views.Main, ViewResult.Ok);
         }
 
         private void DoShowAbout(object notused)
@@ -903,19 +904,23 @@ namespace Melmeno.ViewModels
                 {
                     switch (statusWelcome)
                     {
-                        case EStatusMessage.Welcome:
+                        case EStatusMessage.StatusWelcome:
                             StatusMessage = LangMan.GetText("StatusWelcome");
                             StatusProgressBarVisibility = false;
                             break;
-                        case EStatusMessage.CollectingParameters:
+                        case EStatusMessage.StatusCollectingParameters:
                             StatusMessage = LangMan.GetText("StatusCollectingParameters");
                             StatusProgressBarVisibility = false;
                             break;
-                        case EStatusMessage.ParametersReceiveReady:
+                        case EStatusMessage.StatusWaitingLogFile:
+                            StatusMessage = LangMan.GetText("StatusWaitingLogFile");
+                            StatusProgressBarVisibility = false;
+                            break;
+                        case EStatusMessage.StatusReadyCollectData:
                             StatusMessage = LangMan.GetText("StatusReadyCollectData");
                             StatusProgressBarVisibility = false;
                             break;
-                        case EStatusMessage.CollectingData:
+                        case EStatusMessage.StatusCollectingData:
                             StatusProgressBarVisibility = true;
                             string message = LangMan.GetText("StatusCollectingData");
                             // Percent of required records collected, e.g. 7 of 10 gives 70. Once
@@ -925,15 +930,15 @@ namespace Melmeno.ViewModels
                             StatusProgress = Convert.ToInt32(progress);
                             ProgressBarValue = progress + Symbols.Percent;
                             break;
-                        case EStatusMessage.CollectingDataComplete:
+                        case EStatusMessage.StatusCollectingDataReady:
                             StatusMessage = LangMan.GetText("StatusCollectingDataReady");
                             StatusProgressBarVisibility = false;
                             break;
-                        case EStatusMessage.WaitingUsmCommandDiagnostics:
+                        case EStatusMessage.StatusUsmDiag:
                             StatusMessage = LangMan.GetText("StatusUsmDiag");
                             StatusProgressBarVisibility = false;
                             break;
-                        case EStatusMessage.WaitingUsmCommandReport:
+                        case EStatusMessage.StatusUsmReport:
                             StatusMessage = LangMan.GetText("StatusUsmReport");
                             StatusProgressBarVisibility = false;
                             break;                        
@@ -1006,7 +1011,7 @@ namespace Melmeno.ViewModels
                 if (ObservationCount >= AppliedSetting.RequiredRecords)
                 {
                     PerformHealthCheck.ExecuteEnable = true;
-                    UpdateStatus(EStatusMessage.CollectingDataComplete);
+                    UpdateStatus(EStatusMessage.StatusCollectingDataReady);
                 }
             }            
         }
@@ -1133,7 +1138,7 @@ namespace Melmeno.ViewModels
                         if (SelectedFunction == EFunctionTypes.EAnalyzeIssData)
                         {
                             StartDataCapture.ExecuteEnable = true;
-                            UpdateStatus(EStatusMessage.ParametersReceiveReady);
+                            UpdateStatus(EStatusMessage.StatusReadyCollectData);
                         }
                         IsParametersAvailable = true;
                         NotifyPropertyChanged("IsParametersAvailable");
@@ -1199,7 +1204,7 @@ namespace Melmeno.ViewModels
                     }));
                 // Queued after the insertion above on the same dispatcher, so the progress
                 // percentage is computed from the updated count.
-                UpdateStatus(EStatusMessage.CollectingData);
+                UpdateStatus(EStatusMessage.StatusCollectingData);
             }
             catch (Exception e)
             {
@@ -1220,13 +1225,13 @@ namespace Melmeno.ViewModels
                         mIsDataCompleted = true;
                         switch (processResult)
                         {
-                            case EProcessResult.LogFileComplete:
+                            case EProcessResult.Success:
                                 ViewService.Instance.ShowMessage(LanguageManager.GetText(Messages.MsgLogLoaded), LanguageManager.GetText(Messages.HeadingMelmeno));
                                 break;
-                            case EProcessResult.IoError:
+                            case EProcessResult.IOExeption:
                                 ViewService.Instance.ShowMessage(LanguageManager.GetText(Messages.MsgIOError), LanguageManager.GetText(Messages.HeadingMelmeno));
                                 break;
-                            case EProcessResult.UnknownError:
+                            case EProcessResult.UnknownException:
                                 ViewService.Instance.ShowMessage(LanguageManager.GetText(Messages.MsgUnknownError), LanguageManager.GetText(Messages.HeadingMelmeno));
                                 break;
                             default:

@@ -69,7 +69,7 @@ namespace Melmeno.ViewModels.DeviceData
         /// Any property added to a path slot must be added to all five slots and to all five
         /// branches of the constructor loop, or the slots fall out of step.
         /// </summary>
-        public Enums.EPathType PathType1 { get; set; }
+        public Melmeno.Common.Enums.EPathType PathType1 { get; set; }
         public uint ValidSamples1 { get; set; }
         public uint AGCLevelA1 { get; set; }
         public uint AGCLevelB1 { get; set; }
@@ -99,7 +99,7 @@ namespace Melmeno.ViewModels.DeviceData
         /// "1".
         /// </summary>
         public string PathName2 { get; set; }
-        public Enums.EPathType PathType2 { get; set; }
+        public Melmeno.Common.Enums.EPathType PathType2 { get; set; }
         public uint ValidSamples2 { get; set; }
         public uint AGCLevelA2 { get; set; }
         public uint AGCLevelB2 { get; set; }
@@ -129,7 +129,7 @@ namespace Melmeno.ViewModels.DeviceData
         /// "1" or "2".
         /// </summary>
         public string PathName3 { get; set; }
-        public Enums.EPathType PathType3 { get; set; }
+        public Melmeno.Common.Enums.EPathType PathType3 { get; set; }
         public uint ValidSamples3 { get; set; }
         public uint AGCLevelA3 { get; set; }
         public uint AGCLevelB3 { get; set; }
@@ -159,7 +159,7 @@ namespace Melmeno.ViewModels.DeviceData
         /// the digits 1 to 3.
         /// </summary>
         public string PathName4 { get; set; }
-        public Enums.EPathType PathType4 { get; set; }
+        public Melmeno.Common.Enums.EPathType PathType4 { get; set; }
         public uint ValidSamples4 { get; set; }
         public uint AGCLevelA4 { get; set; }
         public uint AGCLevelB4 { get; set; }
@@ -189,7 +189,7 @@ namespace Melmeno.ViewModels.DeviceData
         /// the digits 1 to 4.
         /// </summary>
         public string PathName5 { get; set; }
-        public Enums.EPathType PathType5 { get; set; }
+        public Melmeno.Common.Enums.EPathType PathType5 { get; set; }
         public uint ValidSamples5 { get; set; }
         public uint AGCLevelA5 { get; set; }
         public uint AGCLevelB5 { get; set; }

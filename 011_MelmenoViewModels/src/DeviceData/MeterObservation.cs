@@ -4,12 +4,9 @@ using System.Linq;
 using Melmeno.Common.USMData;
 using Melmeno.Common.ProcessData;
 using Melmeno.Common.DebugLog;
-using Melmeno.Common.Helpers;
 using Melmeno.Common.Enums;
 using Melmeno.Common.Maths;
-using Melmeno.Common.CommonObjects;
 using Melmeno.Common.Constants;
-using Melmeno.Common.Conditions;
 
 namespace Melmeno.ViewModels.DeviceData
 {

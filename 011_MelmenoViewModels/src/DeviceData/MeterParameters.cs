@@ -518,6 +518,7 @@ namespace Melmeno.ViewModels.DeviceData
             {
                 //set the private variables off the Unigard datapacket
                 //Info only
+                Unit = parameters.Unit;
                 NumPaths = parameters.NumPaths;
                 DisplayOrder = UsCalculations.GetDisplayOrder(NumPaths);
                 MeterType = parameters.MeterType;
@@ -592,6 +593,7 @@ namespace Melmeno.ViewModels.DeviceData
                 NumMultipleBurst = parameters.NumMultipleBurst;
                 SubstitutionParameters = new List<double>(parameters.SubstitutionParameters);
                 SubstitutionMode = parameters.SubstitutionMode;
+                MeterFactor = parameters.MeterFactor;
                 //calculated values.
                 MeterName = UsCalculations.GetMeterName(MeterType);
                 // SwirlAux is derived from SwirlAvg, so these two lines must stay in this order

@@ -5,10 +5,8 @@ using System.Linq;
 using Midafen.Languages;
 using Melmeno.Common;
 using Melmeno.Common.DebugLog;
-using Melmeno.Common.Enumeration;
 using Melmeno.Common.ProcessData;
 using Melmeno.Common.SettingsData;
-using Melmeno.ModelInterface.DeviceData;
 
 namespace Melmeno.ViewModels.DeviceData
 {

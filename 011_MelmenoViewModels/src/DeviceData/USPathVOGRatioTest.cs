@@ -52,15 +52,15 @@ namespace Melmeno.ViewModels.DeviceData
                 VOGRatioTest = new List<VOGRatio>();
                 for (int idx = 0; idx < meterInfo.NumPaths; idx++)
                 {                    
-                    if (meterInfo.Paths[idx].PathType == Common.Enums.EPathType.SWIRL)
+                    if (meterInfo.Paths[idx].PathType == Common.Enums.EPathType.Swirl)
                     {
                         ++pathCounter;
                     }
                     // Throws when observations is empty, which ends the whole constructor. Each
                     // observation must have PathData for every path index.
                     var t1VOGPath = observations.Average(usdata => usdata.PathData[idx].VOGPathToVOGAverage);
-                    var t1Max = meterInfo.Paths[idx].PathType==Common.Enums.EPathType.AXIAL  ? axialMax: swirlMax;
-                    var t1Min = meterInfo.Paths[idx].PathType == Common.Enums.EPathType.AXIAL ? axialMin : swirlMin;
+                    var t1Max = meterInfo.Paths[idx].PathType==Common.Enums.EPathType.Axial  ? axialMax: swirlMax;
+                    var t1Min = meterInfo.Paths[idx].PathType == Common.Enums.EPathType.Axial ? axialMin : swirlMin;
                     // Averages above 10 or below 0.1 become NaN, so the chart shows no point for
                     // them.
                     if (t1VOGPath > 10.0d || t1VOGPath < 0.1d)
@@ -73,8 +73,8 @@ namespace Melmeno.ViewModels.DeviceData
                     // keep the axial band.
                     if (pathCounter == 2)
                     {
-                        t1Max = meterInfo.Paths[idx].PathType == Common.Enums.EPathType.AXIAL ? axialMax : swirlMaxDual;
-                        t1Min = meterInfo.Paths[idx].PathType == Common.Enums.EPathType.AXIAL ? axialMin : swirlMinDual;                        
+                        t1Max = meterInfo.Paths[idx].PathType == Common.Enums.EPathType.Axial ? axialMax : swirlMaxDual;
+                        t1Min = meterInfo.Paths[idx].PathType == Common.Enums.EPathType.Axial ? axialMin : swirlMinDual;                        
                     }
 
                     VOGRatioTest.Add(new VOGRatio()

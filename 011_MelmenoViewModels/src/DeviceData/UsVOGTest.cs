@@ -52,20 +52,20 @@ namespace Melmeno.ViewModels.DeviceData
                 // NumPaths entries in the same order.
                 for (int i = 0; i < numberPath; i++)
                 {
-                    if (meterInfo.Paths[i].PathType == EPathType.ePathSwirl)
+                    if (meterInfo.Paths[i].PathType == EPathType.Swirl)
                     {
                         countSwirlPath++;
                     }
 
-                    tempLimits = meterInfo.Paths[i].PathType == EPathType.ePathSwirl ? appliedSetting.SwirlVOGRatioLimit : appliedSetting.AxialVOGRatioLimit;
-                    tempRatioMax = meterInfo.Paths[i].PathType == EPathType.ePathSwirl ? appliedSetting.SwirlVOGRatioValue1 : appliedSetting.AxialVOGRatioValue;
+                    tempLimits = meterInfo.Paths[i].PathType == EPathType.Swirl ? appliedSetting.SwirlVOGRatioLimit : appliedSetting.AxialVOGRatioLimit;
+                    tempRatioMax = meterInfo.Paths[i].PathType == EPathType.Swirl ? appliedSetting.SwirlVOGRatioValue1 : appliedSetting.AxialVOGRatioValue;
 
                     // Once the second swirl path has been counted, the swirl ratio switches to
                     // SwirlVOGRatioValue2, and this also applies to every later swirl path. Axial
                     // paths always use AxialVOGRatioValue.
                     if (countSwirlPath == 2)
                     {
-                        tempRatioMax = meterInfo.Paths[i].PathType == EPathType.ePathSwirl ? appliedSetting.SwirlVOGRatioValue2 : appliedSetting.AxialVOGRatioValue;
+                        tempRatioMax = meterInfo.Paths[i].PathType == EPathType.Swirl ? appliedSetting.SwirlVOGRatioValue2 : appliedSetting.AxialVOGRatioValue;
                     }
 
                     // The loop variable i is captured by the lambda, but Average runs immediately,

@@ -468,7 +468,7 @@ namespace Melmeno.ViewModels.ProcessData
         /// <param name="notused">not used</param>
         private void CloseVMGas(object notused)
         {
-            ViewService.Instance.Close(Views.ProcessGasComposition);
+            ViewService.Instance.Close(Views.ProcessConditions, ViewResult.Cancel);
         }
 
         /// <summary>
@@ -488,7 +488,7 @@ namespace Melmeno.ViewModels.ProcessData
         {
             if (this.AcceptGasComposition())
             {
-                ViewService.Instance.Close(Views.ProcessGasComposition);
+                ViewService.Instance.Close(Views.ProcessConditions, ViewResult.Ok);
             }
         }
 
@@ -725,13 +725,13 @@ namespace Melmeno.ViewModels.ProcessData
                 filename = ViewService.Instance.SaveFile(lastLocation, string.Empty, FilesInfo.GasCompositionFileExtention, FilesInfo.GasCompositionFileFilter);
                 if (filename != string.Empty)
                 {
-                    EProcessResult result = EProcessResult.None;
+                    EProcessResult result = EProcessResult.Failure;
 
-                    // The result starts as None. Only OK counts as success, and any other value
+                    // The result starts as Failure. Only Success counts, and any other value
                     // shows the save error.
                     result = this.mGasCompositionModel.Save(this.mCurrentGasComposition, filename);
 
-                    if (result == EProcessResult.OK)
+                    if (result == EProcessResult.Success)
                     {
                         // As with load, the folder is remembered only when the save succeeds.
                         MelmeNoSettings.Default.LastLocation = Path.GetDirectoryName(filename);

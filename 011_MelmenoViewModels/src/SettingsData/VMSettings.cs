@@ -628,7 +628,7 @@ namespace Melmeno.ViewModels.SettingsData
 
                     switch (result)
                     {
-                        case EProcessResult.Ok:
+                        case EProcessResult.Success:
                             ViewService.Instance.ShowMessage(LanguageManager.GetText(SettingsMessages.SuccessSaveSettings),
                                 LanguageManager.GetText(SettingsMessages.HeadingMelmenoSettings));
                             // LastLocation is only stored after a successful save. IO and unknown
@@ -637,7 +637,7 @@ namespace Melmeno.ViewModels.SettingsData
                             MelmeNoSettings.Default.Save();
                             break;
 
-                        case EProcessResult.IOError:
+                        case EProcessResult.IOExeption:
                             ViewService.Instance.ShowMessage(LanguageManager.GetText(SettingsMessages.ErrIOSaveSettings),
                                                LanguageManager.GetText(SettingsMessages.HeadingMelmenoSettings));
                             break;
