@@ -61,7 +61,7 @@ namespace Midafen.Framework.ViewModels
             this.NoButton = new MVVMProp<bool>(false);
             this.OkButton = new MVVMProp<bool>(true);
             this.CancelButton = new MVVMProp<bool>(false);
-            this.Result = MessageResult.OK;
+            this.Result = MessageResult.Ok;
 
             this.Yes = new ViewModelCommand(this.DoYes);
             this.No = new ViewModelCommand(this.DoNo);
@@ -82,7 +82,24 @@ namespace Midafen.Framework.ViewModels
             this.NoButton.Value = false;
             this.OkButton.Value = true;
             this.CancelButton.Value = false;
-            this.Result = MessageResult.OK;
+            this.Result = MessageResult.Ok;
+        }
+
+        /// <summary>
+        /// Shows a text in the Message view and returns the answer: the part before a "&lt;br&gt;"
+        /// is the message, the rest the detail.
+        /// </summary>
+        internal static MessageResult Show(string text, string caption)
+        {
+            var parts = text.Split(new[] { "<br>" }, 2, System.StringSplitOptions.None);
+            var vmMessage = new VMMessage();
+            vmMessage.Caption.Value = caption;
+            vmMessage.Message.Value = parts[0];
+            vmMessage.DetailMessage.Value = parts.Length > 1 ? parts[1] : string.Empty;
+
+            ViewService.Instance.AddView(EEntityViews.Message, typeof(Views.VMessage));
+            ViewService.Instance.ShowView(EEntityViews.Message, vmMessage, true, null);
+            return vmMessage.Result;
         }
 
         #region Commands-Execute
@@ -91,26 +108,26 @@ namespace Midafen.Framework.ViewModels
         {
             // Result is set before Close so the answer is already in place when code waiting on
             // the closed view reads it.
-            this.Result = MessageResult.YES;
-            ViewService.Instance.Close(EEntityViews.Message);
+            this.Result = MessageResult.Yes;
+            ViewService.Instance.Close(EEntityViews.Message, ViewResult.Yes);
         }
 
         private void DoNo(object notUsed)
         {
-            this.Result = MessageResult.NO;
-            ViewService.Instance.Close(EEntityViews.Message);
+            this.Result = MessageResult.No;
+            ViewService.Instance.Close(EEntityViews.Message, ViewResult.Cancel);
         }
 
         private void DoOk(object notUsed)
         {
-            this.Result = MessageResult.OK;
-            ViewService.Instance.Close(EEntityViews.Message);
+            this.Result = MessageResult.Ok;
+            ViewService.Instance.Close(EEntityViews.Message, ViewResult.Ok);
         }
 
         private void DoCancel(object notUsed)
         {
-            this.Result = MessageResult.CANCEL;
-            ViewService.Instance.Close(EEntityViews.Message);
+            this.Result = MessageResult.Cancel;
+            ViewService.Instance.Close(EEntityViews.Message, ViewResult.Cancel);
         }
 
         #endregion Commands-Execute
