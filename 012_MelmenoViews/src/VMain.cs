@@ -13,7 +13,7 @@ using Melmeno.Common;
 
 namespace Melmeno.Views
 {
-    public partial class VMain : ViewBase
+    public partial class VMain : Midafen.MVVM.ViewBase
     {
         public VMMain mVVMain { get; set; }
         private KeyGesture settings = new KeyGesture(Key.I, ModifierKeys.Control);
@@ -129,10 +129,9 @@ namespace Melmeno.Views
             VMMain vm = (VMMain)DataContext;
             if (vm != null)
             {
-                // Only diagnostics and online troubleshooting go through the Connection tab. Other
-                // functions leave the selected tab unchanged.
-                if (vm.SelectedFunction == EFunctionTypes.USMDiag ||
-                    vm.SelectedFunction == EFunctionTypes.TroubleshootingOnline)
+                // Only the live-meter function goes through the Connection tab. Other functions
+                // leave the selected tab unchanged.
+                if (vm.SelectedFunction == EFunctionTypes.EAnalyzeIssData)
                     ActivateTab(TabConnection);
             }
         }

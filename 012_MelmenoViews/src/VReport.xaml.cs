@@ -21,7 +21,7 @@ using Melmeno.Common.DebugLog;
 using Melmeno.Common.Enums;
 using Melmeno.Common.GasData;
 using Melmeno.Common.Maths;
-using Melmeno.Common.PressureTransducer;
+using Constants = Melmeno.Common.Constants;
 
 namespace Melmeno.Views
 {
@@ -217,8 +217,8 @@ namespace Melmeno.Views
                 if (string.IsNullOrEmpty(saveFileName))
                     return;
 
-                // Save PDF from C1 Viewer
-                PdfReport.SaveDocument(saveFileName);
+                // Save the PDF bytes UpdateReport built in memory
+                File.WriteAllBytes(saveFileName, mPdfStream.ToArray());
 
                 // Save Directory to setting
                 folderLocation = Path.GetDirectoryName(saveFileName);
@@ -299,7 +299,7 @@ namespace Melmeno.Views
             // Output Parameters
             mPdfDoc.Add(GetParagraph("LblOutputParameters", mLangMan, 12, true, 10));
             mPdfDoc.Add(GetOutputParameters());
-            mPdfDoc.Add(Chunk.NEXTPAGE);
+            mPdfDoc.Add(Chunk.Nextpage);
             mPdfDoc.Add(new Paragraph(" "));
 
             // Profile Factor Correction
@@ -325,7 +325,7 @@ namespace Melmeno.Views
             // Low Flow Cut-Off
             mPdfDoc.Add(GetParagraph("LblLowFlowCutOff", mLangMan, 12, true, 10));
             mPdfDoc.Add(GetLowFlowCutOff());
-            mPdfDoc.Add(Chunk.NEXTPAGE);
+            mPdfDoc.Add(Chunk.Nextpage);
             mPdfDoc.Add(new Paragraph(" "));
             // Performance test
             mPdfDoc.Add(GetParagraph("LblPerformance", mLangMan, 12, true, 5));
@@ -350,7 +350,7 @@ namespace Melmeno.Views
             // Asymmetry
             mPdfDoc.Add(GetParagraph("LblAsymmetry", mLangMan, 12, true, 10));
             mPdfDoc.Add(GetAsymmetry());
-            mPdfDoc.Add(Chunk.NEXTPAGE);
+            mPdfDoc.Add(Chunk.Nextpage);
             mPdfDoc.Add(new Paragraph(" "));
 
             // Axial Path Level Ratio
@@ -373,21 +373,21 @@ namespace Melmeno.Views
             mPdfDoc.Add(GetLevelAvsBMismatch());
 
             // Page break
-            mPdfDoc.Add(Chunk.NEXTPAGE);
+            mPdfDoc.Add(Chunk.Nextpage);
             mPdfDoc.Add(new Paragraph(" "));
 
             // Path Perforamance, Path Signals, VOS Fingerprint / AGA Correction graphs images
             mPdfDoc.Add(GetDiagGraphImages());
 
             // Page break
-            mPdfDoc.Add(Chunk.NEXTPAGE);
+            mPdfDoc.Add(Chunk.Nextpage);
             mPdfDoc.Add(new Paragraph(" "));
 
             // Turbulence, VOS and VOG graph images
             mPdfDoc.Add(GetTurbulanceVosVogImages());
 
             // Page break
-            mPdfDoc.Add(Chunk.NEXTPAGE);
+            mPdfDoc.Add(Chunk.Nextpage);
             mPdfDoc.Add(new Paragraph(" "));
 
             // Gas Composition
@@ -1373,7 +1373,7 @@ namespace Melmeno.Views
                     {
                         result = "LblStatusAlarm";
                     }
-                    if ((value < Constants.Limits.AxialPathLevelRatioWarningMin) || (value > Constants.Limits.AxialPathLevelRatioWarningMax))
+                    else if ((value < Constants.Limits.AxialPathLevelRatioWarningMin) || (value > Constants.Limits.AxialPathLevelRatioWarningMax))
                     {
                         result = "LblStatusWarning";
                     }
@@ -1384,7 +1384,7 @@ namespace Melmeno.Views
                     {
                         result = "LblStatusAlarm";
                     }
-                    if ((value < Constants.Limits.SwirlPathLevelRatioWarningMin) || (value > Constants.Limits.SwirlPathLevelRatioWarningMax))
+                    else if ((value < Constants.Limits.SwirlPathLevelRatioWarningMin) || (value > Constants.Limits.SwirlPathLevelRatioWarningMax))
                     {
                         result = "LblStatusWarning";
                     }
@@ -1396,7 +1396,7 @@ namespace Melmeno.Views
                     {
                         result = "LblStatusAlarm";
                     }
-                    if ((value < Constants.Limits.LevelAvsBMismatchWarningMin) ||
+                    else if ((value < Constants.Limits.LevelAvsBMismatchWarningMin) ||
                         (value > Constants.Limits.LevelAvsBMismatchWarningMax))
                     {
                         result = "LblStatusWarning";
@@ -1408,7 +1408,7 @@ namespace Melmeno.Views
                     {
                         result = "LblStatusAlarm";
                     }
-                    if ((value >  Constants.Limits.ElevatedLevelWarning))
+                    else if ((value >  Constants.Limits.ElevatedLevelWarning))
                     {
                         result = "LblStatusWarning";
                     }
@@ -1815,7 +1815,7 @@ namespace Melmeno.Views
         /// </summary>
         private BaseColor GetColor(string result)
         {
-            BaseColor color = BaseColor.BLACK;
+            BaseColor color = BaseColor.Black;
             switch (result)
             {
                 case "LblStatusPass":
@@ -1851,7 +1851,7 @@ namespace Melmeno.Views
             var ph = GetParagraph(text, langMan, size, boldText);
             // Each call gets a new Font from GetParagraph, so setting its colour affects only this
             // cell.
-            ph.Font.Color = brush ?? BaseColor.BLACK;
+            ph.Font.Color = brush ?? BaseColor.Black;
                 var cell = new PdfPCell(ph)
                 {
                     BorderWidth = 0,
@@ -1885,7 +1885,7 @@ namespace Melmeno.Views
                                         ? CreateCell(header, true, langMan)
                                         : CreateCell(string.Empty);
 
-                    cell.BackgroundColor = BaseColor.LIGHT_GRAY;
+                    cell.BackgroundColor = BaseColor.LightGray;
                     table.AddCell(cell);
                 }
             }
