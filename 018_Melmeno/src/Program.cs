@@ -22,7 +22,7 @@ namespace Melmeno
         {
             // The Application object gives the views the pack:// scheme and the dispatcher they
             // post to.
-            var application = new Application { ShutdownMode = ShutdownMode.OnMainWindowClose };
+            var application = new Application { ShutdownMode = ShutdownMode.OnExplicitShutdown };
             application.Startup += (sender, e) =>
             {
                 // Every view's language manager reads the Languages folder next to
@@ -35,9 +35,11 @@ namespace Melmeno
                 ViewService.Instance.AddView(Melmeno.Common.Enums.Views.About, typeof(VAbout));
                 ViewService.Instance.AddView(Melmeno.Common.Enums.Views.LogGrid, typeof(VLogGrid));
 
-                // VMMain captures the current dispatcher, so it is created on this UI thread.
+                // VMMain captures the current dispatcher, so it is created on this UI thread. The
+                // main view is modal: ShowView returns once the main window has closed.
                 var mainViewModel = new VMMain();
                 ViewService.Instance.ShowView(Melmeno.Common.Enums.Views.Main, mainViewModel);
+                application.Shutdown();
             };
             application.Run();
         }
