@@ -200,13 +200,13 @@ namespace Melmeno.Views
         // Hidden shortcut: Ctrl+I selects the simulator port
         protected override void OnPreviewKeyDown(KeyEventArgs args)
         {
-            base.OnKeyDown(args);
-            // Every previewed key is marked handled, whether or not it matches.
-            args.Handled = true;
+            base.OnPreviewKeyDown(args);
 
-            // With a null target, only the key and modifiers are compared.
+            // With a null target, only the key and modifiers are compared. Only the shortcut is
+            // marked handled; every other key goes on to the view's controls.
             if (settings.Matches(null, args))
             {
+                args.Handled = true;
                 VMMain vm = (VMMain)DataContext;
                 vm.AppliedSetting.SelectedPort = "SIMULATOR";
                 vm.ShowSettingsChanged();
