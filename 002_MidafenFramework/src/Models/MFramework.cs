@@ -191,11 +191,12 @@ namespace Midafen.Framework.Models
                     return;
 
                 // The stored login date is always set to the current time; the value passed in is
-                // ignored.
+                // ignored, then replaced by the stored one once it is saved.
                 dbPermission.LoginDate = DateTime.Now;
 
                 efaEntry.Permissions.ApplyCurrentValues(dbPermission);
                 efaEntry.SaveChanges();
+                permission.LoginDate = dbPermission.LoginDate;
             }
             catch (Exception ex)
             {

@@ -278,8 +278,9 @@ namespace Midafen.Framework.ViewModels
 
             if (mSynchronized)
             {
-                // The permission is updated only after a synchronization, so LoginDate keeps the
-                // last synchronized login and the age checks below measure from it.
+                // The permission is updated only after a synchronization: UpdatePermission stores
+                // now as LoginDate and hands it back, so the age checks below measure from this
+                // synchronized login.
                 mModel.UpdatePermission(permission);
             }
 
