@@ -139,6 +139,7 @@ namespace Melmeno.IssModel
             {
                 mUpdateRate = mAppliedSetting.UpdateRate;
                 mMeasurementUnit = mAppliedSetting.Unit;
+                mDeviceParameters.Unit = mMeasurementUnit;
                 // Unit conversion is skipped only for Metric, the meter's own units. Every other
                 // unit sends the raw tag values through UnitConverter.Switch in the tag handlers.
                 mSwitchUnit = mMeasurementUnit != Enums.EMeasurementUnits.Metric;

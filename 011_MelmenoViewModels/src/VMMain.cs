@@ -283,15 +283,16 @@ namespace Melmeno.ViewModels
                         }
                         else if (observationCount > AppliedSetting.RequiredRecords)
                         {
-                            // Window of RequiredRecords items starting at value. Example with 30
-                            // observations and RequiredRecords 10: value 5 gives items 5..14;
-                            // value 25 falls through to the last 10, items 20..29.
-                            if ((observationCount - value) >= AppliedSetting.RequiredRecords)
+                            // Window of RequiredRecords items starting at the current observation,
+                            // index value - 1. Example with 30 observations and RequiredRecords 10:
+                            // value 5 gives items 4..13; value 25 falls through to the last 10,
+                            // items 20..29.
+                            if ((observationCount - value + 1) >= AppliedSetting.RequiredRecords)
                             {
-                                startIndex = value;
-                                endIndex = value + AppliedSetting.RequiredRecords;
+                                startIndex = value - 1;
+                                endIndex = startIndex + AppliedSetting.RequiredRecords;
                             }
-                            else if ((observationCount - value) < AppliedSetting.RequiredRecords)
+                            else if ((observationCount - value + 1) < AppliedSetting.RequiredRecords)
                             {
                                 startIndex = observationCount - AppliedSetting.RequiredRecords;
                                 endIndex = observationCount;

@@ -10,10 +10,11 @@ namespace Melmeno.Tests.Common
         [Fact]
         public void SwitchConvertsTowardsTheNamedSystem()
         {
-            // 10 ft/s is 3.048 m/s; 1 m is 39.37007874 in; 32 °F is 273.15 K.
+            // 10 ft/s is 3.048 m/s; 1 m is 39.37007874 in; 32 °F is 273.15 K; 288.15 K is 59 °F.
             Assert.Equal(3.048, UnitConverter.Switch(10, EMeasurementUnits.Metric, EMeasurementTypes.Velocity), 9);
             Assert.Equal(39.37007874, UnitConverter.Switch(1, EMeasurementUnits.ImperialAbsolute, EMeasurementTypes.Length), 9);
             Assert.Equal(273.15, UnitConverter.Switch(32, EMeasurementUnits.Metric, EMeasurementTypes.Temperature), 9);
+            Assert.Equal(59, UnitConverter.Switch(288.15, EMeasurementUnits.ImperialAbsolute, EMeasurementTypes.Temperature), 9);
         }
 
         [Fact]

@@ -30,6 +30,7 @@ namespace Melmeno.Tests.Live
             int published = events.IndexOf(parameters);
             Assert.Equal(EProcessResult.IssEngineParametersArrived, events[published + 1]);
             Assert.True(published < events.FindIndex(e => e is UsObservation));
+            Assert.Equal(EMeasurementUnits.ImperialAbsolute, parameters.Unit);   // the default Settings unit
             Assert.Equal(5, parameters.NumPaths);
             Assert.Equal(5, parameters.PathLengths.Count);
             Assert.Equal("3.10", parameters.SoftwareVersion);

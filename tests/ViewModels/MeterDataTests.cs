@@ -63,11 +63,19 @@ namespace Melmeno.Tests.ViewModels
                 "15\tAGC Level (Trd.B) path 2",
                 "16\tAGC Limit (Trd.A) path 2",
                 "17\tAGC Limit (Trd.B) path 2",
-                "100 10 400 5 10 9 8 404 398 400 5.5 4.5 5 20 25 60 50"
+                "18\tAGC Level (Trd.A) path 1",
+                "19\tAGC Level (Trd.B) path 1",
+                "20\tAGC Limit (Trd.A) path 1",
+                "21\tAGC Limit (Trd.B) path 1",
+                "22\tAGC Level (Trd.A) path 3",
+                "23\tAGC Level (Trd.B) path 3",
+                "24\tAGC Limit (Trd.A) path 3",
+                "25\tAGC Limit (Trd.B) path 3",
+                "100 10 400 5 10 9 8 404 398 400 5.5 4.5 5 20 25 60 50 20 25 60 50 30 25 60 50"
             });
 
             var settings = new Settings { Unit = EMeasurementUnits.Metric };
-            var conditions = new ProcessConditions(settings.Unit, settings.AtmosPressure);
+            var conditions = new ProcessConditions(settings.Unit, settings.AtmosPressure) { AGA10VOS = 404 };
             var model = new MLogFile(settings) { LogFileName = this.file };
             var done = new ManualResetEventSlim();
             var results = new List<EProcessResult>();
@@ -108,6 +116,10 @@ namespace Melmeno.Tests.ViewModels
             Assert.Equal(2, path2.RatioLimitBToLevelB, 9);
             Assert.Equal(2.5, path2.AvgAGCLimitRatio, 9);
             Assert.Equal(22.5, path2.AGCLevelAverage, 9);
+            // Gain ratios A {3, 3, 2} and B {2, 2, 2}: every one counts, equal ones too.
+            Assert.Equal(14.0 / 6, o.AvgSeriesLimitLevelRatio, 9);
+            // Measured 400 m/s over the AGA 10 404 m/s.
+            Assert.Equal(400.0 / 404, o.RatioVOSMeasuredvsVOSCalculated, 9);
         }
 
         [Fact]

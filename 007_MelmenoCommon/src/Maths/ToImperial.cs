@@ -67,7 +67,7 @@ namespace Melmeno.Common.Maths
 
         public static double KelvinToFahrenheit(double number)
         {
-            return (number - 273) * 1.8 + 32;
+            return (number - 273.15) * 1.8 + 32;
         }
 
         public static double CelciusToFahrenheit(double number)

@@ -205,9 +205,8 @@ namespace Melmeno.ViewModels.DeviceData
                 // path already added.
                 this.AvgEfficiency = this.PathData.Select(pd => pd.PathEfficiency).ToArray().Average();
                 this.AvgVOSRatio = this.PathData.Select(pd => pd.VOSRatio).ToArray().Average();
-                // Union drops duplicate values, so equal A and B ratios count once; e.g. path
-                // ratios {2, 2} and {3} average to 2.5, not 7/3.
-                this.AvgSeriesLimitLevelRatio = this.PathData.Select(pd => pd.RatioLimitAToLevelA).ToArray().Union(this.PathData.Select(pd => pd.RatioLimitBToLevelB)).ToArray().Average(); // meter level
+                // Every path's A and B ratios count, equal values included.
+                this.AvgSeriesLimitLevelRatio = this.PathData.Select(pd => pd.RatioLimitAToLevelA).ToArray().Concat(this.PathData.Select(pd => pd.RatioLimitBToLevelB)).ToArray().Average(); // meter level
 
                 // swirl angle
                 double swirlAngle = UsCalculations.CalculateSwirlAngle(
@@ -220,9 +219,8 @@ namespace Melmeno.ViewModels.DeviceData
                 double asymmetry = UsCalculations.CalculateAsymmetry((uint)this.NumPaths, this.PathData.Where(pd => pd.PathType == EPathType.Axial).Select(pd => pd.GasVelocity).ToArray());
                 this.Asymmetry = asymmetry;
 
-                // Divides a mean of per-path ratios (near 1.0) by an AGA 10 speed of sound, so the
-                // result is not a plain measured-over-calculated speed ratio.
-                this.RatioVOSMeasuredvsVOSCalculated = this.AvgVOSRatio / processConditions.AGA10VOS;
+                // The meter's measured speed of sound over the AGA 10 calculated one.
+                this.RatioVOSMeasuredvsVOSCalculated = this.SpdOfSnd / processConditions.AGA10VOS;
 
                 // Average() throws when the meter has no axial or no swirl paths; the catch then
                 // leaves this and every later field at zero.
