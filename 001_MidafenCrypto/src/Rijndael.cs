@@ -56,9 +56,9 @@ namespace Midafen.Crypto
             {
                 fullkey = Convert.FromBase64String(key);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                return;
+                throw new ArgumentException("Key argument must be a key given by GetKey", "key", ex);
             }
 
             var realkey = new byte[this.mCrypto.Key.Length];
@@ -117,6 +117,12 @@ namespace Midafen.Crypto
         {
             for (var i = 0; i < row.ItemArray.Length; i++)
             {
+                // Only text columns can hold the encrypted text; other columns stay as they are.
+                if (row.Table.Columns[i].DataType != typeof(string))
+                {
+                    continue;
+                }
+
                 row[i] = this.Encrypt(Convert.ToString(row[i]));
             }
         }
@@ -174,7 +180,19 @@ namespace Midafen.Crypto
         {
             for (var i = 0; i < row.ItemArray.Length; i++)
             {
-                row[i] = this.Decrypt(Convert.ToString(row[i]));
+                // Only text columns hold encrypted text.
+                if (row.Table.Columns[i].DataType != typeof(string))
+                {
+                    continue;
+                }
+
+                // A value that does not decrypt (wrong key or corrupt data) gives an empty string
+                // and is kept as stored.
+                var decrypted = this.Decrypt(Convert.ToString(row[i]));
+                if (decrypted.Length > 0)
+                {
+                    row[i] = decrypted;
+                }
             }
         }
 

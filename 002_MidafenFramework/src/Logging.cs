@@ -101,18 +101,21 @@ namespace Midafen.Framework
                 }
 
                 // A new context is created for each call, and every entry is saved with its own
-                // SaveChanges round trip.
-                var entity = new LoggingEntities(Connection.EntityConnection);
-                var logging = entity.Loggings.CreateObject();
+                // SaveChanges round trip. Disposing the context does not dispose the connection it
+                // was given.
+                using (var entity = new LoggingEntities(Connection.EntityConnection))
+                {
+                    var logging = entity.Loggings.CreateObject();
 
-                logging.Id = Guid.NewGuid();
-                logging.Application = appName;
-                logging.DateTime = DateTime.Now;
-                logging.Type = type.ToString();
-                logging.Message = message;
+                    logging.Id = Guid.NewGuid();
+                    logging.Application = appName;
+                    logging.DateTime = DateTime.Now;
+                    logging.Type = type.ToString();
+                    logging.Message = message;
 
-                entity.Loggings.AddObject(logging);
-                entity.SaveChanges();
+                    entity.Loggings.AddObject(logging);
+                    entity.SaveChanges();
+                }
             }
             catch (Exception)
             {

@@ -172,6 +172,7 @@ namespace Midafen.Framework
             // A null resolver stops the XML load from fetching external resources.
             ssdl.XmlResolver = null;
             ssdl.Load(stream);
+            stream.Dispose();
 
             //Get Schema element
             var elements = ssdl.GetElementsByTagName("Schema");

@@ -26,7 +26,7 @@ namespace Midafen.Framework
         private const string SERVER_SYNC_ID = "ServerSyncId";
         private const string FK_SCRIPT = "foreignkeys";
         private const string DROP_STATEMENT = "ALTER TABLE [{0}] DROP COLUMN [RowVersion]";
-        private const string ADD_STATEMENT = "ALTER TABLE [{0}] ADD COLUMN [RowVersion] rowversion";
+        private const string ADD_STATEMENT = "ALTER TABLE [{0}] ADD [RowVersion] rowversion";
         private static string mLocalPassword;
 
         internal static void SaveLocalPassword(string localPassword)
@@ -190,13 +190,13 @@ namespace Midafen.Framework
                 {
                     var nextLine = reader.ReadLine();
 
-                    sqlLine += nextLine;
+                    sqlLine += nextLine + Environment.NewLine;
                     if (nextLine == "GO")
                     {
                         // The schema prefix and the batch separator are stripped, since SQL Server
                         // Compact accepts neither.
                         sqlLine = sqlLine.Replace("[dbo].", string.Empty);
-                        sqlLine = sqlLine.Replace("GO", string.Empty);
+                        sqlLine = sqlLine.Remove(sqlLine.LastIndexOf(nextLine, StringComparison.Ordinal));
 
                         setupCommand.CommandText = sqlLine;
                         try

@@ -98,9 +98,8 @@ namespace Midafen.Framework.Common
             Application = new CApplication(permission.Application);
             StdRole = new CStandardRoleGroup(permission.StdRole);
             StdGroup = new CStandardRoleGroup(permission.StdGroup);
-            // The copy constructor does not take Developer or LoginDate from the source. It resets
-            // Developer to false and LoginDate to now.
-            Developer = false;
+            // The copy constructor does not take LoginDate from the source; it resets it to now.
+            Developer = permission.Developer;
             LoginDate = DateTime.Now;
         }
 

@@ -110,7 +110,7 @@ namespace Midafen.Framework.Models
                 var userLogin = loginEntry.Logins.Where(login => login.Id == updatedUser.Id).FirstOrDefault();
 
                 var efaEntry = new EfaEntities(mEfaConnection.EntityConnection);
-                var user = efaEntry.Users.Where(userEntry => userEntry.Id == userLogin.Id).FirstOrDefault();
+                var user = efaEntry.Users.Where(userEntry => userEntry.Id == updatedUser.Id).FirstOrDefault();
                 if (userLogin == null || user == null)
                     return false;
 

@@ -202,6 +202,7 @@ namespace Midafen.Framework.ViewModels
                 return;
             }
 
+            Password.HasError = false;
             Password.Message = null;
             Verify.ExecuteEnable = true;
         }
@@ -252,7 +253,15 @@ namespace Midafen.Framework.ViewModels
             // superuser verified
             if (LoggedOnUser.SuperUser)
             {
-                // Superusers skip the permission and synchronization-age checks completely.
+                // Superusers skip the permission and synchronization-age checks completely, but
+                // get the database connections and their synchronization like every user.
+                foreach (var dbParameters in mDbParameters)
+                {
+                    dbParameters.CreateConnection();
+                }
+
+                Synchronization.SynchronizeDatabases(mModel, mDbParameters, false);
+
                 Midafen.MVVM.ViewService.Instance.Close(EEntityViews.Login, ViewResult.Ok);
                 Logging.LogInfo(string.Format("Superuser {0} successfully logged on", this.Loginname.Value));
 

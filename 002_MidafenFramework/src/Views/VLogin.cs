@@ -10,6 +10,8 @@ namespace Midafen.Framework.Views
     /// </summary>
     internal partial class VLogin : ViewBase
     {
+        private bool mFocused;
+
         /// <summary>
         /// Initializes a new instance of the <see cref="VLogin" /> class.
         /// </summary>
@@ -21,14 +23,18 @@ namespace Midafen.Framework.Views
 
 
         /// <summary>
-        /// Moves the keyboard focus to the login name when the view is rendered.
+        /// Moves the keyboard focus to the login name when the view is first rendered.
         /// </summary>
         /// <param name="drawingContext">The drawing context.</param>
         protected override void OnRender(DrawingContext drawingContext)
         {
-            // OnRender runs on every render pass, not only the first, so focus is pulled back to
-            // the login name each time the view is redrawn.
-            TextBoxLoginName.Focus();
+            // OnRender runs on every render pass, not only the first, so the focus is set once;
+            // later passes (a resize, a layout change) leave it where the user put it.
+            if (!mFocused)
+            {
+                mFocused = true;
+                TextBoxLoginName.Focus();
+            }
         }
 
 
