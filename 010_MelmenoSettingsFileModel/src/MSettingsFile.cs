@@ -6,6 +6,7 @@ using Melmeno.Common.SettingsData;
 using System.IO;
 using Melmeno.Common.Enums;
 using Melmeno.Common.DebugLog;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters;
 
 namespace Melmeno.SettingsFileModel {
@@ -17,10 +18,10 @@ namespace Melmeno.SettingsFileModel {
         /// <param name="path">file path</param>
         public EProcessResult Save(Settings settings, string path) {
             try {
-                FileStream fs = new FileStream(path, FileMode.Create, FileAccess.Write, FileShare.None);
-                SoapFormatter formatter = new SoapFormatter { TypeFormat = FormatterTypeStyle.XsdString };
-                formatter.Serialize(fs, settings);
-                fs.Close();
+                using (FileStream fs = new FileStream(path, FileMode.Create, FileAccess.Write, FileShare.None)) {
+                    SoapFormatter formatter = new SoapFormatter { TypeFormat = FormatterTypeStyle.XsdString };
+                    formatter.Serialize(fs, settings);
+                }
                 return EProcessResult.Success;
             } catch (IOException ex) {
                 Logger.WriteException(ex);
@@ -37,17 +38,29 @@ namespace Melmeno.SettingsFileModel {
         /// <param name="path">file path</param>
         public Settings Load(string path) {
             try {
-                FileStream fs = new FileStream(path, FileMode.Open);
-                SoapFormatter formatter = new SoapFormatter { TypeFormat = FormatterTypeStyle.XsdString };
-                Settings settings = (Settings)formatter.Deserialize(fs);
-                fs.Close();
-                return settings;
+                using (FileStream fs = new FileStream(path, FileMode.Open)) {
+                    SoapFormatter formatter = new SoapFormatter { TypeFormat = FormatterTypeStyle.XsdString, Binder = new SettingsBinder() };
+                    Settings settings = (Settings)formatter.Deserialize(fs);
+                    return settings;
+                }
             } catch (IOException ex) {
                 Logger.WriteException(ex);
                 return null;
             } catch (Exception ex) {
                 Logger.WriteException(ex);
                 return null;
+            }
+        }
+
+        /// <summary>
+        /// Lets the formatter build the one type a settings file holds, Settings (its values are
+        /// plain strings and numbers); a file that names any other type is refused.
+        /// </summary>
+        private class SettingsBinder : SerializationBinder {
+            public override Type BindToType(string assemblyName, string typeName) {
+                if (typeName == typeof(Settings).FullName)
+                    return typeof(Settings);
+                throw new SerializationException("A settings file holds no " + typeName + ".");
             }
         }
     }

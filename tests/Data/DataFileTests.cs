@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Threading;
 using Melmeno.Common.Enums;
 using Melmeno.Common.SettingsData;
@@ -193,6 +194,31 @@ namespace Melmeno.Tests.Data
             foreach (var property in typeof(Settings).GetProperties())
                 Assert.Equal(property.GetValue(settings), property.GetValue(loaded));
             Assert.Null(model.Load(Write("other.txt", "not a settings file")));
+
+            // A settings file replaced by one that names another type: that type is not built.
+            Assert.Null(model.Load(Write("foreign.txt",
+                "<SOAP-ENV:Envelope xmlns:SOAP-ENV=\"http://schemas.xmlsoap.org/soap/envelope/\">",
+                "<SOAP-ENV:Body>",
+                "<a1:ForeignObject id=\"ref-1\" xmlns:a1=\"http://schemas.microsoft.com/clr/nsassem/Melmeno.Tests.Data/Melmeno.Tests\">",
+                "</a1:ForeignObject>",
+                "</SOAP-ENV:Body>",
+                "</SOAP-ENV:Envelope>")));
+            Assert.False(ForeignObject.Built);
+        }
+    }
+
+    /// <summary>
+    /// A serializable type that records being built by a deserializer.
+    /// </summary>
+    [Serializable]
+    public class ForeignObject
+    {
+        internal static bool Built;
+
+        [OnDeserialized]
+        private void Deserialized(StreamingContext context)
+        {
+            Built = true;
         }
     }
 }

@@ -264,8 +264,8 @@ namespace Melmeno.Common.SettingsData
 
         /// <summary>
         /// Called by the formatter when a saved object is read back. Fields are read in order. If
-        /// any read throws, the exception is logged and the rest are skipped. Those remaining
-        /// fields keep CLR defaults (null or 0), not the values from the parameterless constructor.
+        /// any read throws, the exception is logged and thrown on, so the load fails as a whole
+        /// instead of handing back an object whose remaining fields are null or 0.
         /// </summary>
         private Settings(SerializationInfo info, StreamingContext context)
         {
@@ -311,6 +311,7 @@ namespace Melmeno.Common.SettingsData
             catch (Exception ex)
             {
                 Logger.WriteException(ex, "Error while loading/serializing xml file.");
+                throw;
             }
         }
 
