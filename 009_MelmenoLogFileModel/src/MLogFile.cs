@@ -37,7 +37,7 @@ namespace Melmeno.LogFileModel
         /// DLL exactly.
         /// </summary>
         [DllImport("UniformLogConverter.dll", EntryPoint = "?ConvertLogFiles@@YAHPBD00H00@Z", CallingConvention = CallingConvention.Cdecl)]
-        private static extern long ConvertLogFiles(string sourceFile, string destinationFile, string uniformDbxFile, int measurementUnit, string productName, string productVersion);
+        private static extern int ConvertLogFiles(string sourceFile, string destinationFile, string uniformDbxFile, int measurementUnit, string productName, string productVersion);
         
         #region Properties
 
@@ -169,9 +169,9 @@ namespace Melmeno.LogFileModel
                     if (File.Exists(path + "Uniform.dbx") && File.Exists(path + "Uniform.idx") && File.Exists(path + "UniformLogConverter.dll"))
                     {
                         FileInfo file = new FileInfo(mLogFileName);
-                        Guid guid = new Guid();
+                        Guid guid = Guid.NewGuid();
 
-                        string datFile = file.DirectoryName + guid + ".txt";
+                        string datFile = Path.Combine(file.DirectoryName, guid + ".txt");
                         if (File.Exists(datFile))
                         {
                             File.Delete(datFile);
@@ -1090,9 +1090,10 @@ namespace Melmeno.LogFileModel
         /// </summary>
         private void LoadDatFile(string filename)
         {
+            StreamReader oRd = null;
             try
             {
-                var oRd = new StreamReader(filename);
+                oRd = new StreamReader(filename);
                 string strTemp;
                 UsParameters parameters = new UsParameters();
                 // Group 5 is the text after the first colon. Commas are removed before conversion
@@ -1358,6 +1359,13 @@ namespace Melmeno.LogFileModel
                 // Rethrown so that LoadFile publishes a Result that matches the exception type.
                 throw;
             }
+            finally
+            {
+                if (oRd != null)
+                {
+                    oRd.Dispose();
+                }
+            }
         }
 
         /// <summary>
@@ -1366,9 +1374,10 @@ namespace Melmeno.LogFileModel
         /// </summary>
         private void LoadCSVFile(string filename)
         {
+            StreamReader oRd = null;
             try
             {
-                var oRd = new StreamReader(filename);
+                oRd = new StreamReader(filename);
                 string[] valueString = new string[1];
                 string strTemp;
                 var monitor = true;
@@ -1675,6 +1684,13 @@ namespace Melmeno.LogFileModel
             {
                 Logger.WriteException(ex);
                 throw;
+            }
+            finally
+            {
+                if (oRd != null)
+                {
+                    oRd.Dispose();
+                }
             }
         }
         #endregion
