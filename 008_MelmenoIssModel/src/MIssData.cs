@@ -50,6 +50,7 @@ namespace Melmeno.IssModel
         private Enums.EMeasurementUnits mMeasurementUnit;
         private bool mSwitchUnit;
         private bool mAllParameterTags;
+        private readonly object mAllParameterTagsLock = new object();
 
         private Timer mDataCollectTimer;
         private Timer mTotalDataCollectTimer;
@@ -110,6 +111,7 @@ namespace Melmeno.IssModel
         {
             mDeviceParameters = new UsParameters();
             mDeviceControl = new UsControl();
+            mDeviceObservation = new UsObservation(0);
             mAppliedSetting = appliiedSettings;
             mCommManager = new CommManager();
             mCommManager.CommStatusChanged += delegate
@@ -222,20 +224,22 @@ namespace Melmeno.IssModel
                         return;
 
                 // This is a one-shot latch. Once the parameters have been released, later tag
-                // updates do nothing here until ConnectionStop clears the flag.
-                if (!mAllParameterTags && AllParameterTags != null)
+                // updates do nothing here until ConnectionStop clears the flag. The lock keeps the
+                // comm thread and the timeout timer from both passing it.
+                lock (mAllParameterTagsLock)
                 {
-                    // Because this handler is subscribed to every tag before AttachTagDelegates
-                    // adds the value handlers, it runs before the value of the current tag is
-                    // stored. The release can therefore happen one handler call ahead of the last
-                    // stored parameter value.
-                    if (HaveAllParameters() || TimesUp)
+                    if (!mAllParameterTags && AllParameterTags != null)
                     {
-                        // Stopping the total timer here keeps a later expiry from taking the
-                        // timeout path after the parameters are already out.
-                        mTotalDataCollectTimer.Stop();
-                        AllParameterTags(this, new EventArgs());
-                        mAllParameterTags = true;
+                        // This handler is subscribed to every tag after AttachTagDelegates adds the
+                        // value handlers, so it runs once the value of the current tag is stored.
+                        if (HaveAllParameters() || TimesUp)
+                        {
+                            // Stopping the total timer here keeps a later expiry from taking the
+                            // timeout path after the parameters are already out.
+                            mTotalDataCollectTimer.Stop();
+                            AllParameterTags(this, new EventArgs());
+                            mAllParameterTags = true;
+                        }
                     }
                 }
             }
@@ -334,15 +338,14 @@ namespace Melmeno.IssModel
                 mDeviceControl.DeviceComSetting = _device.Settings;
 
                 mCommManager.Tags = tagList;
-                // The generic value handler is attached to every tag first. Per-tag handlers are
-                // added afterwards by AttachTagDelegates, so on each change the completeness check
-                // runs before the value is stored.
-                foreach (IssTag tag in mCommManager.Tags)
-                    tag.TagValueChanged += MelmeNoClientNewTagValue;
-
                 // AttachTagDelegates looks tags up by name in mCommManager.Tags, so it must run
                 // after the tag list is assigned.
                 AttachTagDelegates();
+
+                // The generic value handler is attached to every tag after the per-tag handlers,
+                // so on each change the value is stored before the completeness check runs.
+                foreach (IssTag tag in mCommManager.Tags)
+                    tag.TagValueChanged += MelmeNoClientNewTagValue;
 
                 mCommManager.DeviceDefinitions = deviceList;
                 mCommManager.BlockDefinitions = blockList;
@@ -371,8 +374,8 @@ namespace Melmeno.IssModel
         /// </summary>
         private void CollectMData(object notused, ElapsedEventArgs e)
         {
-            // An observation is published only after the parameter set has been released and a
-            // path count has created mDeviceObservation. Until then, ticks pass silently.
+            // An observation is published only after the parameter set has been released. Until
+            // then, ticks pass silently.
             if (mAllParameterTags && ObservationArrived != null && mDeviceObservation != null)
             {
                 // The timestamp is the publish time, not the time the meter values were scanned.
@@ -1218,9 +1221,9 @@ namespace Melmeno.IssModel
 
                 // Observations...
                 IssTag tagSampRate = mCommManager.Tags[ETags.US_SampRate.ToString()];
-                // The observation handlers write into mDeviceObservation, which exists only after
-                // a path count has arrived. A value that arrives before then throws inside the
-                // handler.
+                // The observation handlers write into mDeviceObservation. Before a path count has
+                // arrived, that is the 0-path observation made by the constructor, which the path
+                // count then replaces.
                 tagSampRate.TagValueChanged += delegate(object isstag, object prevVal)
                     {
                         mDeviceObservation.SampRate = GetUintFromTag(isstag as IssTag);
