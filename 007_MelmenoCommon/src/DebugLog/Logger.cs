@@ -13,8 +13,8 @@ namespace Melmeno.Common.DebugLog
         private static void WriteLog(string errMsg)
         {
             string strYear = DateTime.Now.Year.ToString();
-            string strMonth = DateTime.Now.Month.ToString();
-            string strDay = DateTime.Now.Day.ToString();
+            string strMonth = DateTime.Now.Month.ToString("00");
+            string strDay = DateTime.Now.Day.ToString("00");
 
             string strAppData = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
 
@@ -23,8 +23,8 @@ namespace Melmeno.Common.DebugLog
             {
                 Directory.CreateDirectory(strAppData + @"\Melmeno");
             }
-            // The date parts are not zero-padded and have no file extension. For example,
-            // 2024-01-05 gives "Log 202415", and some different days map to the same name.
+            // The month and day are zero-padded and the name has no file extension. For example,
+            // 2024-01-05 gives "Log 20240105".
             string fileName = string.Concat(strAppData, @"\Melmeno\Log ", strYear, strMonth, strDay);
 
             // Open Stack Trace
