@@ -279,8 +279,8 @@ namespace Midafen.MVVM
                 viewBase.SizeChanged += ViewBaseSizeChanged;
 
                 // Only one tray icon field exists per service, so a second tray-enabled window
-                // replaces the first icon's reference, and closing any window disposes whichever
-                // icon is current.
+                // replaces the first icon's reference, and only closing the window of the current
+                // icon disposes it.
                 if (viewBase.MinimizeToTray)
                 {
                     mNotifyIcon = new NotifyIcon();
@@ -791,9 +791,9 @@ namespace Midafen.MVVM
                     viewModel.Close(viewBase.ViewResult);
                 }
 
-                // Runs even when the close was cancelled, so a vetoed close still removes the tray
-                // icon.
-                if (mNotifyIcon != null)
+                // Only a close that goes ahead removes the tray icon, and only the icon of this
+                // window, so a vetoed close or another window's close keeps it.
+                if (!e.Cancel && mNotifyIcon != null && mNotifyIcon.Tag == window)
                 {
                     mNotifyIcon.Dispose();
                     mNotifyIcon = null;
@@ -991,8 +991,8 @@ namespace Midafen.MVVM
 
         public virtual MessageResult ShowMessage(string text, string caption, params object[] textArgs)
         {
-            // The textArgs array is not used by this overload.
-            var result = MessageBox.Show(text, caption);
+            // The textArgs, when given, fill the placeholders of the text.
+            var result = MessageBox.Show(textArgs != null && textArgs.Length > 0 ? String.Format(UserCulture, text, textArgs) : text, caption);
 
             switch (result)
             {
@@ -1056,7 +1056,7 @@ namespace Midafen.MVVM
                 }
             }
 
-            var result = MessageBox.Show(text, caption, image);
+            var result = MessageBox.Show(textArgs != null && textArgs.Length > 0 ? String.Format(UserCulture, text, textArgs) : text, caption, image);
 
             switch (result)
             {
@@ -1171,7 +1171,7 @@ namespace Midafen.MVVM
                 }
             }
 
-            var result = MessageBox.Show(text, caption, image, messageImage);
+            var result = MessageBox.Show(textArgs != null && textArgs.Length > 0 ? String.Format(UserCulture, text, textArgs) : text, caption, image, messageImage);
 
             switch (result)
             {

@@ -61,8 +61,8 @@ namespace TalneVan
         }
 
         /// <summary>
-        /// Maps the control's EChartType onto the C1 chart type; Bar is the only value that gives
-        /// bars, and every other value, including any added later, falls to LineSymbols.
+        /// Maps the control's EChartType onto the C1 chart type; Bar gives bars, Column gives
+        /// columns, and every other value, including any added later, falls to LineSymbols.
         /// </summary>
         private void UpdateChartType()
         {
@@ -72,7 +72,7 @@ namespace TalneVan
                     MyChart.ChartType = C1.WPF.C1Chart.ChartType.Bar;
                     break;
                 case EChartType.Column:
-                    MyChart.ChartType = C1.WPF.C1Chart.ChartType.LineSymbols;
+                    MyChart.ChartType = C1.WPF.C1Chart.ChartType.Column;
                     break;
                 case EChartType.LineSmoothed:
                     MyChart.ChartType = C1.WPF.C1Chart.ChartType.LineSymbols;

@@ -246,8 +246,10 @@ namespace Melmeno.Views
             }
             catch (Exception ex)
             {
-                // Failures anywhere in the save end here and are only written to the log.
+                // Failures anywhere in the save end here; they are written to the log and shown.
                 Logger.WriteException(ex);
+                ViewService.Instance.ShowMessage("There is error while saving data. Please try again.", "Melmeno",
+                    MessageButton.OK, MessageIcon.Error);
             }
         }
 
@@ -1959,6 +1961,9 @@ namespace Melmeno.Views
             // The returned bytes are BMP-encoded.
             bitmapWithWhiteBackground.Save(msBmp, System.Drawing.Imaging.ImageFormat.Bmp);
             byte[] bytes = msBmp.ToArray();
+            gfxWhiteBackground.Dispose();
+            bitmapWithWhiteBackground.Dispose();
+            bitmapTransprent.Dispose();
             return bytes;
         }
 
