@@ -6,6 +6,7 @@ using System.Threading;
 using Melmeno.Common.Enums;
 using Melmeno.Common.ProcessData;
 using Melmeno.Common.SettingsData;
+using Melmeno.Common.USMData;
 using Melmeno.LogFileModel;
 using Melmeno.ViewModels.DeviceData;
 using Xunit;
@@ -120,6 +121,30 @@ namespace Melmeno.Tests.ViewModels
             Assert.Equal(14.0 / 6, o.AvgSeriesLimitLevelRatio, 9);
             // Measured 400 m/s over the AGA 10 404 m/s.
             Assert.Equal(400.0 / 404, o.RatioVOSMeasuredvsVOSCalculated, 9);
+        }
+
+        [Fact]
+        public void AxialOnlyMeterGetsEveryFigureAndAnObservationWithMorePathsThanTheMeterThrows()
+        {
+            // One path, which the default layout makes axial: there is no swirl group to average.
+            var meter = new MeterParameters(new UsParameters { NumPaths = 1, MeterType = 12, PathAngles = { 60 }, PathLengths = { 0.4 } });
+            var conditions = new ProcessConditions(EMeasurementUnits.Metric, 1.01325) { AGA10VOS = 404 };
+            var usdata = new UsObservation(1) { SampRate = 10, SpdOfSnd = 400, GasVel = 5 };
+            usdata.SpeedOfSound[0] = 400;
+            usdata.GasVelocity[0] = 5.5;
+
+            var o = new MeterObservation(usdata, meter, conditions);
+
+            Assert.Equal(400, o.AvgVOSAxialPaths);
+            Assert.True(double.IsNaN(o.AvgVOSSwirlPaths));
+            Assert.True(double.IsNaN(o.RatioVOGAxialToVOGSwirl));
+            Assert.Equal(0.5, o.PathData[0].DeviationVOGminusVOGAverage, 9);
+            Assert.Equal(1, o.PathData[0].VOSRatioGraphical, 9);
+            Assert.Equal(403, o.MaxVelocityOfSound);
+            Assert.Equal(2, o.MinVelocityOfGas);
+
+            // Two paths measured against a one-path meter: no half-built observation comes back.
+            Assert.ThrowsAny<Exception>(() => new MeterObservation(new UsObservation(2), meter, conditions));
         }
 
         [Fact]

@@ -111,8 +111,7 @@ namespace Melmeno.ViewModels.DeviceData
         /// <param name="processConditions"></param>
         public MeterObservation(UsObservation usdata, MeterParameters meterParameters, ProcessConditions processConditions)
         {
-            // Any failure is logged and swallowed, so a half-built object can come back with some
-            // derived fields still zero.
+            // Any failure is logged and rethrown, so no half-built observation reaches the caller.
             try
             {
                 this.NumPaths = usdata.NumPaths;
@@ -222,12 +221,12 @@ namespace Melmeno.ViewModels.DeviceData
                 // The meter's measured speed of sound over the AGA 10 calculated one.
                 this.RatioVOSMeasuredvsVOSCalculated = this.SpdOfSnd / processConditions.AGA10VOS;
 
-                // Average() throws when the meter has no axial or no swirl paths; the catch then
-                // leaves this and every later field at zero.
-                this.AvgVOSAxialPaths = this.PathData.Where(pd => pd.PathType == EPathType.Axial).Select(pd => pd.SpeedOfSound).Average();
-                this.AvgVOSSwirlPaths = this.PathData.Where(pd => pd.PathType == EPathType.Swirl).Select(pd => pd.SpeedOfSound).Average();
-                this.AvgVOGAxialPaths = this.PathData.Where(pd => pd.PathType == EPathType.Axial).Select(pd => pd.GasVelocity).Average();
-                this.AvgVOGSwirlPaths = this.PathData.Where(pd => pd.PathType == EPathType.Swirl).Select(pd => pd.GasVelocity).Average();
+                // A meter with no axial or no swirl paths has no average for that group: NaN, and
+                // so are the ratios and the deviation between the groups.
+                this.AvgVOSAxialPaths = this.PathData.Where(pd => pd.PathType == EPathType.Axial).Select(pd => pd.SpeedOfSound).DefaultIfEmpty(double.NaN).Average();
+                this.AvgVOSSwirlPaths = this.PathData.Where(pd => pd.PathType == EPathType.Swirl).Select(pd => pd.SpeedOfSound).DefaultIfEmpty(double.NaN).Average();
+                this.AvgVOGAxialPaths = this.PathData.Where(pd => pd.PathType == EPathType.Axial).Select(pd => pd.GasVelocity).DefaultIfEmpty(double.NaN).Average();
+                this.AvgVOGSwirlPaths = this.PathData.Where(pd => pd.PathType == EPathType.Swirl).Select(pd => pd.GasVelocity).DefaultIfEmpty(double.NaN).Average();
 
                 // Both directions of each ratio are kept; they are reciprocals, e.g. 400/404 and
                 // 404/400.
@@ -258,8 +257,8 @@ namespace Melmeno.ViewModels.DeviceData
             }
             catch (Exception e)
             {
-                // Logged only; the constructor still returns normally.
                 Logger.WriteException(e);
+                throw;
             }
         }
     }
