@@ -2,9 +2,11 @@ namespace Melmeno.ViewModels.DeviceData
 {
     using System;
     using System.Collections.ObjectModel;
+    using System.Globalization;
     using System.IO;
     using System.Linq;
     using System.Text;
+    using System.Threading;
     using System.Windows.Data;
     using Midafen.Languages;
     using Melmeno.Common.Constants;
@@ -201,8 +203,8 @@ namespace Melmeno.ViewModels.DeviceData
                 this.LogFileName = fileName;
                 // The report period is taken from list order, the first and last entries, not from
                 // the earliest and latest times. The collection must hold at least one
-                // observation. If it is empty, indexing throws, the catch below logs it, and every
-                // test and gas property after this point is left unset.
+                // observation. If it is empty, indexing throws, and the catch below logs and
+                // rethrows it.
                 this.ReportStartDate = this.HealthCheckObservations[0].ObservationTime;
                 this.ReportEndDate = this.HealthCheckObservations[this.HealthCheckObservations.Count - 1].ObservationTime;
 
@@ -242,7 +244,7 @@ namespace Melmeno.ViewModels.DeviceData
                             this.AppliedSetting.Unit);
 
                 // The tests are built in sequence inside one try block. If one constructor throws,
-                // the tests after it stay null, and nothing tells the caller which ones failed.
+                // the whole health check fails with its exception.
                 this.PathPerformanceTest = new UsPerformanceTest(
                     this.AppliedSetting,
                     this.MeterInformation,
@@ -302,9 +304,10 @@ namespace Melmeno.ViewModels.DeviceData
             }
             catch (Exception e)
             {
-                // Swallowing the exception means the object still gets constructed. Callers must
-                // be ready for null test properties or missing gas values.
+                // Rethrown, so the caller gets no health check with null tests or missing gas
+                // values.
                 Logger.WriteException(e);
+                throw;
             }
         }
 
@@ -315,6 +318,10 @@ namespace Melmeno.ViewModels.DeviceData
         /// <returns>true if the report was saved; otherwise false.</returns>
         public bool SaveReport(string fileName)
         {
+            // Numbers and times are written in the invariant culture, in which MLogFile reads the
+            // files back; a decimal comma would split a value over two CSV columns.
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
             try
             {
                 // An empty name writes nothing and returns false. Any other name goes on to the
@@ -366,6 +373,10 @@ namespace Melmeno.ViewModels.DeviceData
             {
                 Logger.WriteException(ex, "Error while saving report to file.");
                 return false;
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
             }
 
             return false;
@@ -669,8 +680,8 @@ namespace Melmeno.ViewModels.DeviceData
                     columnData.Append("," + this.HealthCheckObservations[t].PT.ToString());
                     columnData.Append("," + this.HealthCheckObservations[t].TT.ToString());
                     columnData.Append("," + this.HealthCheckObservations[t].SwirlAngleCalculated.ToString());
-                    // Observation time is formatted with the current culture. It is the only
-                    // column that has no matching average.
+                    // Observation time is formatted with the invariant culture SaveReport sets. It
+                    // is the only column that has no matching average.
                     columnData.Append("," + this.HealthCheckObservations[t].ObservationTime.ToString());
 
                     reportCsv[numberRows] = columnData.ToString();
