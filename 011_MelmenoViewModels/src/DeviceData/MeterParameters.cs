@@ -545,7 +545,7 @@ namespace Melmeno.ViewModels.DeviceData
                 GasVelocityHighLimit = parameters.GasVelocityHighLimit;
                 SampleRateSet = parameters.SampleRateSet;
                 // These list copies throw ArgumentNullException when the source is null, which
-                // ends the constructor early through the catch.
+                // the catch logs and rethrows.
                 TimingConstants = new List<uint>(parameters.TimingConstants);
                 PulseLength = parameters.PulseLength;
                 Density = parameters.Density;
@@ -611,6 +611,7 @@ namespace Melmeno.ViewModels.DeviceData
             catch (Exception ex)
             {
                 Logger.WriteException(ex);
+                throw;
             }
         }
 

@@ -54,8 +54,7 @@ namespace Melmeno.ViewModels.DeviceData
                 AxisMaxLabel = langMan.GetText("LegendMAX");
                 AxisMinLabel = langMan.GetText("LegendMIN");
 
-                // Average throws on an empty collection. The catch below then leaves every numeric
-                // property at 0 and any label not yet set at null.
+                // Average throws on an empty collection. The catch below logs and rethrows it.
                 SpdOfSndAverage = observations.Average(usData => usData.SpdOfSnd);
                 // Percent deviation of the measured mean speed of sound from AGA10, rounded to two
                 // decimals and then made positive. For example, a mean of 400 against 404 gives (1
@@ -75,6 +74,7 @@ namespace Melmeno.ViewModels.DeviceData
             catch (Exception ex)
             {
                 Logger.WriteException(ex);
+                throw;
             }
         }
 
@@ -144,8 +144,7 @@ namespace Melmeno.ViewModels.DeviceData
         public UsVOSFootprintTest(Settings appliedSetting, MeterParameters meterInfo,
             ObservableCollection<MeterObservation> observations, LanguageManager langMan)
         {
-            // Any exception is logged and swallowed. Fields set before the failure keep their
-            // values, and the graph arrays may stay null.
+            // Any exception is logged and rethrown, so no test with null graph arrays is built.
             try
             {
                 mMeterParameters = meterInfo;
@@ -202,6 +201,7 @@ namespace Melmeno.ViewModels.DeviceData
             catch (Exception ex)
             {
                 Logger.WriteException(ex);
+                throw;
             }
         }
 

@@ -89,12 +89,12 @@ namespace Melmeno.ViewModels.DeviceData
                 }
 
                 //For WPF Series chart binding check
-                double yValueMin = (VOGRatioTest.Select(usHealthCheck => usHealthCheck.VOGPathToVOGAvgAverage).Min());
+                double yValueMin = (VOGRatioTest.Select(usHealthCheck => usHealthCheck.VOGPathToVOGAvgAverage).Where(v => !double.IsNaN(v)).DefaultIfEmpty(double.NaN).Min());
                 double t1yValueMin = Math.Min(axialMin, swirlMin);
                 t1yValueMin = Math.Min(t1yValueMin, swirlMinDual);
                 // The axis runs 0.1 below the lower of the lowest band minimum and the lowest
-                // average. A NaN average makes Min return NaN, and the comparison with NaN is
-                // false, so the band minimum is used.
+                // average. NaN averages are left out, as Max leaves them out; when all are NaN,
+                // the comparison with NaN is false, so the band minimum is used.
                 AxisMinValue = yValueMin < (t1yValueMin - 0.1) ? yValueMin - 0.1 : t1yValueMin - 0.1;
 
                 double yValueMax = VOGRatioTest.Select(usHealthCheck => usHealthCheck.VOGPathToVOGAvgAverage).Max();

@@ -108,8 +108,8 @@ namespace Melmeno.ViewModels.DeviceData
 
         public UsAGCTest(MeterParameters meterInfo, ObservableCollection<MeterObservation> observations, LanguageManager langMan)
         {
-            // Any failure is only logged, so a caller can receive an object with some properties
-            // unset.
+            // Any failure is logged and rethrown, so a caller never receives an object with some
+            // properties unset.
             try
             {
                 //store the meter info
@@ -125,8 +125,8 @@ namespace Melmeno.ViewModels.DeviceData
                 //loop through the paths and perform the analysis on each of the paths
                 for (int idx = 0; idx < meterInfo.NumPaths; idx++)
                 {
-                    // Average throws on an empty observation collection. The catch below then
-                    // leaves AGCRatioTest partly filled and every later property null.
+                    // Average throws on an empty observation collection, which the catch below
+                    // rethrows.
                     Double levelA = observations.Average(usdata => usdata.PathData[idx].AGCLevelA);
                     Double levelB = observations.Average(usdata => usdata.PathData[idx].AGCLevelB);
                     // This is double division, so a zero B average gives Infinity or NaN rather
@@ -220,6 +220,7 @@ namespace Melmeno.ViewModels.DeviceData
             catch (Exception ex)
             {
                 Logger.WriteException(ex);
+                throw;
             }
         }
     }

@@ -110,8 +110,7 @@ namespace Melmeno.ViewModels.DeviceData
         {
             try
             {
-                // Labels are assigned first so they are available even when the calculation below
-                // throws.
+                // Labels are assigned first.
                 AxisLabel = langMan.GetText("LegendUSM");
                 AxisMaxLabel = langMan.GetText("LegendMAX");
                 AxisMinLabel = langMan.GetText("LegendMIN");
@@ -130,9 +129,8 @@ namespace Melmeno.ViewModels.DeviceData
                 // values become NaN so the chart shows nothing.
                 if (axial.Length >= 2)
                 {
-                    // Average throws InvalidOperationException on an empty observation collection.
-                    // The catch then leaves AsymmetryCalculated, AsymmetryMax and AsymmetryMin at
-                    // 0 instead of NaN.
+                    // Average throws InvalidOperationException on an empty observation collection,
+                    // which the catch rethrows.
                     AsymmetryCalculated = observations.Average(usdata => usdata.Asymmetry);
                     AsymmetryMax = appliedSetting.AsymmetryLimit;
                     // The band is symmetric around zero. For example, a limit of 2.0 gives a range
@@ -149,6 +147,7 @@ namespace Melmeno.ViewModels.DeviceData
             catch (Exception ex)
             {
                 Logger.WriteException(ex);
+                throw;
             }
         }
     }

@@ -102,8 +102,7 @@ namespace Melmeno.ViewModels.DeviceData
             {
                 mMeterInfo = meterInfo;
                 var list_of_observations = observations;
-                // Average throws on an empty collection, which the catch only logs, leaving all
-                // outputs unset.
+                // Average throws on an empty collection, which the catch logs and rethrows.
                 this.PathSampleRateAverage = list_of_observations.Average(usData => usData.SampRate);
 
                 this.AxisLabel = langMan.GetText("LegendUSM", new object[0]);
@@ -146,6 +145,7 @@ namespace Melmeno.ViewModels.DeviceData
             catch (Exception ex)
             {
                 Logger.WriteException(ex);
+                throw;
             }
         }
 

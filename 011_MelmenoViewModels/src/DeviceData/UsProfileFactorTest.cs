@@ -13,7 +13,7 @@ namespace Melmeno.ViewModels.DeviceData
     /// <summary>
     /// Holds the profile factor limits, the averaged axial/swirl velocity ratios and their
     /// percentage deviation from the configured profile factor. Any exception in the constructor is
-    /// logged and leaves the remaining properties at their defaults.
+    /// logged and rethrown.
     /// </summary>
     public class UsProfileFactorTest
     {
@@ -95,7 +95,7 @@ namespace Melmeno.ViewModels.DeviceData
 
                 // Below 0.5 in absolute average gas velocity the ratios are reported as NaN rather
                 // than averaged. An empty collection makes Average throw, and the exception is
-                // logged by the catch.
+                // logged and rethrown by the catch.
                 if (Math.Abs(observations.Average(usData => usData.GasVel)) > 0.5)
                 {
                     RatioVOGAxialToVOGSwirlAverage = observations.Average(usData => usData.RatioVOGAxialToVOGSwirl);
@@ -121,6 +121,7 @@ namespace Melmeno.ViewModels.DeviceData
             catch (Exception ex)
             {
                 Logger.WriteException(ex);
+                throw;
             }
 
         }
