@@ -564,8 +564,8 @@ namespace Melmeno.ViewModels
         }
       
         /// <summary>
-        /// Resets everything to the start state; only live meter data has a connection to stop,
-        /// while the log-file model is dropped without stopping it.
+        /// Resets everything to the start state; the live meter connection and the log-file
+        /// reading are stopped.
         /// </summary>
         private void DoStartOver(object notused)
         {
@@ -573,14 +573,15 @@ namespace Melmeno.ViewModels
             {
                 if (GoHome)
                 {
-                    if (SelectedFunction == EFunctionTypes.EAnalyzeIssData)
+                    if (SelectedFunction == EFunctionTypes.EAnalyzeIssData || SelectedFunction == EFunctionTypes.EAnalyzeOfflineData)
                     {
                         if (mCollectDataModel != null)
                         {
-                            mCollectDataModel.ConnectionStop();
-                            // Handlers are detached so a stopped model cannot still push data into
+                            // Handlers are detached before the model stops, so neither the result
+                            // it publishes on stopping nor late data reaches the next session or
                             // the cleared collections.
                             DetachEventHandlers(mCollectDataModel);
+                            mCollectDataModel.ConnectionStop();
                         }
                     }
                     mCollectDataModel = null;

@@ -15,7 +15,7 @@ namespace Melmeno.ViewModels.ProcessData
     public sealed class GasList : IList<Gas>
     {
         /// <summary>
-        /// Only gases added through Add are subscribed to change notification.
+        /// Only gases added through Add or the indexer are subscribed to change notification.
         /// </summary>
         private readonly List<Gas> mGasList; 
 
@@ -68,6 +68,12 @@ namespace Melmeno.ViewModels.ProcessData
         /// </summary>
         public void Clear()
         {
+            // Unsubscribed first, so cleared gases no longer raise GasUpdated.
+            foreach (Gas gas in mGasList)
+            {
+                gas.PropertyChanged -= ItemChanged;
+            }
+
             mGasList.Clear();
         }
 
@@ -164,7 +170,14 @@ namespace Melmeno.ViewModels.ProcessData
             // index. list[i] = list[i] can therefore write a different gas, or null, into slot i.
             // Indexing by position is only available through the enumerator or CopyTo.
             get { return Find(index); }
-            set { mGasList[index] = value; }
+            set
+            {
+                // The replaced gas is unsubscribed and the new one subscribed, as Remove and Add do;
+                // a null is stored and then throws, as in Add.
+                mGasList[index].PropertyChanged -= ItemChanged;
+                mGasList[index] = value;
+                value.PropertyChanged += ItemChanged;
+            }
         }
 
         /// <summary>

@@ -703,8 +703,14 @@ namespace Melmeno.ViewModels.ProcessData
                 {
                     case MessageResult.Yes:
                         this.NormalizeGasComponents();
-                        this.AcceptGasCompositionData();
-                        this.SaveGasCompositionData();
+                        // As in AcceptGasComposition, only a composition that normalized to 100
+                        // is accepted and saved.
+                        if (this.Total == 100)
+                        {
+                            this.AcceptGasCompositionData();
+                            this.SaveGasCompositionData();
+                        }
+
                         break;
                     case MessageResult.No:
                         break;

@@ -620,9 +620,12 @@ namespace Melmeno.ViewModels.SettingsData
                 {
                     // This must run before mSettingsModel.Save, because Save writes
                     // mCurrentSettings and not the NewX fields. If AcceptNewSettings fails to
-                    // parse a value, it shows its own error and returns. The save then still runs
-                    // with the fields that were assigned before the failure.
-                    AcceptNewSettings();
+                    // parse a value, it shows its own error, mCurrentSettings is unchanged and
+                    // nothing is written.
+                    if (!AcceptNewSettings())
+                    {
+                        return;
+                    }
 
                     EProcessResult result = mSettingsModel.Save(mCurrentSettings, settingsPath);
 
@@ -724,7 +727,8 @@ namespace Melmeno.ViewModels.SettingsData
         /// assignments run one by one, so an exception part-way leaves the earlier fields updated
         /// and the later ones unchanged, and the text fields are not cleared.
         /// </summary>
-        public void AcceptNewSettings()
+        /// <returns>False when a value could not be applied; mCurrentSettings is then unchanged.</returns>
+        public bool AcceptNewSettings()
         {
             try
             {
@@ -818,7 +822,7 @@ namespace Melmeno.ViewModels.SettingsData
                 // bits, stop bits, protocol, notes, records, unit) keep their values, because they
                 // always mirror the applied ones.
                 EmptyViewSettings();
-
+                return true;
             }
             catch (Exception exception)
             {
@@ -827,6 +831,7 @@ namespace Melmeno.ViewModels.SettingsData
                 ViewService.Instance.ShowMessage(LanguageManager.GetText(SettingsMessages.ErrorAcceptValue),
                           LanguageManager.GetText(SettingsMessages.HeadingMelmenoSettings),
                           MessageButton.OK, MessageIcon.Error);
+                return false;
             }
         }
         /// <summary>
