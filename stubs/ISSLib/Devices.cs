@@ -201,8 +201,7 @@ namespace ISSLib.Devices
             fixedValue("US_SubstitutionMode", 0);
             for (int i = 1; i <= 3; i++)
                 fixedValue("US_SubstitutionParameter" + i, 0.0);
-            // A client may take the parameter set as complete on the event of the last parameter
-            // tag, before that tag's value is stored; this one repeats US_Type, so nothing is lost.
+            // The last parameter tag; it repeats US_Type.
             fixedValue("US_TypeUF", (ushort)MeterType);
 
             // Readings: every path sees all samples, gains well inside their limits, the speed of
