@@ -989,10 +989,18 @@ namespace Midafen.MVVM
 
         // Dialogs
 
+        /// <summary>
+        /// Fills the placeholders of a message text with its arguments, when any are given.
+        /// </summary>
+        private string FormatMessageText(string text, object[] textArgs)
+        {
+            return textArgs != null && textArgs.Length > 0 ? String.Format(UserCulture, text, textArgs) : text;
+        }
+
         public virtual MessageResult ShowMessage(string text, string caption, params object[] textArgs)
         {
             // The textArgs, when given, fill the placeholders of the text.
-            var result = MessageBox.Show(textArgs != null && textArgs.Length > 0 ? String.Format(UserCulture, text, textArgs) : text, caption);
+            var result = MessageBox.Show(FormatMessageText(text, textArgs), caption);
 
             switch (result)
             {
@@ -1056,7 +1064,7 @@ namespace Midafen.MVVM
                 }
             }
 
-            var result = MessageBox.Show(textArgs != null && textArgs.Length > 0 ? String.Format(UserCulture, text, textArgs) : text, caption, image);
+            var result = MessageBox.Show(FormatMessageText(text, textArgs), caption, image);
 
             switch (result)
             {
@@ -1171,7 +1179,7 @@ namespace Midafen.MVVM
                 }
             }
 
-            var result = MessageBox.Show(textArgs != null && textArgs.Length > 0 ? String.Format(UserCulture, text, textArgs) : text, caption, image, messageImage);
+            var result = MessageBox.Show(FormatMessageText(text, textArgs), caption, image, messageImage);
 
             switch (result)
             {
