@@ -304,13 +304,13 @@ namespace Midafen.Languages
 
                     // Files with the right root but no LanguageName element are skipped; a
                     // LanguageName without a Value attribute stops the scan.
-                    var value = root.SelectSingleNode("LanguageName");
-                    if (value == null || value.Attributes == null)
+                    var languageName = root.SelectSingleNode("LanguageName");
+                    if (languageName == null || languageName.Attributes == null)
                     {
                         continue;
                     }
 
-                    if (value.Attributes["Value"] == null)
+                    if (languageName.Attributes["Value"] == null)
                     {
                         var text =
                             string.Format(
@@ -321,7 +321,7 @@ namespace Midafen.Languages
                     }
 
                     // Two files with the same language name make Add throw, which stops the scan.
-                    mLanguages.Add(value.Attributes["Value"].Value, path);
+                    mLanguages.Add(languageName.Attributes["Value"].Value, path);
                 }
 
                 if (mLanguages.Count == 0)
@@ -382,8 +382,8 @@ namespace Midafen.Languages
                 var doc = new XmlDocument();                
                 doc.XmlResolver = null;
                 doc.Load(mLanguages[Language]);
-                var chunks = doc.DocumentElement;
-                if (chunks == null)
+                var root = doc.DocumentElement;
+                if (root == null)
                 {
                     MessageBox.Show("Root is null");
                     return;
@@ -391,7 +391,7 @@ namespace Midafen.Languages
 
                 // Only direct children of the root are read, each element name being a key; when a
                 // name repeats, its first entry is kept.
-                foreach (var node in chunks.ChildNodes.OfType<XmlNode>())
+                foreach (var node in root.ChildNodes.OfType<XmlNode>())
                 {
                     if (node.Attributes != null && node.Attributes["Value"] != null &&
                         !mLanguageTexts.ContainsKey(node.Name))
