@@ -28,15 +28,15 @@ namespace Midafen.Crypto
                 throw new ArgumentNullException("password", string.Format("Password argument cannot be null or empty and must contain at least {0} characters", valueSize));
             }
 
-            var sltvalue = SALT;
+            var saltValue = SALT;
             if (!string.IsNullOrEmpty(salt))
             {
-                sltvalue = string.Copy(salt);
+                saltValue = string.Copy(salt);
             }
 
             var ivhelper = password.Substring(password.Length - valueSize, valueSize);
 
-            var rfc2898 = new Rfc2898DeriveBytes(password, Encoding.Unicode.GetBytes(sltvalue), NROFITERATIONS);
+            var rfc2898 = new Rfc2898DeriveBytes(password, Encoding.Unicode.GetBytes(saltValue), NROFITERATIONS);
 
             this.mCrypto.Key = rfc2898.GetBytes(mCrypto.KeySize / 8);
             this.mCrypto.IV = Encoding.Unicode.GetBytes(ivhelper);
