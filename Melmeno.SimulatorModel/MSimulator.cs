@@ -91,17 +91,17 @@ namespace Melmeno.SimulatorModel
                 {
                     if (this.mTimer != null)
                         return;
-                    Settings s = this.mAppliedSetting;
-                    char parity = string.IsNullOrEmpty(s.ParityChar) ? 'n' : char.ToLowerInvariant(s.ParityChar[0]);
+                    Settings settings = this.mAppliedSetting;
+                    char parity = string.IsNullOrEmpty(settings.ParityChar) ? 'n' : char.ToLowerInvariant(settings.ParityChar[0]);
                     this.ControlsArrived?.Invoke(new UsControl
                     {
-                        DeviceComSetting = FormattableString.Invariant($"{s.SelectedPort}:{s.BaudRate},{parity},{s.DataBits},{s.SelectedStopBits}"),
+                        DeviceComSetting = FormattableString.Invariant($"{settings.SelectedPort}:{settings.BaudRate},{parity},{settings.DataBits},{settings.SelectedStopBits}"),
                         DeviceProtocol = "Simulator",
                         DeviceStatus = "Running",
-                        DeviceOptions = "deviceaddress=" + s.DeviceId.ToString(CultureInfo.InvariantCulture)
+                        DeviceOptions = "deviceaddress=" + settings.DeviceId.ToString(CultureInfo.InvariantCulture)
                     });
                     this.mParametersSent = false;
-                    this.mTimer = new Timer(Math.Max(1, s.UpdateRate) * 1000.0);
+                    this.mTimer = new Timer(Math.Max(1, settings.UpdateRate) * 1000.0);
                     this.mTimer.Elapsed += (sender, e) => this.Tick();
                     this.mTimer.Start();
                 }
@@ -174,7 +174,7 @@ namespace Melmeno.SimulatorModel
 
         private UsParameters MakeParameters()
         {
-            var p = new UsParameters
+            var parameters = new UsParameters
             {
                 Unit = this.mAppliedSetting.Unit,
                 NumPaths = NumPaths,
@@ -212,18 +212,18 @@ namespace Melmeno.SimulatorModel
             };
             foreach (UsPath path in Layout)
             {
-                p.PathAngles.Add(60);
-                p.PathLengths.Add(this.ToUnit(path.PathType == EPathType.Swirl ? 0.6928 : 0.3464, EMeasurementTypes.Length));
+                parameters.PathAngles.Add(60);
+                parameters.PathLengths.Add(this.ToUnit(path.PathType == EPathType.Swirl ? 0.6928 : 0.3464, EMeasurementTypes.Length));
             }
-            for (int i = 0; i < p.TimingConstants.Count; i++)
-                p.TimingConstants[i] = (uint)(3000 - 1000 * i);
-            for (int i = 0; i < p.AxialProfiles.Count; i++)
+            for (int i = 0; i < parameters.TimingConstants.Count; i++)
+                parameters.TimingConstants[i] = (uint)(3000 - 1000 * i);
+            for (int i = 0; i < parameters.AxialProfiles.Count; i++)
             {
-                p.AxialProfiles[i] = 1;
-                p.SwirlProfiles[i] = 1;
-                p.Coefficients[i, 0] = 1;
+                parameters.AxialProfiles[i] = 1;
+                parameters.SwirlProfiles[i] = 1;
+                parameters.Coefficients[i, 0] = 1;
             }
-            return p;
+            return parameters;
         }
 
         /// <summary>
@@ -235,7 +235,7 @@ namespace Melmeno.SimulatorModel
         {
             double gasVelocity = GasVelocity * (1 + 0.002 * Math.Sin(0.7 * interval));
             double lineFlow = gasVelocity * Math.PI * Diameter * Diameter / 4 * 3600;
-            var o = new UsObservation(NumPaths)
+            var observation = new UsObservation(NumPaths)
             {
                 Date = DateTime.Now,
                 Interval = interval,
@@ -252,14 +252,14 @@ namespace Melmeno.SimulatorModel
                 bool swirl = Layout[i].PathType == EPathType.Swirl;
                 double ratio = !swirl ? this.mAppliedSetting.AxialVOGRatioValue
                     : ++swirlPaths < 2 ? this.mAppliedSetting.SwirlVOGRatioValue1 : this.mAppliedSetting.SwirlVOGRatioValue2;
-                o.ValidSamples[i] = SampleRate;
-                o.AGCLevelA[i] = o.AGCLevelB[i] = swirl ? 1300u : 1200u;
-                o.AGCLimitA[i] = o.AGCLimitB[i] = 4000;
-                o.SpeedOfSound[i] = this.ToUnit(SpeedOfSound * (1 + 0.0005 * Math.Sin(interval + i)), EMeasurementTypes.Velocity);
-                o.GasVelocity[i] = o.GasVel * ratio;
+                observation.ValidSamples[i] = SampleRate;
+                observation.AGCLevelA[i] = observation.AGCLevelB[i] = swirl ? 1300u : 1200u;
+                observation.AGCLimitA[i] = observation.AGCLimitB[i] = 4000;
+                observation.SpeedOfSound[i] = this.ToUnit(SpeedOfSound * (1 + 0.0005 * Math.Sin(interval + i)), EMeasurementTypes.Velocity);
+                observation.GasVelocity[i] = observation.GasVel * ratio;
             }
-            o.SpdOfSnd = o.SpeedOfSound.Take(NumPaths).Average();
-            return o;
+            observation.SpdOfSnd = observation.SpeedOfSound.Take(NumPaths).Average();
+            return observation;
         }
 
         /// <summary>
