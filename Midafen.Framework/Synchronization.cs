@@ -41,15 +41,15 @@ namespace Midafen.Framework
                 if (syncAgent == null || localConnection == null)
                     return false;
 
-                var agentType = syncAgent.LocalProvider.GetType();
+                var localProviderType = syncAgent.LocalProvider.GetType();
 
                 // The provider is rebuilt from the agent's own provider type so that it points at
                 // this connection's database; the type needs a constructor that takes one
                 // connection string.
-                var localProvider = Activator.CreateInstance(agentType, new object[] { localConnection.ConnectionString }) as SqlCeClientSyncProvider;
+                var localProvider = Activator.CreateInstance(localProviderType, new object[] { localConnection.ConnectionString }) as SqlCeClientSyncProvider;
                 if (localProvider == null)
                 {
-                    Logging.LogError("Unable to create local provider: " + agentType);
+                    Logging.LogError("Unable to create local provider: " + localProviderType);
                     return false;
                 }
 
