@@ -182,7 +182,7 @@ namespace Midafen.Framework
                 }
 
                 var reader = new StreamReader(stream);
-                String sqlLine = string.Empty;
+                String sqlBatch = string.Empty;
 
                 // Lines are collected until a line that is exactly "GO", and then sent as one
                 // batch. Text after the last "GO" is never run.
@@ -190,18 +190,18 @@ namespace Midafen.Framework
                 {
                     var nextLine = reader.ReadLine();
 
-                    sqlLine += nextLine + Environment.NewLine;
+                    sqlBatch += nextLine + Environment.NewLine;
                     if (nextLine == "GO")
                     {
                         // The schema prefix and the batch separator are stripped, since SQL Server
                         // Compact accepts neither.
-                        sqlLine = sqlLine.Replace("[dbo].", string.Empty);
-                        sqlLine = sqlLine.Remove(sqlLine.LastIndexOf(nextLine, StringComparison.Ordinal));
+                        sqlBatch = sqlBatch.Replace("[dbo].", string.Empty);
+                        sqlBatch = sqlBatch.Remove(sqlBatch.LastIndexOf(nextLine, StringComparison.Ordinal));
 
-                        setupCommand.CommandText = sqlLine;
+                        setupCommand.CommandText = sqlBatch;
                         try
                         {
-                            sqlLine = string.Empty;
+                            sqlBatch = string.Empty;
                             setupCommand.ExecuteNonQuery();
                         }
                         catch (SqlCeException)
