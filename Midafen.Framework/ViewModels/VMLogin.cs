@@ -354,9 +354,9 @@ namespace Midafen.Framework.ViewModels
             var dotCount = 0;
             while (!verifying.CancellationPending)
             {
-                // The dots reset after WARNING_DAYS of them, which is 10 dots, or about 2 seconds
+                // The dots reset after 10 of them, or about 2 seconds
                 // at 200 ms each.
-                if (dotCount >= WARNING_DAYS)
+                if (dotCount >= 10)
                 {
                     Status.Value = message;
                     dotCount = 0;
