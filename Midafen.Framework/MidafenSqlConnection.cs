@@ -54,7 +54,7 @@ namespace Midafen.Framework
             }
         }
 
-        public MidafenSqlConnection(Type entitiesObject, ESqlVersion sqlVersion, string databaseName, string username, string password)
+        public MidafenSqlConnection(Type entitiesType, ESqlVersion sqlVersion, string databaseName, string username, string password)
         {
             mSqlConnectionStringBuilder = new SqlConnectionStringBuilder();
             mSqlConnectionStringBuilder.PersistSecurityInfo = false;
@@ -65,7 +65,7 @@ namespace Midafen.Framework
                 case ESqlVersion.Ce35:
                     // The login, logging and efa databases sit in the shared folder; every other
                     // database goes in a folder for the application.
-                    if (entitiesObject == typeof(LoggingEntities) || entitiesObject == typeof(LoginEntities) || entitiesObject == typeof(EfaEntities))
+                    if (entitiesType == typeof(LoggingEntities) || entitiesType == typeof(LoginEntities) || entitiesType == typeof(EfaEntities))
                     {
                         mSqlConnectionStringBuilder.DataSource = string.Format("{0}{1}.sdf", GetDatabasePath(false), databaseName);
                     }
@@ -98,7 +98,7 @@ namespace Midafen.Framework
                     break;
             }
 
-            CreateMetaData(entitiesObject, sqlVersion);
+            CreateMetaData(entitiesType, sqlVersion);
         }
 
         public static string GetApplicationName()
@@ -129,15 +129,15 @@ namespace Midafen.Framework
             return string.Empty;
         }
 
-        private void CreateMetaData(Type entitiesObject, ESqlVersion sqlVersion)
+        private void CreateMetaData(Type entitiesType, ESqlVersion sqlVersion)
         {
-            var assemblyContainingObject = Assembly.GetAssembly(entitiesObject);
+            var assemblyContainingObject = Assembly.GetAssembly(entitiesType);
             if (assemblyContainingObject == null)
-                throw new ArgumentException(string.Format("The entities object: '{0}', could not be found in any referenced assembly!", entitiesObject.Name));
+                throw new ArgumentException(string.Format("The entities object: '{0}', could not be found in any referenced assembly!", entitiesType.Name));
 
             // For example LoginEntities gives "Login", which is then searched for in the .ssdl
             // resource names.
-            var databaseProjectName = entitiesObject.Name.Replace("Entities", string.Empty);
+            var databaseProjectName = entitiesType.Name.Replace("Entities", string.Empty);
 
             //Check assembly for manifest files that contain the project name
             var resources = assemblyContainingObject.GetManifestResourceNames();
@@ -158,7 +158,7 @@ namespace Midafen.Framework
             if (string.IsNullOrEmpty(modelName))
             {
                 throw new ArgumentException(string.Format("The assembly: '{0}' should contain a model file (.ssdl) for the entities object: '{1}', but nothing is found! (searched for .ssdl files with '{2}' in its name)",
-                                                          assemblyContainingObject.ManifestModule.Name, entitiesObject.Name, databaseProjectName));
+                                                          assemblyContainingObject.ManifestModule.Name, entitiesType.Name, databaseProjectName));
             }
 
             //Get file from assembly
