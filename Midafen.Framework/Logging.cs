@@ -103,9 +103,9 @@ namespace Midafen.Framework
                 // A new context is created for each call, and every entry is saved with its own
                 // SaveChanges round trip. Disposing the context does not dispose the connection it
                 // was given.
-                using (var entity = new LoggingEntities(Connection.EntityConnection))
+                using (var entities = new LoggingEntities(Connection.EntityConnection))
                 {
-                    var logging = entity.Loggings.CreateObject();
+                    var logging = entities.Loggings.CreateObject();
 
                     logging.Id = Guid.NewGuid();
                     logging.Application = appName;
@@ -113,8 +113,8 @@ namespace Midafen.Framework
                     logging.Type = type.ToString();
                     logging.Message = message;
 
-                    entity.Loggings.AddObject(logging);
-                    entity.SaveChanges();
+                    entities.Loggings.AddObject(logging);
+                    entities.SaveChanges();
                 }
             }
             catch (Exception)
