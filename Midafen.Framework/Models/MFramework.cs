@@ -54,8 +54,8 @@ namespace Midafen.Framework.Models
                 // failed sync still goes on with the cached data.
                 synchronized = Synchronization.Synchronize(new LoginCacheSyncAgent(), mLoginConnection, LOGIN_ID);
 
-                var loginEntry = new LoginEntities(mLoginConnection.EntityConnection);
-                var userLogin = loginEntry.Logins.Where(login => login.HashCode == userHash).FirstOrDefault();
+                var loginEntities = new LoginEntities(mLoginConnection.EntityConnection);
+                var userLogin = loginEntities.Logins.Where(login => login.HashCode == userHash).FirstOrDefault();
                 if(userLogin == null)
                     return null;
 
@@ -75,8 +75,8 @@ namespace Midafen.Framework.Models
                 synchronized &= Synchronization.Synchronize(new EfaCacheSyncAgent(), mEfaConnection, EFA_ID);
                 synchronized &= Synchronization.Synchronize(new LoggingCacheSyncAgent(), mLoggingConnection, LOGGING_ID);
 
-                var efaEntry = new EfaEntities(mEfaConnection.EntityConnection);
-                var user = efaEntry.Users.Where(userEntry => userEntry.Id == userLogin.Id).FirstOrDefault();
+                var efaEntities = new EfaEntities(mEfaConnection.EntityConnection);
+                var user = efaEntities.Users.Where(userEntry => userEntry.Id == userLogin.Id).FirstOrDefault();
                 if (user == null)
                     return null;
 
@@ -106,11 +106,11 @@ namespace Midafen.Framework.Models
                 if (updatedUser == null || updatedUser.Id == Guid.Empty || string.IsNullOrEmpty(password))
                     return false;
                                 
-                var loginEntry = new LoginEntities(mLoginConnection.EntityConnection);
-                var userLogin = loginEntry.Logins.Where(login => login.Id == updatedUser.Id).FirstOrDefault();
+                var loginEntities = new LoginEntities(mLoginConnection.EntityConnection);
+                var userLogin = loginEntities.Logins.Where(login => login.Id == updatedUser.Id).FirstOrDefault();
 
-                var efaEntry = new EfaEntities(mEfaConnection.EntityConnection);
-                var user = efaEntry.Users.Where(userEntry => userEntry.Id == updatedUser.Id).FirstOrDefault();
+                var efaEntities = new EfaEntities(mEfaConnection.EntityConnection);
+                var user = efaEntities.Users.Where(userEntry => userEntry.Id == updatedUser.Id).FirstOrDefault();
                 if (userLogin == null || user == null)
                     return false;
 
@@ -122,11 +122,11 @@ namespace Midafen.Framework.Models
 
                 user.Name = updatedUser.Name;
 
-                loginEntry.Logins.ApplyCurrentValues(userLogin);
-                loginEntry.SaveChanges();
+                loginEntities.Logins.ApplyCurrentValues(userLogin);
+                loginEntities.SaveChanges();
 
-                efaEntry.Users.ApplyCurrentValues(user);
-                efaEntry.SaveChanges();
+                efaEntities.Users.ApplyCurrentValues(user);
+                efaEntities.SaveChanges();
 
                 return true;
             }
@@ -148,8 +148,8 @@ namespace Midafen.Framework.Models
                 if (user == null || string.IsNullOrEmpty(application))
                     return null;
 
-                var efaEntry = new EfaEntities(mEfaConnection.EntityConnection);
-                var efaUser = efaEntry.Users.Where(userEntry => userEntry.Id == user.Id).FirstOrDefault();
+                var efaEntities = new EfaEntities(mEfaConnection.EntityConnection);
+                var efaUser = efaEntities.Users.Where(userEntry => userEntry.Id == user.Id).FirstOrDefault();
                 if (efaUser == null)
                     return null;
 
@@ -185,8 +185,8 @@ namespace Midafen.Framework.Models
                 if (permission == null)
                     return;
 
-                var efaEntry = new EfaEntities(mEfaConnection.EntityConnection);
-                var dbPermission = efaEntry.Permissions.Where(permissionEntry => permissionEntry.Id == permission.Id).FirstOrDefault();
+                var efaEntities = new EfaEntities(mEfaConnection.EntityConnection);
+                var dbPermission = efaEntities.Permissions.Where(permissionEntry => permissionEntry.Id == permission.Id).FirstOrDefault();
                 if (dbPermission == null)
                     return;
 
@@ -194,8 +194,8 @@ namespace Midafen.Framework.Models
                 // ignored, then replaced by the stored one once it is saved.
                 dbPermission.LoginDate = DateTime.Now;
 
-                efaEntry.Permissions.ApplyCurrentValues(dbPermission);
-                efaEntry.SaveChanges();
+                efaEntities.Permissions.ApplyCurrentValues(dbPermission);
+                efaEntities.SaveChanges();
                 permission.LoginDate = dbPermission.LoginDate;
             }
             catch (Exception ex)
