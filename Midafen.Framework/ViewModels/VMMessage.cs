@@ -1,13 +1,13 @@
 namespace Midafen.Framework.ViewModels
 {
-    #region VIEWSERVICE
+    #region USING
 
     using Midafen.Framework.Enums;
     using Midafen.Framework.Models;
     using Midafen.MVVM;
     using Midafen.MVVM.Enums;
 
-    #endregion VIEWSERVICE
+    #endregion USING
 
     /// <summary>
     /// Backs the reusable message dialog. The four button flags decide which answers are offered,
