@@ -3,11 +3,11 @@ namespace Midafen.Framework.Enums
     public enum EEntityViews
     {
         Views,
+        Panels,
+        Login,
         /// <summary>
         /// Closed by each VMMessage command once the user picks an answer.
         /// </summary>
-        Panels,
-        Login,
         Message,
         Files,
         Directories,
