@@ -23,12 +23,12 @@ namespace Midafen.Framework.Common
         /// Copy constructor; the nested objects get new instances, and a null argument or a null
         /// nested object throws.
         /// </summary>
-        public CRoleGroup(CRoleGroup rolegroup)
+        public CRoleGroup(CRoleGroup roleGroup)
             : this()
         {
-            Id = new Guid(rolegroup.Id.ToString());
-            StdRoleGroup = new CStandardRoleGroup(rolegroup.StdRoleGroup);
-            Application = new CApplication(rolegroup.Application);
+            Id = new Guid(roleGroup.Id.ToString());
+            StdRoleGroup = new CStandardRoleGroup(roleGroup.StdRoleGroup);
+            Application = new CApplication(roleGroup.Application);
         }
     }
 }
