@@ -56,7 +56,7 @@ namespace Midafen.Framework
                 syncAgent.LocalProvider = localProvider;                
 
                 // The local database file can only be created once its folder exists.
-                var directory = Path.GetDirectoryName((localConnection.EntityConnection.DataSource));
+                var directory = Path.GetDirectoryName(localConnection.EntityConnection.DataSource);
                 if (!string.IsNullOrEmpty(directory))
                     Directory.CreateDirectory(directory);
 
