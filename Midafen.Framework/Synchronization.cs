@@ -41,22 +41,22 @@ namespace Midafen.Framework
                 if (syncAgent == null || localConnection == null)
                     return false;
 
-                var agentType = syncAgent.LocalProvider.GetType();
+                var localProviderType = syncAgent.LocalProvider.GetType();
 
                 // The provider is rebuilt from the agent's own provider type so that it points at
                 // this connection's database; the type needs a constructor that takes one
                 // connection string.
-                var localProvider = Activator.CreateInstance(agentType, new object[] { localConnection.ConnectionString }) as SqlCeClientSyncProvider;
+                var localProvider = Activator.CreateInstance(localProviderType, new object[] { localConnection.ConnectionString }) as SqlCeClientSyncProvider;
                 if (localProvider == null)
                 {
-                    Logging.LogError("Unable to create local provider: " + agentType);
+                    Logging.LogError("Unable to create local provider: " + localProviderType);
                     return false;
                 }
 
                 syncAgent.LocalProvider = localProvider;                
 
                 // The local database file can only be created once its folder exists.
-                var directory = Path.GetDirectoryName((localConnection.EntityConnection.DataSource));
+                var directory = Path.GetDirectoryName(localConnection.EntityConnection.DataSource);
                 if (!string.IsNullOrEmpty(directory))
                     Directory.CreateDirectory(directory);
 
@@ -182,7 +182,7 @@ namespace Midafen.Framework
                 }
 
                 var reader = new StreamReader(stream);
-                String sqlLine = string.Empty;
+                String sqlBatch = string.Empty;
 
                 // Lines are collected until a line that is exactly "GO", and then sent as one
                 // batch. Text after the last "GO" is never run.
@@ -190,18 +190,18 @@ namespace Midafen.Framework
                 {
                     var nextLine = reader.ReadLine();
 
-                    sqlLine += nextLine + Environment.NewLine;
+                    sqlBatch += nextLine + Environment.NewLine;
                     if (nextLine == "GO")
                     {
                         // The schema prefix and the batch separator are stripped, since SQL Server
                         // Compact accepts neither.
-                        sqlLine = sqlLine.Replace("[dbo].", string.Empty);
-                        sqlLine = sqlLine.Remove(sqlLine.LastIndexOf(nextLine, StringComparison.Ordinal));
+                        sqlBatch = sqlBatch.Replace("[dbo].", string.Empty);
+                        sqlBatch = sqlBatch.Remove(sqlBatch.LastIndexOf(nextLine, StringComparison.Ordinal));
 
-                        setupCommand.CommandText = sqlLine;
+                        setupCommand.CommandText = sqlBatch;
                         try
                         {
-                            sqlLine = string.Empty;
+                            sqlBatch = string.Empty;
                             setupCommand.ExecuteNonQuery();
                         }
                         catch (SqlCeException)
