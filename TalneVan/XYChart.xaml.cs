@@ -33,9 +33,9 @@ namespace TalneVan
 
         private static void OnAutoGenerateSeriesChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart myChartType = (XYChart)d;
+            XYChart chart = (XYChart)d;
             bool value = (bool)e.NewValue;
-            myChartType.MyChart.AutoGenerateSeries = value;
+            chart.MyChart.AutoGenerateSeries = value;
         }
 
         /// <summary>
@@ -101,8 +101,8 @@ namespace TalneVan
 
         private static void OnNumberOfPathsChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart array = (XYChart)d;
-            array.UpdateChart();
+            XYChart chart = (XYChart)d;
+            chart.UpdateChart();
         }
 
         /// <summary>
@@ -121,8 +121,8 @@ namespace TalneVan
 
         private static void OnInnerValueSourceChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart source = (XYChart)d;
-            source.UpdateChart();
+            XYChart chart = (XYChart)d;
+            chart.UpdateChart();
         }
 
         /// <summary>
@@ -151,9 +151,9 @@ namespace TalneVan
 
         private static void OnAxisXVisibilityChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart myChartType = (XYChart)d;
+            XYChart chart = (XYChart)d;
             bool value = (bool)e.NewValue;
-            myChartType.MyChart.View.AxisX.Visible = value;
+            chart.MyChart.View.AxisX.Visible = value;
         }
 
         /// <summary>
@@ -174,9 +174,9 @@ namespace TalneVan
 
         private static void OnAxisXMajorGridStrokeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart myChartType = (XYChart)d;
+            XYChart chart = (XYChart)d;
             Brush value = (Brush)e.NewValue;
-            myChartType.MyChart.View.AxisX.MajorGridStroke = value;
+            chart.MyChart.View.AxisX.MajorGridStroke = value;
         }
 
         public static readonly DependencyProperty AxisXMajorGridStrokeThicknessProperty =
@@ -193,9 +193,9 @@ namespace TalneVan
 
         private static void OnAxisXMajorGridStrokeThicknessChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart myChartType = (XYChart)d;
+            XYChart chart = (XYChart)d;
             double value = (double)e.NewValue;
-            myChartType.MyChart.View.AxisX.MajorGridStrokeThickness = value;
+            chart.MyChart.View.AxisX.MajorGridStrokeThickness = value;
         }
 
         public static readonly DependencyProperty AxisXMajorUnitProperty =
@@ -212,9 +212,9 @@ namespace TalneVan
 
         private static void OnAxisXMajorUnitChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart myChartType = (XYChart)d;
+            XYChart chart = (XYChart)d;
             double value = (double)e.NewValue;
-            myChartType.MyChart.View.AxisX.MajorUnit = value;
+            chart.MyChart.View.AxisX.MajorUnit = value;
         }
 
         public static readonly DependencyProperty AxisXMinorGridStrokeProperty =
@@ -231,9 +231,9 @@ namespace TalneVan
 
         private static void OnAxisXMinorGridStrokeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart myChartType = (XYChart)d;
+            XYChart chart = (XYChart)d;
             Brush value = (Brush)e.NewValue;
-            myChartType.MyChart.View.AxisX.MinorGridStroke = value;
+            chart.MyChart.View.AxisX.MinorGridStroke = value;
         }
 
         public static readonly DependencyProperty AxisXMinorGridStrokeThicknessProperty =
@@ -250,9 +250,9 @@ namespace TalneVan
 
         private static void OnAxisXMinorGridStrokeThicknessChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart myChartType = (XYChart)d;
+            XYChart chart = (XYChart)d;
             double value = (double)e.NewValue;
-            myChartType.MyChart.View.AxisX.MinorGridStrokeThickness = value;
+            chart.MyChart.View.AxisX.MinorGridStrokeThickness = value;
         }
 
         public static readonly DependencyProperty AxisXMinorUnitProperty =
@@ -269,9 +269,9 @@ namespace TalneVan
 
         private static void OnAxisXMinorUnitChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart myChartType = (XYChart)d;
+            XYChart chart = (XYChart)d;
             double value = (double)e.NewValue;
-            myChartType.MyChart.View.AxisX.MinorUnit = value;
+            chart.MyChart.View.AxisX.MinorUnit = value;
         }
 
         public static readonly DependencyProperty AxisYVisibilityProperty =
@@ -288,9 +288,9 @@ namespace TalneVan
 
         private static void OnAxisYVisibilityChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart myChartType = (XYChart)d;
+            XYChart chart = (XYChart)d;
             bool value = (bool)e.NewValue;
-            myChartType.MyChart.View.AxisY.Visible = value;
+            chart.MyChart.View.AxisY.Visible = value;
         }
 
         public static readonly DependencyProperty AxisYMajorGridStrokeProperty =
@@ -307,9 +307,9 @@ namespace TalneVan
 
         private static void OnAxisYMajorGridStrokeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart myChartType = (XYChart)d;
+            XYChart chart = (XYChart)d;
             Brush value = (Brush)e.NewValue;
-            myChartType.MyChart.View.AxisY.MajorGridStroke = value;
+            chart.MyChart.View.AxisY.MajorGridStroke = value;
         }
 
         public static readonly DependencyProperty AxisYMajorGridStrokeThicknessProperty =
@@ -326,9 +326,9 @@ namespace TalneVan
 
         private static void OnAxisYMajorGridStrokeThicknessChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart myChartType = (XYChart)d;
+            XYChart chart = (XYChart)d;
             double value = (double)e.NewValue;
-            myChartType.MyChart.View.AxisY.MajorGridStrokeThickness = value;
+            chart.MyChart.View.AxisY.MajorGridStrokeThickness = value;
         }
 
         public static readonly DependencyProperty AxisYMajorUnitProperty =
@@ -345,9 +345,9 @@ namespace TalneVan
 
         private static void OnAxisYMajorUnitChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart myChartType = (XYChart)d;
+            XYChart chart = (XYChart)d;
             double value = (double)e.NewValue;
-            myChartType.MyChart.View.AxisY.MajorUnit = value;
+            chart.MyChart.View.AxisY.MajorUnit = value;
         }
 
         public static readonly DependencyProperty AxisYMinorGridStrokeProperty =
@@ -364,9 +364,9 @@ namespace TalneVan
 
         private static void OnAxisYMinorGridStrokeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart myChartType = (XYChart)d;
+            XYChart chart = (XYChart)d;
             Brush value = (Brush)e.NewValue;
-            myChartType.MyChart.View.AxisY.MinorGridStroke = value;
+            chart.MyChart.View.AxisY.MinorGridStroke = value;
         }
 
         public static readonly DependencyProperty AxisYMinorGridStrokeThicknessProperty =
@@ -383,9 +383,9 @@ namespace TalneVan
 
         private static void OnAxisYMinorGridStrokeThicknessChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart myChartType = (XYChart)d;
+            XYChart chart = (XYChart)d;
             double value = (double)e.NewValue;
-            myChartType.MyChart.View.AxisY.MinorGridStrokeThickness = value;
+            chart.MyChart.View.AxisY.MinorGridStrokeThickness = value;
         }
 
         public static readonly DependencyProperty AxisYMinorUnitProperty =
@@ -402,9 +402,9 @@ namespace TalneVan
 
         private static void OnAxisYMinorUnitChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart myChartType = (XYChart)d;
+            XYChart chart = (XYChart)d;
             double value = (double)e.NewValue;
-            myChartType.MyChart.View.AxisY.MinorUnit = value;
+            chart.MyChart.View.AxisY.MinorUnit = value;
         }
 
         public static readonly DependencyProperty AxisYTitleProperty =
@@ -421,8 +421,8 @@ namespace TalneVan
 
         private static void OnAxisYTitleChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart myChartType = (XYChart)d;
-            myChartType.UpdateAxisYTitle();
+            XYChart chart = (XYChart)d;
+            chart.UpdateAxisYTitle();
         }
 
         public static readonly DependencyProperty AxisYTitleTextAlignmentProperty =
@@ -439,8 +439,8 @@ namespace TalneVan
 
         private static void OnAxisYTitleTextAlignmentChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart myChartType = (XYChart)d;
-            myChartType.UpdateAxisYTitle();
+            XYChart chart = (XYChart)d;
+            chart.UpdateAxisYTitle();
         }
 
         public static readonly DependencyProperty AxisYTitlePaddingProperty =
@@ -457,8 +457,8 @@ namespace TalneVan
 
         private static void OnAxisYTitlePaddingChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart myChartType = (XYChart)d;
-            myChartType.UpdateAxisYTitle();
+            XYChart chart = (XYChart)d;
+            chart.UpdateAxisYTitle();
         }
 
         /// <summary>
@@ -479,8 +479,8 @@ namespace TalneVan
 
         private static void OnXYItemSourceChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart array = (XYChart)d;
-            array.UpdateChart();
+            XYChart chart = (XYChart)d;
+            chart.UpdateChart();
         }
 
         /// <summary>
@@ -501,8 +501,8 @@ namespace TalneVan
 
         private static void OnPathNamesChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart array = (XYChart)d;
-            array.UpdateChart();
+            XYChart chart = (XYChart)d;
+            chart.UpdateChart();
         }
 
         /// <summary>
@@ -523,8 +523,8 @@ namespace TalneVan
 
         private static void OnXYValuesChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart array = (XYChart)d;
-            array.UpdateChart();
+            XYChart chart = (XYChart)d;
+            chart.UpdateChart();
         }
 
         /// <summary>
@@ -546,8 +546,8 @@ namespace TalneVan
 
         private static void OnPathStrokesChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart array = (XYChart)d;
-            array.UpdateChart();
+            XYChart chart = (XYChart)d;
+            chart.UpdateChart();
         }
 
         /// <summary>
@@ -567,8 +567,8 @@ namespace TalneVan
 
         private static void OnPathStrokeThicknessChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart array = (XYChart)d;
-            array.UpdateChart();
+            XYChart chart = (XYChart)d;
+            chart.UpdateChart();
         }
 
         /// <summary>
@@ -588,8 +588,8 @@ namespace TalneVan
 
         private static void OnMaxValueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart array = (XYChart)d;
-            array.UpdateChart();
+            XYChart chart = (XYChart)d;
+            chart.UpdateChart();
         }
 
         /// <summary>
@@ -609,8 +609,8 @@ namespace TalneVan
 
         private static void OnMinValueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart array = (XYChart)d;
-            array.UpdateChart();
+            XYChart chart = (XYChart)d;
+            chart.UpdateChart();
         }
 
         /// <summary>
@@ -630,8 +630,8 @@ namespace TalneVan
 
         private static void OnMaxLabelChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart array = (XYChart)d;
-            array.UpdateChart();
+            XYChart chart = (XYChart)d;
+            chart.UpdateChart();
         }
 
         public static readonly DependencyProperty MinLabelProperty =
@@ -648,8 +648,8 @@ namespace TalneVan
 
         private static void OnMinLabelChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart array = (XYChart)d;
-            array.UpdateChart();
+            XYChart chart = (XYChart)d;
+            chart.UpdateChart();
         }
 
         public static readonly DependencyProperty MaxStrokeProperty =
@@ -666,8 +666,8 @@ namespace TalneVan
 
         private static void OnMaxStrokeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart array = (XYChart)d;
-            array.UpdateChart();
+            XYChart chart = (XYChart)d;
+            chart.UpdateChart();
         }
 
         public static readonly DependencyProperty MaxStrokeThicknessProperty =
@@ -684,8 +684,8 @@ namespace TalneVan
 
         private static void OnMaxStrokeThicknessChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart array = (XYChart)d;
-            array.UpdateChart();
+            XYChart chart = (XYChart)d;
+            chart.UpdateChart();
         }
 
         public static readonly DependencyProperty MinStrokeProperty =
@@ -702,8 +702,8 @@ namespace TalneVan
 
         private static void OnMinStrokeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart array = (XYChart)d;
-            array.UpdateChart();
+            XYChart chart = (XYChart)d;
+            chart.UpdateChart();
         }
 
         public static readonly DependencyProperty MinStrokeThicknessProperty =
@@ -720,8 +720,8 @@ namespace TalneVan
 
         private static void OnMinStrokeThicknessChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart array = (XYChart)d;
-            array.UpdateChart();
+            XYChart chart = (XYChart)d;
+            chart.UpdateChart();
         }
 
         /// <summary>
@@ -742,8 +742,8 @@ namespace TalneVan
 
         private static void OnLegendVisibilityChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart array = (XYChart)d;
-            array.MyChartLegend.Visibility = (Visibility)e.NewValue;
+            XYChart chart = (XYChart)d;
+            chart.MyChartLegend.Visibility = (Visibility)e.NewValue;
         }
 
         #endregion //Dependency properties
