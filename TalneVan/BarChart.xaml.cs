@@ -39,8 +39,8 @@ namespace TalneVan {
         private static void OnChartTypeChanged(DependencyObject d,
                                                DependencyPropertyChangedEventArgs e)
         {
-            BarChart c = (BarChart)d;
-            c.UpdateChartType();
+            BarChart chart = (BarChart)d;
+            chart.UpdateChartType();
         }
         
         private void UpdateChartType()
@@ -181,8 +181,8 @@ namespace TalneVan {
         
         private static void ItemNamesChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            BarChart f = (BarChart)d;
-            f.UpdateChart();
+            BarChart chart = (BarChart)d;
+            chart.UpdateChart();
         }
 
         /// <summary>
@@ -206,8 +206,8 @@ namespace TalneVan {
         
         private static void ItemValuesChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            BarChart f = (BarChart)d;
-            f.UpdateChart();
+            BarChart chart = (BarChart)d;
+            chart.UpdateChart();
         }
 
 
@@ -233,8 +233,8 @@ namespace TalneVan {
         private static void OnMinLimitValuesChanged(DependencyObject d,
             DependencyPropertyChangedEventArgs e)
         {
-            BarChart f = (BarChart)d;
-            f.UpdateChart();
+            BarChart chart = (BarChart)d;
+            chart.UpdateChart();
         }
 
         
@@ -259,8 +259,8 @@ namespace TalneVan {
         private static void OnMaxLimitValuesChanged(DependencyObject d,
           DependencyPropertyChangedEventArgs e)
         {
-            BarChart f = (BarChart)d;
-            f.UpdateChart();
+            BarChart chart = (BarChart)d;
+            chart.UpdateChart();
         }
 
         /// <summary>
