@@ -292,7 +292,7 @@ namespace TalneVan {
 
             // Every type other than Bar, LineSmoothed included, gives this series the Column type.
             // The value series is always the first child and the only one with a tooltip.
-            DataSeries barChart = new DataSeries()
+            DataSeries valueSeries = new DataSeries()
             {
                 PointTooltipTemplate = (DataTemplate)Resources["ChartToolTip"],
                 ChartType = (BarChartType == EChartType.Bar) ? ChartType.Bar : ChartType.Column,
@@ -302,12 +302,12 @@ namespace TalneVan {
                 
             };
 
-            ChartData.Children.Add(barChart);
+            ChartData.Children.Add(valueSeries);
 
             // An empty array leaves the lower limit line out. A null array throws here.
             if (MinLimitValues.Length > 0)
             {
-                DataSeries LowerSeries = new DataSeries()
+                DataSeries lowerSeries = new DataSeries()
                 {
                     Values = new DoubleCollection(MinLimitValues),
                     ChartType = ChartType.Line,
@@ -316,13 +316,13 @@ namespace TalneVan {
                     ConnectionStroke = MinLimitBrush,
                     Label= MinLabel
                 };
-                ChartData.Children.Add(LowerSeries);
+                ChartData.Children.Add(lowerSeries);
             }
 
             // An empty array leaves the upper limit line out. A null array throws here.
             if (MaxLimitValues.Length > 0)
             {
-                DataSeries UpperSeries = new DataSeries()
+                DataSeries upperSeries = new DataSeries()
                 {
                     Values = new DoubleCollection(MaxLimitValues),
                     ChartType = ChartType.Line,
@@ -331,7 +331,7 @@ namespace TalneVan {
                     ConnectionStroke = MaxLimitBrush,
                     Label= MaxLabel
                 };
-                ChartData.Children.Add(UpperSeries);
+                ChartData.Children.Add(upperSeries);
             }
         }
         #endregion
