@@ -821,7 +821,7 @@ namespace TalneVan
                         {
                             var _XYDataSeries = new XYDataSeries();
 
-                            string paths;
+                            string path;
 
                             // A non-empty InnerValueSource is the indexed collection on each item
                             // and XYValues is the member read from each element; with an empty
@@ -830,18 +830,18 @@ namespace TalneVan
                             {
                                 // For example, InnerValueSource "Items", XYValues "Value" and
                                 // index 2 give the path "Items[2].Value".
-                                paths = InnerValueSource + "[" + index + "]." + XYValues;
+                                path = InnerValueSource + "[" + index + "]." + XYValues;
                             }
                             else
                             {
                                 // For example, XYValues "Value" and index 2 give the path
                                 // "Value[2]", so series n reads element n of that collection on
                                 // every item.
-                                paths = XYValues + "[" + index + "]";
+                                path = XYValues + "[" + index + "]";
                             }
 
                             // The binding is evaluated against each item of the ItemsSource.
-                            _XYDataSeries.ValueBinding = new Binding(paths);
+                            _XYDataSeries.ValueBinding = new Binding(path);
                             // Colours are applied only when there is at least one brush per path,
                             // which keeps PathStrokes[index] in range; with fewer brushes no
                             // series gets a colour from here and the chart's own defaults apply.
