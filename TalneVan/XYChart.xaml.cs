@@ -808,11 +808,9 @@ namespace TalneVan
 
                     _chartData.Children.Clear();
 
-                    var valueSource = XYValues;
-
                     // An empty XYValues leaves no path to bind, so no series and no limit lines
                     // are built.
-                    if (!string.IsNullOrEmpty(valueSource))
+                    if (!string.IsNullOrEmpty(XYValues))
                     {
                         // One series per path, indexed from 0 to NumberOfPaths - 1; the index
                         // doubles as the collection index in the binding path and as the position
