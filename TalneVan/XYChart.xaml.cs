@@ -801,12 +801,12 @@ namespace TalneVan
 
                     // The chart reads the collection through the CollectionViewSource's current
                     // View, so sorting and filtering on that view carry into the plotted data.
-                    var _chartData = new ChartData()
+                    var chartData = new ChartData()
                     {
                         ItemsSource = XYItemSource.View
                     };
 
-                    _chartData.Children.Clear();
+                    chartData.Children.Clear();
 
                     // An empty XYValues leaves no path to bind, so no series and no limit lines
                     // are built.
@@ -817,7 +817,7 @@ namespace TalneVan
                         // in PathStrokes and PathNames.
                         for (int index = 0; index < NumberOfPaths; index++)
                         {
-                            var _XYDataSeries = new XYDataSeries();
+                            var dataSeries = new XYDataSeries();
 
                             string path;
 
@@ -839,31 +839,31 @@ namespace TalneVan
                             }
 
                             // The binding is evaluated against each item of the ItemsSource.
-                            _XYDataSeries.ValueBinding = new Binding(path);
+                            dataSeries.ValueBinding = new Binding(path);
                             // Colours are applied only when there is at least one brush per path,
                             // which keeps PathStrokes[index] in range; with fewer brushes no
                             // series gets a colour from here and the chart's own defaults apply.
                             if (PathStrokes.Length >= NumberOfPaths)
                             {
-                                _XYDataSeries.ConnectionStroke = PathStrokes[index];
+                                dataSeries.ConnectionStroke = PathStrokes[index];
                                 // The fill is set to the same brush so bars and line symbols match
                                 // the line colour.
-                                _XYDataSeries.ConnectionFill = PathStrokes[index];
+                                dataSeries.ConnectionFill = PathStrokes[index];
                             }
                             // Thickness is applied even when the brushes were skipped above.
-                            _XYDataSeries.ConnectionStrokeThickness = PathStrokeThickness;
+                            dataSeries.ConnectionStrokeThickness = PathStrokeThickness;
                             // Names are used only when the count matches exactly; otherwise every
                             // series falls back to "Path 1", "Path 2" and so on, so a name list
                             // that is one short or one long is ignored as a whole.
                             if (PathNames.Length == NumberOfPaths)
                             {
-                                _XYDataSeries.Label = PathNames[index];
+                                dataSeries.Label = PathNames[index];
                             }
                             else
                             {
-                                _XYDataSeries.Label = "Path " + (index + 1);
+                                dataSeries.Label = "Path " + (index + 1);
                             }
-                            _chartData.Children.Add(_XYDataSeries);
+                            chartData.Children.Add(dataSeries);
                         }
 
                         // MaxValue and MinValue are binding paths on each item, not numbers, and
@@ -873,7 +873,7 @@ namespace TalneVan
                         {
                             // FitType.MaxY makes the trend line follow the largest value bound
                             // through MaxValue rather than each point.
-                            var _maxLimitTrendLine = new TrendLine()
+                            var maxLimitTrendLine = new TrendLine()
                             {
                                 ValueBinding = new Binding(MaxValue),
                                 FitType = FitType.MaxY,
@@ -884,14 +884,14 @@ namespace TalneVan
                             };
                             // Limit lines are added after all path series, so in Children they
                             // always follow the data series.
-                            _chartData.Children.Add(_maxLimitTrendLine);
+                            chartData.Children.Add(maxLimitTrendLine);
                         }
 
                         if (MinValue != string.Empty)
                         {
                             // FitType.MinY makes the trend line follow the smallest value bound
                             // through MinValue.
-                            var _minLimitTrendLine = new TrendLine()
+                            var minLimitTrendLine = new TrendLine()
                             {
                                 ValueBinding = new Binding(MinValue),
                                 FitType = FitType.MinY,
@@ -900,13 +900,13 @@ namespace TalneVan
                                 ConnectionFill = MinStroke,
                                 Label = MinLabel
                             };
-                            _chartData.Children.Add(_minLimitTrendLine);
+                            chartData.Children.Add(minLimitTrendLine);
                         }
                     }
 
                     // Assigning a new ChartData drops the series of the previous build; an empty
                     // XYValues leaves the chart with the items source and no series.
-                    MyChart.Data = _chartData;
+                    MyChart.Data = chartData;
                     #endregion
                 }
             }
