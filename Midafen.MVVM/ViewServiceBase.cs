@@ -1041,30 +1041,30 @@ namespace Midafen.MVVM
         public virtual MessageResult ShowMessage(string text, string caption, MessageButton button, params object[] textArgs)
         {
             // Unlisted buttons fall back to OK only.
-            var image = MessageBoxButton.OK;
+            var buttons = MessageBoxButton.OK;
 
             switch (button)
             {
                 case MessageButton.OkCancel:
                 {
-                    image = MessageBoxButton.OKCancel;
+                    buttons = MessageBoxButton.OKCancel;
                     break;
                 }
 
                 case MessageButton.YesNo:
                 {
-                    image = MessageBoxButton.YesNo;
+                    buttons = MessageBoxButton.YesNo;
                     break;
                 }
 
                 case MessageButton.YesNoCancel:
                 {
-                    image = MessageBoxButton.YesNoCancel;
+                    buttons = MessageBoxButton.YesNoCancel;
                     break;
                 }
             }
 
-            var result = MessageBox.Show(FormatMessageText(text, textArgs), caption, image);
+            var result = MessageBox.Show(FormatMessageText(text, textArgs), caption, buttons);
 
             switch (result)
             {
@@ -1102,25 +1102,25 @@ namespace Midafen.MVVM
 
         public virtual MessageResult ShowMessage(string text, string caption, MessageButton button, MessageIcon icon, params object[] textArgs)
         {
-            var image = MessageBoxButton.OK;
+            var buttons = MessageBoxButton.OK;
 
             switch (button)
             {
                 case MessageButton.OkCancel:
                 {
-                    image = MessageBoxButton.OKCancel;
+                    buttons = MessageBoxButton.OKCancel;
                     break;
                 }
 
                 case MessageButton.YesNo:
                 {
-                    image = MessageBoxButton.YesNo;
+                    buttons = MessageBoxButton.YesNo;
                     break;
                 }
 
                 case MessageButton.YesNoCancel:
                 {
-                    image = MessageBoxButton.YesNoCancel;
+                    buttons = MessageBoxButton.YesNoCancel;
                     break;
                 }
             }
@@ -1179,7 +1179,7 @@ namespace Midafen.MVVM
                 }
             }
 
-            var result = MessageBox.Show(FormatMessageText(text, textArgs), caption, image, messageImage);
+            var result = MessageBox.Show(FormatMessageText(text, textArgs), caption, buttons, messageImage);
 
             switch (result)
             {
