@@ -912,8 +912,7 @@ namespace Midafen.MVVM
 
                 if (Double.IsNaN(width) || Double.IsInfinity(width))
                 {
-                    var desiredSize = viewBase.DesiredSize;
-                    width = desiredSize.Width;
+                    width = viewBase.DesiredSize.Width;
                 }
 
                 var height = viewBase.Height;
