@@ -33,9 +33,9 @@ namespace TalneVan
 
         private static void OnAutoGenerateSeriesChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart myChartType = (XYChart)d;
+            XYChart chart = (XYChart)d;
             bool value = (bool)e.NewValue;
-            myChartType.MyChart.AutoGenerateSeries = value;
+            chart.MyChart.AutoGenerateSeries = value;
         }
 
         /// <summary>
@@ -101,8 +101,8 @@ namespace TalneVan
 
         private static void OnNumberOfPathsChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart array = (XYChart)d;
-            array.UpdateChart();
+            XYChart chart = (XYChart)d;
+            chart.UpdateChart();
         }
 
         /// <summary>
@@ -121,8 +121,8 @@ namespace TalneVan
 
         private static void OnInnerValueSourceChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart source = (XYChart)d;
-            source.UpdateChart();
+            XYChart chart = (XYChart)d;
+            chart.UpdateChart();
         }
 
         /// <summary>
@@ -151,9 +151,9 @@ namespace TalneVan
 
         private static void OnAxisXVisibilityChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart myChartType = (XYChart)d;
+            XYChart chart = (XYChart)d;
             bool value = (bool)e.NewValue;
-            myChartType.MyChart.View.AxisX.Visible = value;
+            chart.MyChart.View.AxisX.Visible = value;
         }
 
         /// <summary>
@@ -174,9 +174,9 @@ namespace TalneVan
 
         private static void OnAxisXMajorGridStrokeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart myChartType = (XYChart)d;
+            XYChart chart = (XYChart)d;
             Brush value = (Brush)e.NewValue;
-            myChartType.MyChart.View.AxisX.MajorGridStroke = value;
+            chart.MyChart.View.AxisX.MajorGridStroke = value;
         }
 
         public static readonly DependencyProperty AxisXMajorGridStrokeThicknessProperty =
@@ -193,9 +193,9 @@ namespace TalneVan
 
         private static void OnAxisXMajorGridStrokeThicknessChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart myChartType = (XYChart)d;
+            XYChart chart = (XYChart)d;
             double value = (double)e.NewValue;
-            myChartType.MyChart.View.AxisX.MajorGridStrokeThickness = value;
+            chart.MyChart.View.AxisX.MajorGridStrokeThickness = value;
         }
 
         public static readonly DependencyProperty AxisXMajorUnitProperty =
@@ -212,9 +212,9 @@ namespace TalneVan
 
         private static void OnAxisXMajorUnitChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart myChartType = (XYChart)d;
+            XYChart chart = (XYChart)d;
             double value = (double)e.NewValue;
-            myChartType.MyChart.View.AxisX.MajorUnit = value;
+            chart.MyChart.View.AxisX.MajorUnit = value;
         }
 
         public static readonly DependencyProperty AxisXMinorGridStrokeProperty =
@@ -231,9 +231,9 @@ namespace TalneVan
 
         private static void OnAxisXMinorGridStrokeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart myChartType = (XYChart)d;
+            XYChart chart = (XYChart)d;
             Brush value = (Brush)e.NewValue;
-            myChartType.MyChart.View.AxisX.MinorGridStroke = value;
+            chart.MyChart.View.AxisX.MinorGridStroke = value;
         }
 
         public static readonly DependencyProperty AxisXMinorGridStrokeThicknessProperty =
@@ -250,9 +250,9 @@ namespace TalneVan
 
         private static void OnAxisXMinorGridStrokeThicknessChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart myChartType = (XYChart)d;
+            XYChart chart = (XYChart)d;
             double value = (double)e.NewValue;
-            myChartType.MyChart.View.AxisX.MinorGridStrokeThickness = value;
+            chart.MyChart.View.AxisX.MinorGridStrokeThickness = value;
         }
 
         public static readonly DependencyProperty AxisXMinorUnitProperty =
@@ -269,9 +269,9 @@ namespace TalneVan
 
         private static void OnAxisXMinorUnitChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart myChartType = (XYChart)d;
+            XYChart chart = (XYChart)d;
             double value = (double)e.NewValue;
-            myChartType.MyChart.View.AxisX.MinorUnit = value;
+            chart.MyChart.View.AxisX.MinorUnit = value;
         }
 
         public static readonly DependencyProperty AxisYVisibilityProperty =
@@ -288,9 +288,9 @@ namespace TalneVan
 
         private static void OnAxisYVisibilityChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart myChartType = (XYChart)d;
+            XYChart chart = (XYChart)d;
             bool value = (bool)e.NewValue;
-            myChartType.MyChart.View.AxisY.Visible = value;
+            chart.MyChart.View.AxisY.Visible = value;
         }
 
         public static readonly DependencyProperty AxisYMajorGridStrokeProperty =
@@ -307,9 +307,9 @@ namespace TalneVan
 
         private static void OnAxisYMajorGridStrokeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart myChartType = (XYChart)d;
+            XYChart chart = (XYChart)d;
             Brush value = (Brush)e.NewValue;
-            myChartType.MyChart.View.AxisY.MajorGridStroke = value;
+            chart.MyChart.View.AxisY.MajorGridStroke = value;
         }
 
         public static readonly DependencyProperty AxisYMajorGridStrokeThicknessProperty =
@@ -326,9 +326,9 @@ namespace TalneVan
 
         private static void OnAxisYMajorGridStrokeThicknessChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart myChartType = (XYChart)d;
+            XYChart chart = (XYChart)d;
             double value = (double)e.NewValue;
-            myChartType.MyChart.View.AxisY.MajorGridStrokeThickness = value;
+            chart.MyChart.View.AxisY.MajorGridStrokeThickness = value;
         }
 
         public static readonly DependencyProperty AxisYMajorUnitProperty =
@@ -345,9 +345,9 @@ namespace TalneVan
 
         private static void OnAxisYMajorUnitChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart myChartType = (XYChart)d;
+            XYChart chart = (XYChart)d;
             double value = (double)e.NewValue;
-            myChartType.MyChart.View.AxisY.MajorUnit = value;
+            chart.MyChart.View.AxisY.MajorUnit = value;
         }
 
         public static readonly DependencyProperty AxisYMinorGridStrokeProperty =
@@ -364,9 +364,9 @@ namespace TalneVan
 
         private static void OnAxisYMinorGridStrokeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart myChartType = (XYChart)d;
+            XYChart chart = (XYChart)d;
             Brush value = (Brush)e.NewValue;
-            myChartType.MyChart.View.AxisY.MinorGridStroke = value;
+            chart.MyChart.View.AxisY.MinorGridStroke = value;
         }
 
         public static readonly DependencyProperty AxisYMinorGridStrokeThicknessProperty =
@@ -383,9 +383,9 @@ namespace TalneVan
 
         private static void OnAxisYMinorGridStrokeThicknessChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart myChartType = (XYChart)d;
+            XYChart chart = (XYChart)d;
             double value = (double)e.NewValue;
-            myChartType.MyChart.View.AxisY.MinorGridStrokeThickness = value;
+            chart.MyChart.View.AxisY.MinorGridStrokeThickness = value;
         }
 
         public static readonly DependencyProperty AxisYMinorUnitProperty =
@@ -402,9 +402,9 @@ namespace TalneVan
 
         private static void OnAxisYMinorUnitChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart myChartType = (XYChart)d;
+            XYChart chart = (XYChart)d;
             double value = (double)e.NewValue;
-            myChartType.MyChart.View.AxisY.MinorUnit = value;
+            chart.MyChart.View.AxisY.MinorUnit = value;
         }
 
         public static readonly DependencyProperty AxisYTitleProperty =
@@ -421,8 +421,8 @@ namespace TalneVan
 
         private static void OnAxisYTitleChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart myChartType = (XYChart)d;
-            myChartType.UpdateAxisYTitle();
+            XYChart chart = (XYChart)d;
+            chart.UpdateAxisYTitle();
         }
 
         public static readonly DependencyProperty AxisYTitleTextAlignmentProperty =
@@ -439,8 +439,8 @@ namespace TalneVan
 
         private static void OnAxisYTitleTextAlignmentChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart myChartType = (XYChart)d;
-            myChartType.UpdateAxisYTitle();
+            XYChart chart = (XYChart)d;
+            chart.UpdateAxisYTitle();
         }
 
         public static readonly DependencyProperty AxisYTitlePaddingProperty =
@@ -457,8 +457,8 @@ namespace TalneVan
 
         private static void OnAxisYTitlePaddingChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart myChartType = (XYChart)d;
-            myChartType.UpdateAxisYTitle();
+            XYChart chart = (XYChart)d;
+            chart.UpdateAxisYTitle();
         }
 
         /// <summary>
@@ -479,8 +479,8 @@ namespace TalneVan
 
         private static void OnXYItemSourceChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart array = (XYChart)d;
-            array.UpdateChart();
+            XYChart chart = (XYChart)d;
+            chart.UpdateChart();
         }
 
         /// <summary>
@@ -501,8 +501,8 @@ namespace TalneVan
 
         private static void OnPathNamesChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart array = (XYChart)d;
-            array.UpdateChart();
+            XYChart chart = (XYChart)d;
+            chart.UpdateChart();
         }
 
         /// <summary>
@@ -523,8 +523,8 @@ namespace TalneVan
 
         private static void OnXYValuesChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart array = (XYChart)d;
-            array.UpdateChart();
+            XYChart chart = (XYChart)d;
+            chart.UpdateChart();
         }
 
         /// <summary>
@@ -546,8 +546,8 @@ namespace TalneVan
 
         private static void OnPathStrokesChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart array = (XYChart)d;
-            array.UpdateChart();
+            XYChart chart = (XYChart)d;
+            chart.UpdateChart();
         }
 
         /// <summary>
@@ -567,8 +567,8 @@ namespace TalneVan
 
         private static void OnPathStrokeThicknessChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart array = (XYChart)d;
-            array.UpdateChart();
+            XYChart chart = (XYChart)d;
+            chart.UpdateChart();
         }
 
         /// <summary>
@@ -588,8 +588,8 @@ namespace TalneVan
 
         private static void OnMaxValueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart array = (XYChart)d;
-            array.UpdateChart();
+            XYChart chart = (XYChart)d;
+            chart.UpdateChart();
         }
 
         /// <summary>
@@ -609,8 +609,8 @@ namespace TalneVan
 
         private static void OnMinValueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart array = (XYChart)d;
-            array.UpdateChart();
+            XYChart chart = (XYChart)d;
+            chart.UpdateChart();
         }
 
         /// <summary>
@@ -630,8 +630,8 @@ namespace TalneVan
 
         private static void OnMaxLabelChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart array = (XYChart)d;
-            array.UpdateChart();
+            XYChart chart = (XYChart)d;
+            chart.UpdateChart();
         }
 
         public static readonly DependencyProperty MinLabelProperty =
@@ -648,8 +648,8 @@ namespace TalneVan
 
         private static void OnMinLabelChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart array = (XYChart)d;
-            array.UpdateChart();
+            XYChart chart = (XYChart)d;
+            chart.UpdateChart();
         }
 
         public static readonly DependencyProperty MaxStrokeProperty =
@@ -666,8 +666,8 @@ namespace TalneVan
 
         private static void OnMaxStrokeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart array = (XYChart)d;
-            array.UpdateChart();
+            XYChart chart = (XYChart)d;
+            chart.UpdateChart();
         }
 
         public static readonly DependencyProperty MaxStrokeThicknessProperty =
@@ -684,8 +684,8 @@ namespace TalneVan
 
         private static void OnMaxStrokeThicknessChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart array = (XYChart)d;
-            array.UpdateChart();
+            XYChart chart = (XYChart)d;
+            chart.UpdateChart();
         }
 
         public static readonly DependencyProperty MinStrokeProperty =
@@ -702,8 +702,8 @@ namespace TalneVan
 
         private static void OnMinStrokeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart array = (XYChart)d;
-            array.UpdateChart();
+            XYChart chart = (XYChart)d;
+            chart.UpdateChart();
         }
 
         public static readonly DependencyProperty MinStrokeThicknessProperty =
@@ -720,8 +720,8 @@ namespace TalneVan
 
         private static void OnMinStrokeThicknessChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart array = (XYChart)d;
-            array.UpdateChart();
+            XYChart chart = (XYChart)d;
+            chart.UpdateChart();
         }
 
         /// <summary>
@@ -742,8 +742,8 @@ namespace TalneVan
 
         private static void OnLegendVisibilityChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XYChart array = (XYChart)d;
-            array.MyChartLegend.Visibility = (Visibility)e.NewValue;
+            XYChart chart = (XYChart)d;
+            chart.MyChartLegend.Visibility = (Visibility)e.NewValue;
         }
 
         #endregion //Dependency properties
@@ -801,27 +801,25 @@ namespace TalneVan
 
                     // The chart reads the collection through the CollectionViewSource's current
                     // View, so sorting and filtering on that view carry into the plotted data.
-                    var _chartData = new ChartData()
+                    var chartData = new ChartData()
                     {
                         ItemsSource = XYItemSource.View
                     };
 
-                    _chartData.Children.Clear();
-
-                    var valueSource = XYValues;
+                    chartData.Children.Clear();
 
                     // An empty XYValues leaves no path to bind, so no series and no limit lines
                     // are built.
-                    if (!string.IsNullOrEmpty(valueSource))
+                    if (!string.IsNullOrEmpty(XYValues))
                     {
                         // One series per path, indexed from 0 to NumberOfPaths - 1; the index
                         // doubles as the collection index in the binding path and as the position
                         // in PathStrokes and PathNames.
                         for (int index = 0; index < NumberOfPaths; index++)
                         {
-                            var _XYDataSeries = new XYDataSeries();
+                            var dataSeries = new XYDataSeries();
 
-                            string paths;
+                            string path;
 
                             // A non-empty InnerValueSource is the indexed collection on each item
                             // and XYValues is the member read from each element; with an empty
@@ -830,42 +828,42 @@ namespace TalneVan
                             {
                                 // For example, InnerValueSource "Items", XYValues "Value" and
                                 // index 2 give the path "Items[2].Value".
-                                paths = InnerValueSource + "[" + index + "]." + XYValues;
+                                path = InnerValueSource + "[" + index + "]." + XYValues;
                             }
                             else
                             {
                                 // For example, XYValues "Value" and index 2 give the path
                                 // "Value[2]", so series n reads element n of that collection on
                                 // every item.
-                                paths = XYValues + "[" + index + "]";
+                                path = XYValues + "[" + index + "]";
                             }
 
                             // The binding is evaluated against each item of the ItemsSource.
-                            _XYDataSeries.ValueBinding = new Binding(paths);
+                            dataSeries.ValueBinding = new Binding(path);
                             // Colours are applied only when there is at least one brush per path,
                             // which keeps PathStrokes[index] in range; with fewer brushes no
                             // series gets a colour from here and the chart's own defaults apply.
                             if (PathStrokes.Length >= NumberOfPaths)
                             {
-                                _XYDataSeries.ConnectionStroke = PathStrokes[index];
+                                dataSeries.ConnectionStroke = PathStrokes[index];
                                 // The fill is set to the same brush so bars and line symbols match
                                 // the line colour.
-                                _XYDataSeries.ConnectionFill = PathStrokes[index];
+                                dataSeries.ConnectionFill = PathStrokes[index];
                             }
                             // Thickness is applied even when the brushes were skipped above.
-                            _XYDataSeries.ConnectionStrokeThickness = PathStrokeThickness;
+                            dataSeries.ConnectionStrokeThickness = PathStrokeThickness;
                             // Names are used only when the count matches exactly; otherwise every
                             // series falls back to "Path 1", "Path 2" and so on, so a name list
                             // that is one short or one long is ignored as a whole.
                             if (PathNames.Length == NumberOfPaths)
                             {
-                                _XYDataSeries.Label = PathNames[index];
+                                dataSeries.Label = PathNames[index];
                             }
                             else
                             {
-                                _XYDataSeries.Label = "Path " + (index + 1);
+                                dataSeries.Label = "Path " + (index + 1);
                             }
-                            _chartData.Children.Add(_XYDataSeries);
+                            chartData.Children.Add(dataSeries);
                         }
 
                         // MaxValue and MinValue are binding paths on each item, not numbers, and
@@ -875,7 +873,7 @@ namespace TalneVan
                         {
                             // FitType.MaxY makes the trend line follow the largest value bound
                             // through MaxValue rather than each point.
-                            var _maxLimitTrendLine = new TrendLine()
+                            var maxLimitTrendLine = new TrendLine()
                             {
                                 ValueBinding = new Binding(MaxValue),
                                 FitType = FitType.MaxY,
@@ -886,14 +884,14 @@ namespace TalneVan
                             };
                             // Limit lines are added after all path series, so in Children they
                             // always follow the data series.
-                            _chartData.Children.Add(_maxLimitTrendLine);
+                            chartData.Children.Add(maxLimitTrendLine);
                         }
 
                         if (MinValue != string.Empty)
                         {
                             // FitType.MinY makes the trend line follow the smallest value bound
                             // through MinValue.
-                            var _minLimitTrendLine = new TrendLine()
+                            var minLimitTrendLine = new TrendLine()
                             {
                                 ValueBinding = new Binding(MinValue),
                                 FitType = FitType.MinY,
@@ -902,13 +900,13 @@ namespace TalneVan
                                 ConnectionFill = MinStroke,
                                 Label = MinLabel
                             };
-                            _chartData.Children.Add(_minLimitTrendLine);
+                            chartData.Children.Add(minLimitTrendLine);
                         }
                     }
 
                     // Assigning a new ChartData drops the series of the previous build; an empty
                     // XYValues leaves the chart with the items source and no series.
-                    MyChart.Data = _chartData;
+                    MyChart.Data = chartData;
                     #endregion
                 }
             }
