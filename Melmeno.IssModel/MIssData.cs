@@ -106,13 +106,13 @@ namespace Melmeno.IssModel
         /// <summary>
         /// Initializes a new instance of the <see cref="MIssData"/> class.
         /// </summary>
-        /// <param name="appliiedSettings">The applied settings.</param>
-        public MIssData(Settings appliiedSettings)
+        /// <param name="appliedSettings">The applied settings.</param>
+        public MIssData(Settings appliedSettings)
         {
             mDeviceParameters = new UsParameters();
             mDeviceControl = new UsControl();
             mDeviceObservation = new UsObservation(0);
-            mAppliedSetting = appliiedSettings;
+            mAppliedSetting = appliedSettings;
             mCommManager = new CommManager();
             mCommManager.CommStatusChanged += delegate
                 {
