@@ -359,14 +359,14 @@ namespace Melmeno.IssModel
                 DebugLog.Logger.WriteException(exception);
             }
         }
-        private void TotalCollectExpired(object notused, ElapsedEventArgs e)
+        private void TotalCollectExpired(object sender, ElapsedEventArgs e)
         {
             // TimesUp must be set before the call below. Otherwise the non-tag argument would make
             // MelmeNoClientNewTagValue return without publishing.
             TimesUp = true;
             // The timer is stopped so that the timeout path runs only once per connection.
             mTotalDataCollectTimer.Stop();
-            MelmeNoClientNewTagValue(notused, null);
+            MelmeNoClientNewTagValue(sender, null);
         }
 
         /// <summary>
