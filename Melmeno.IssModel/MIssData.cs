@@ -277,7 +277,7 @@ namespace Melmeno.IssModel
                 // The tag and poll block files are looked up under the common application data
                 // folder. The protocol folder below is appended to this base path.
                 string appdir = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\Meterworks\\Melmeno\\";
-                DeviceDefinition _device = new DeviceDefinition();
+                DeviceDefinition device = new DeviceDefinition();
 
                 char parityChar;
                 // Parity is passed to the device settings string as a single letter, whatever the
@@ -299,16 +299,16 @@ namespace Melmeno.IssModel
 
                     // Both branches use the same device name "US1" and the same address option.
                     // The protocol name and the tag folder are the only differences.
-                    _device.Protocol = "Uniform";
-                    _device.DeviceName = "US1";
-                    _device.DeviceId = mAppliedSetting.DeviceId;
+                    device.Protocol = "Uniform";
+                    device.DeviceName = "US1";
+                    device.DeviceId = mAppliedSetting.DeviceId;
                     // The meter address is passed twice: once as DeviceId and once inside the
                     // options string, as "deviceaddress=" followed by the id.
-                    _device.Options = "deviceaddress=" + mAppliedSetting.DeviceId;
+                    device.Options = "deviceaddress=" + mAppliedSetting.DeviceId;
                     // Serial settings string, port first and then baud, parity, data bits and stop
                     // bits. For example, COM1 at 9600 baud with no parity, 8 data bits and 1 stop
                     // bit gives "COM1:9600,n,8,1".
-                    _device.Settings = FormattableString.Invariant($"{mAppliedSetting.SelectedPort}:{mAppliedSetting.BaudRate},{parityChar},{mAppliedSetting.DataBits},{mAppliedSetting.SelectedStopBits}");
+                    device.Settings = FormattableString.Invariant($"{mAppliedSetting.SelectedPort}:{mAppliedSetting.BaudRate},{parityChar},{mAppliedSetting.DataBits},{mAppliedSetting.SelectedStopBits}");
                 }
                 else if (mAppliedSetting.Protocol.Equals("modbus", StringComparison.CurrentCultureIgnoreCase))
                 {
@@ -317,25 +317,25 @@ namespace Melmeno.IssModel
 
                     // For Modbus the protocol name given to the comm manager is "ModbusMaster",
                     // not the setting text.
-                    _device.Protocol = "ModbusMaster";
-                    _device.DeviceName = "US1";
-                    _device.DeviceId = mAppliedSetting.DeviceId;
-                    _device.Options = "deviceaddress=" + mAppliedSetting.DeviceId;
-                    _device.Settings = FormattableString.Invariant($"{mAppliedSetting.SelectedPort}:{mAppliedSetting.BaudRate},{parityChar},{mAppliedSetting.DataBits},{mAppliedSetting.SelectedStopBits}");
+                    device.Protocol = "ModbusMaster";
+                    device.DeviceName = "US1";
+                    device.DeviceId = mAppliedSetting.DeviceId;
+                    device.Options = "deviceaddress=" + mAppliedSetting.DeviceId;
+                    device.Settings = FormattableString.Invariant($"{mAppliedSetting.SelectedPort}:{mAppliedSetting.BaudRate},{parityChar},{mAppliedSetting.DataBits},{mAppliedSetting.SelectedStopBits}");
                 }
 
                 // The tag base and poll blocks come from the protocol folder chosen above, so both
                 // XML files must exist for each supported protocol.
                 TagList tagList = new TagList(appdir + "\\Tagbase.xml");
                 DeviceDefinitionList deviceList = new DeviceDefinitionList();
-                deviceList.Add(_device);
+                deviceList.Add(device);
                 CommBlockDefinitionList blockList = new CommBlockDefinitionList(appdir + "\\PollBlocks.xml");
 
                 // This clears the release latch before the new tag set is attached, so the first
                 // complete parameter set of this connection can be published.
                 mAllParameterTags = false;
-                mDeviceControl.DeviceProtocol = _device.Protocol;
-                mDeviceControl.DeviceComSetting = _device.Settings;
+                mDeviceControl.DeviceProtocol = device.Protocol;
+                mDeviceControl.DeviceComSetting = device.Settings;
 
                 mCommManager.Tags = tagList;
                 // AttachTagDelegates looks tags up by name in mCommManager.Tags, so it must run
