@@ -40,8 +40,7 @@ namespace Melmeno.SettingsFileModel {
             try {
                 using (FileStream fs = new FileStream(path, FileMode.Open)) {
                     SoapFormatter formatter = new SoapFormatter { TypeFormat = FormatterTypeStyle.XsdString, Binder = new SettingsBinder() };
-                    Settings settings = (Settings)formatter.Deserialize(fs);
-                    return settings;
+                    return (Settings)formatter.Deserialize(fs);
                 }
             } catch (IOException ex) {
                 Logger.WriteException(ex);
