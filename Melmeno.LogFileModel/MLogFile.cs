@@ -144,7 +144,7 @@ namespace Melmeno.LogFileModel
             var monitorPathLine = false;
             // The section marker that tells apart the repeated "Lower Limit:", "Upper Limit:" and
             // "pN:" labels.
-            var numbeOfLine = string.Empty;
+            var section = string.Empty;
             // The meter-model line that follows InstrumentType, which the path regex reads later.
             var meterModelLine = string.Empty;
             var valueKeyPair = new List<KeyValuePair<int, string>>();
@@ -374,31 +374,31 @@ namespace Melmeno.LogFileModel
                             }
                             else if (sString.IndexOf("Velocity of Sound Range:") >= 0)
                             {
-                                numbeOfLine = "VOSRange";
+                                section = "VOSRange";
                             }
                             else if (sString.IndexOf("Gas Velocity  Range:") >= 0)
                             {
-                                numbeOfLine = "GASRange";
+                                section = "GASRange";
                             }
-                            else if (sString.IndexOf("Lower Limit:") >= 0 && numbeOfLine == "GASRange")
+                            else if (sString.IndexOf("Lower Limit:") >= 0 && section == "GASRange")
                             {
                                 double number1 = GetNumber(sString);
                                 number1 = isNeedUnitConvert ? UnitConverter.Switch(number1, parameters.Unit, EMeasurementTypes.Velocity) : number1;
                                 parameters.GasVelocityLowLimit = number1;
                             }
-                            else if (sString.IndexOf("Upper Limit:") >= 0 && numbeOfLine == "GASRange")
+                            else if (sString.IndexOf("Upper Limit:") >= 0 && section == "GASRange")
                             {
                                 double number1 = GetNumber(sString);
                                 number1 = isNeedUnitConvert ? UnitConverter.Switch(number1, parameters.Unit, EMeasurementTypes.Velocity) : number1;
                                 parameters.GasVelocityHighLimit = number1;
                             }
-                            else if (sString.IndexOf("Lower Limit:") >= 0 && numbeOfLine == "VOSRange")
+                            else if (sString.IndexOf("Lower Limit:") >= 0 && section == "VOSRange")
                             {
                                 double number1 = GetNumber(sString);
                                 number1 = isNeedUnitConvert ? UnitConverter.Switch(number1, parameters.Unit, EMeasurementTypes.Velocity) : number1;
                                 parameters.VosLowLimit = number1;
                             }
-                            else if (sString.IndexOf("Upper Limit:") >= 0 && numbeOfLine == "VOSRange")
+                            else if (sString.IndexOf("Upper Limit:") >= 0 && section == "VOSRange")
                             {
                                 double number1 = GetNumber(sString);
                                 number1 = isNeedUnitConvert ? UnitConverter.Switch(number1, parameters.Unit, EMeasurementTypes.Velocity) : number1;
@@ -443,68 +443,68 @@ namespace Melmeno.LogFileModel
                             }
                             else if (sString.IndexOf("Axial Path") >= 0)
                             {
-                                numbeOfLine = "AxPath";
+                                section = "AxPath";
                             }
                             else if (sString.IndexOf("Swirl Path") >= 0)
                             {
-                                numbeOfLine = "SwPath";
+                                section = "SwPath";
                             }
-                            else if (sString.IndexOf("p1:") >= 0 && numbeOfLine == "AxPath")
+                            else if (sString.IndexOf("p1:") >= 0 && section == "AxPath")
                             {
                                 sString = sString.Replace("p1:", string.Empty);
                                 parameters.AxialProfiles[0] = GetNumber(sString);
                             }
-                            else if (sString.IndexOf("p2:") >= 0 && numbeOfLine == "AxPath")
+                            else if (sString.IndexOf("p2:") >= 0 && section == "AxPath")
                             {
                                 sString = sString.Replace("p2:", string.Empty);
                                 parameters.AxialProfiles[1] = GetNumber(sString);
                             }
-                            else if (sString.IndexOf("p3:") >= 0 && numbeOfLine == "AxPath")
+                            else if (sString.IndexOf("p3:") >= 0 && section == "AxPath")
                             {
                                 sString = sString.Replace("p3:", string.Empty);
                                 parameters.AxialProfiles[2] = GetNumber(sString);
                             }
-                            else if (sString.IndexOf("p4:") >= 0 && numbeOfLine == "AxPath")
+                            else if (sString.IndexOf("p4:") >= 0 && section == "AxPath")
                             {
                                 sString = sString.Replace("p4:", string.Empty);
                                 parameters.AxialProfiles[3] = GetNumber(sString);
                             }
-                            else if (sString.IndexOf("p5:") >= 0 && numbeOfLine == "AxPath")
+                            else if (sString.IndexOf("p5:") >= 0 && section == "AxPath")
                             {
                                 sString = sString.Replace("p5:", string.Empty);
                                 parameters.AxialProfiles[4] = GetNumber(sString);
                             }
-                            else if (sString.IndexOf("p6:") >= 0 && numbeOfLine == "AxPath")
+                            else if (sString.IndexOf("p6:") >= 0 && section == "AxPath")
                             {
                                 sString = sString.Replace("p6:", string.Empty);
                                 parameters.AxialProfiles[5] = GetNumber(sString);
                             }
-                            else if (sString.IndexOf("p1:") >= 0 && numbeOfLine == "SwPath")
+                            else if (sString.IndexOf("p1:") >= 0 && section == "SwPath")
                             {
                                 sString = sString.Replace("p1:", string.Empty);
                                 parameters.SwirlProfiles[0] = GetNumber(sString);
                             }
-                            else if (sString.IndexOf("p2:") >= 0 && numbeOfLine == "SwPath")
+                            else if (sString.IndexOf("p2:") >= 0 && section == "SwPath")
                             {
                                 sString = sString.Replace("p2:", string.Empty);
                                 parameters.SwirlProfiles[1] = GetNumber(sString);
                             }
-                            else if (sString.IndexOf("p3:") >= 0 && numbeOfLine == "SwPath")
+                            else if (sString.IndexOf("p3:") >= 0 && section == "SwPath")
                             {
                                 sString = sString.Replace("p3:", string.Empty);
                                 parameters.SwirlProfiles[2] = GetNumber(sString);
                             }
-                            else if (sString.IndexOf("p4:") >= 0 && numbeOfLine == "SwPath")
+                            else if (sString.IndexOf("p4:") >= 0 && section == "SwPath")
                             {
                                 sString = sString.Replace("p4:", string.Empty);
                                 parameters.SwirlProfiles[3] = GetNumber(sString);
                             }
-                            else if (sString.IndexOf("p5:") >= 0 && numbeOfLine == "SwPath")
+                            else if (sString.IndexOf("p5:") >= 0 && section == "SwPath")
                             {
                                 sString = sString.Replace("p5:", string.Empty);
                                 parameters.SwirlProfiles[4] = GetNumber(sString);
                             }
-                            else if (sString.IndexOf("p6:") >= 0 && numbeOfLine == "SwPath")
+                            else if (sString.IndexOf("p6:") >= 0 && section == "SwPath")
                             {
                                 sString = sString.Replace("p6:", string.Empty);
                                 parameters.SwirlProfiles[5] = GetNumber(sString);
@@ -644,13 +644,13 @@ namespace Melmeno.LogFileModel
                             }
                             else if (sString.IndexOf("Range:") >= 0)
                             {
-                                numbeOfLine = "VFlow";
+                                section = "VFlow";
                             }
                             else if (sString.IndexOf("Frequency Range") >= 0)
                             {
-                                numbeOfLine = "FRange";
+                                section = "FRange";
                             }
-                            else if (sString.IndexOf("Lower Limit:") >= 0 && numbeOfLine == "VFlow")
+                            else if (sString.IndexOf("Lower Limit:") >= 0 && section == "VFlow")
                             {
                                 // Only the lower limit records the unit text. GetUnit returns
                                 // whatever follows the number and a space.
@@ -660,21 +660,21 @@ namespace Melmeno.LogFileModel
                                 parameters.FreqOutUnit = unit;
                                 parameters.FreqOutLowValue = number1;
                             }
-                            else if (sString.IndexOf("Upper Limit:") >= 0 && numbeOfLine == "VFlow")
+                            else if (sString.IndexOf("Upper Limit:") >= 0 && section == "VFlow")
                             {
                                 double number1 = GetNumber(sString);
                                 number1 = isNeedUnitConvert ? UnitConverter.Switch(number1, parameters.Unit, EMeasurementTypes.Flow) : number1;
                                 parameters.FreqOutHighValue = number1;
                             }
-                            else if (sString.IndexOf("Lower Limit:") >= 0 && numbeOfLine == "FRange")
+                            else if (sString.IndexOf("Lower Limit:") >= 0 && section == "FRange")
                             {
                                 parameters.FreqOutLowFreq = GetNumber(sString);
                             }
-                            else if (sString.IndexOf("Upper Limit:") >= 0 && numbeOfLine == "FRange")
+                            else if (sString.IndexOf("Upper Limit:") >= 0 && section == "FRange")
                             {
                                 parameters.FreqOutHighFreq = GetNumber(sString);
                             }
-                            else if (sString.IndexOf("Error:") >= 0 && numbeOfLine == "FRange")
+                            else if (sString.IndexOf("Error:") >= 0 && section == "FRange")
                             {
                                 parameters.FreqOutErrFreq = GetNumber(sString);
                             }
