@@ -152,12 +152,12 @@ namespace Melmeno.LogFileModel
             StreamReader oRd = null;
             // Timestamp taken from the last "Time:" or "Log opened:" line. Observation dates are
             // offset from it.
-            DateTime objUnixTime = new DateTime();
-            // Holds the Interval value of the first row after that timestamp, not a microsecond
-            // count. Dates are computed in seconds relative to it.
-            var unixTimeMicroseconds = (long)0;
-            var isNeedInitUnitTime = false;
-            var isHaveUnixTime = false;
+            DateTime loggedTime = new DateTime();
+            // Holds the Interval value of the first row after that timestamp. Dates are computed
+            // in seconds relative to it.
+            var baseInterval = (long)0;
+            var needsBaseInterval = false;
+            var hasLoggedTime = false;
             string fileName;
 
             try
@@ -779,12 +779,12 @@ namespace Melmeno.LogFileModel
                                 // the month first. A line in the other layout fails to parse and
                                 // leaves the time unset.
                                 var fmt = parameters.Unit == EMeasurementUnits.Metric ? "dddd MMMM dd HH:mm:ss yyyy" : "MMMM dddd dd HH:mm:ss yyyy";
-                                if (DateTime.TryParseExact(sString, fmt, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AllowWhiteSpaces, out objUnixTime))
+                                if (DateTime.TryParseExact(sString, fmt, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AllowWhiteSpaces, out loggedTime))
                                 {
-                                    isHaveUnixTime = true;
+                                    hasLoggedTime = true;
                                     // Re-arms the base interval, so the first row after each time
                                     // line becomes the new zero point.
-                                    isNeedInitUnitTime = true;
+                                    needsBaseInterval = true;
                                 }
                             }
                             // A tab marks a column definition "n<TAB>label". n is the 1-based
@@ -1009,10 +1009,10 @@ namespace Melmeno.LogFileModel
                                                 obj.Interval = numLong;
                                                 // The first Interval after a time line becomes the
                                                 // base for the dates that follow.
-                                                if (isNeedInitUnitTime)
+                                                if (needsBaseInterval)
                                                 {
-                                                    unixTimeMicroseconds = obj.Interval;
-                                                    isNeedInitUnitTime = false;
+                                                    baseInterval = obj.Interval;
+                                                    needsBaseInterval = false;
                                                 }
                                                 break;
                                             case "Diagnostic Bits path 1":
@@ -1039,13 +1039,13 @@ namespace Melmeno.LogFileModel
                                     }
                                     if (ObservationArrived != null)
                                     {
-                                        if (isHaveUnixTime)
+                                        if (hasLoggedTime)
                                         {
                                             // The date is the logged time plus the interval
                                             // difference, counted in seconds. For example, logged
                                             // 10:00:00 with base 120 and Interval 135 gives
                                             // 10:00:15.
-                                            obj.Date = objUnixTime.AddSeconds(obj.Interval - unixTimeMicroseconds);
+                                            obj.Date = loggedTime.AddSeconds(obj.Interval - baseInterval);
                                         }
                                         ObservationArrived(obj);
                                     }
