@@ -140,7 +140,7 @@ namespace Melmeno.LogFileModel
             // Stays false until a Diameter line is seen. Values parsed before that line are never
             // converted, so the Diameter line must come before any converted quantity.
             var isNeedUnitConvert = false;
-            var number = 0;
+            var pathCount = 0;
             var monitorPathLine = false;
             // The section marker that tells apart the repeated "Lower Limit:", "Upper Limit:" and
             // "pN:" labels.
@@ -342,7 +342,7 @@ namespace Melmeno.LogFileModel
                             }
                             else if (sString.IndexOf("Line 1") >= 0 || sString.IndexOf("Line 2") >= 0 || sString.IndexOf("Line 3") >= 0 || sString.IndexOf("Line 4") >= 0 || sString.IndexOf("Line 5") >= 0)
                             {
-                                number = (int)GetNumber(sString);
+                                pathCount = (int)GetNumber(sString);
                             }
                             else if (sString.IndexOf("Path Length:") >= 0)
                             {
@@ -358,7 +358,7 @@ namespace Melmeno.LogFileModel
                                 double pathLength = GetNumber(sString);
                                 pathLength = isNeedUnitConvert ? UnitConverter.Switch(pathLength, parameters.Unit, EMeasurementTypes.Length) : pathLength;
                                 parameters.PathLengths.Add(pathLength);
-                                parameters.NumPaths = (ushort)number;
+                                parameters.NumPaths = (ushort)pathCount;
                             }
                             else if ( sString.IndexOf("Beam Angle:") >= 0)
                             {
@@ -697,24 +697,24 @@ namespace Melmeno.LogFileModel
                                 // case.
                                 if (ParametersArrived !=null)
                                 {
-                                    int[] an = UsCalculations.GetAxialPaths((int)parameters.MeterType, false);
-                                    int[] sn = UsCalculations.GetSwirlPaths((int)parameters.MeterType, false);
-                                    var intApCount = 0;
+                                    int[] axialPaths = UsCalculations.GetAxialPaths((int)parameters.MeterType, false);
+                                    int[] swirlPaths = UsCalculations.GetSwirlPaths((int)parameters.MeterType, false);
+                                    var modelPathCount = 0;
                                     // When the meter type has no known path layout, the path count
                                     // is taken from the digit after "Q.Sonic -" in the saved line.
                                     // If there is no match, the count is 0 and the path lists end
                                     // up empty.
-                                    if (an.Length == 0 && sn.Length == 0)
+                                    if (axialPaths.Length == 0 && swirlPaths.Length == 0)
                                     {
                                         var regex = new Regex(@"^(.*)(Q.Sonic)(\s)*(-)(\s)*([0-9])(.*)$");
                                         if (regex.IsMatch(meterModelLine))
                                         {
                                             var match = regex.Match(meterModelLine);
-                                            intApCount = Convert.ToInt32(match.Groups[6].Value);
+                                            modelPathCount = Convert.ToInt32(match.Groups[6].Value);
                                         }
 
-                                        an = UsCalculations.GetAxialPaths(intApCount, true);
-                                        sn = UsCalculations.GetSwirlPaths(intApCount, true);
+                                        axialPaths = UsCalculations.GetAxialPaths(modelPathCount, true);
+                                        swirlPaths = UsCalculations.GetSwirlPaths(modelPathCount, true);
 
                                         var intAxialIndex = lPathType.IndexOf("AXIAL");
                                         var intSwirlIndex = lPathType.IndexOf("SWIRL");
@@ -725,24 +725,24 @@ namespace Melmeno.LogFileModel
                                         // path. Each axial index gets the length and angle of the
                                         // first AXIAL entry, and each swirl index gets those of
                                         // the first SWIRL entry.
-                                        for (var i = 0; i < intApCount; i++)
+                                        for (var i = 0; i < modelPathCount; i++)
                                         {
-                                            if (an.Contains(i))
+                                            if (axialPaths.Contains(i))
                                             {
                                                 newPathlengths.Add(parameters.PathLengths[intAxialIndex]);
                                                 newPathAngles.Add(parameters.PathAngles[intAxialIndex]);
                                             }
-                                            else if (sn.Contains(i))
+                                            else if (swirlPaths.Contains(i))
                                             {
                                                 newPathlengths.Add(parameters.PathLengths[intSwirlIndex]);
                                                 newPathAngles.Add(parameters.PathAngles[intSwirlIndex]);
                                             }
                                         }
 
-                                        parameters.NumPaths = (ushort)intApCount;
+                                        parameters.NumPaths = (ushort)modelPathCount;
                                         // The observations created later are sized with this
                                         // count.
-                                        number = intApCount;
+                                        pathCount = modelPathCount;
                                         parameters.PathLengths.Clear();
                                         parameters.PathAngles.Clear();
                                         parameters.PathLengths = newPathlengths;
@@ -803,7 +803,7 @@ namespace Melmeno.LogFileModel
                                 if (s1.Count() == valueKeyPair.Count())
                                 {
                                     // We process data that is fully read in.
-                                    var obj = new UsObservation((ushort)number);
+                                    var obj = new UsObservation((ushort)pathCount);
                                     foreach (var keyPair in valueKeyPair)
                                     {
                                         // Column numbers are 1-based. Key 3 reads s1[2].
