@@ -141,13 +141,13 @@ namespace Melmeno.LogFileModel
             // converted, so the Diameter line must come before any converted quantity.
             var isNeedUnitConvert = false;
             var pathCount = 0;
-            var monitorPathLine = false;
+            var isDataSection = false;
             // The section marker that tells apart the repeated "Lower Limit:", "Upper Limit:" and
             // "pN:" labels.
             var section = string.Empty;
             // The meter-model line that follows InstrumentType, which the path regex reads later.
             var meterModelLine = string.Empty;
-            var valueKeyPair = new List<KeyValuePair<int, string>>();
+            var columns = new List<KeyValuePair<int, string>>();
             var isSubstitution = false;
             StreamReader oRd = null;
             // Timestamp taken from the last "Time:" or "Log opened:" line. Observation dates are
@@ -224,7 +224,7 @@ namespace Melmeno.LogFileModel
                         // While false, the loop is in the header phase. The else-if chain is
                         // order-sensitive: the first matching label wins. For example, "Velocity
                         // of Sound Range:" must be tested before the generic "Range:".
-                        if (!monitorPathLine)
+                        if (!isDataSection)
                         {
                             // GetNumber takes the first number on the line. For example,
                             // "InstrumentType: 12" gives 12.
@@ -686,7 +686,7 @@ namespace Melmeno.LogFileModel
                             }
                             else if (sString.IndexOf("Column  Item") >= 0)
                             {
-                                monitorPathLine = true;
+                                isDataSection = true;
                                 if (ControlsArrived != null)
                                 {
                                     ControlsArrived(usControl);
@@ -792,7 +792,7 @@ namespace Melmeno.LogFileModel
                             if (sString.IndexOf('\t') >= 0)
                             {
                                 var s1 = sString.Split(Convert.ToChar("\t"));
-                                valueKeyPair.Add(new KeyValuePair<int, string>(Convert.ToInt32(s1[0]), s1[1]));
+                                columns.Add(new KeyValuePair<int, string>(Convert.ToInt32(s1[0]), s1[1]));
                             }
                             else
                             {
@@ -800,20 +800,20 @@ namespace Melmeno.LogFileModel
                                 // A row is decoded only when its field count equals the number of
                                 // columns defined. Lines with any other count, including leftover
                                 // header text, are ignored.
-                                if (s1.Count() == valueKeyPair.Count())
+                                if (s1.Count() == columns.Count())
                                 {
                                     // We process data that is fully read in.
                                     var obj = new UsObservation((ushort)pathCount);
-                                    foreach (var keyPair in valueKeyPair)
+                                    foreach (var column in columns)
                                     {
                                         // Column numbers are 1-based. Key 3 reads s1[2].
-                                        var no = keyPair.Key - 1;
+                                        var no = column.Key - 1;
                                         var numTp = 0.0;
                                         var numInt = (uint)0;
                                         var numLong = (long)0;
                                         // Labels not listed here are skipped. Each value that
                                         // fails to parse is stored as 0.
-                                        switch (keyPair.Value)
+                                        switch (column.Value)
                                         {
                                             case "Sample Rate; [Hz]":
                                                 uint.TryParse(s1[no], out numInt);
@@ -1380,14 +1380,14 @@ namespace Melmeno.LogFileModel
                 oRd = new StreamReader(filename);
                 string[] valueString = new string[1];
                 string strTemp;
-                var monitor = true;
+                var isHeaderLine = true;
                 var isMoreProcess = true;
                 while ((strTemp = oRd.ReadLine()) != null)
                 {
-                    if (monitor)
+                    if (isHeaderLine)
                     {
                         valueString = strTemp.Split(new char[] { ',' });
-                        monitor = false;
+                        isHeaderLine = false;
                     }
                     else
                     {
