@@ -171,16 +171,16 @@ namespace Melmeno.LogFileModel
                         FileInfo file = new FileInfo(mLogFileName);
                         Guid guid = Guid.NewGuid();
 
-                        string datFile = Path.Combine(file.DirectoryName, guid + ".txt");
-                        if (File.Exists(datFile))
+                        string convertedFile = Path.Combine(file.DirectoryName, guid + ".txt");
+                        if (File.Exists(convertedFile))
                         {
-                            File.Delete(datFile);
+                            File.Delete(convertedFile);
                         }
                         // The converter takes unit code 0 for Metric and 1 otherwise. A negative
                         // return means conversion failed, and then no output file name is used.
-                        long lRes = ConvertLogFiles(mLogFileName, datFile, "Uniform.dbx", mUnit == EMeasurementUnits.Metric ? 0 : 1, "Melmeno", "3.0");
+                        long lRes = ConvertLogFiles(mLogFileName, convertedFile, "Uniform.dbx", mUnit == EMeasurementUnits.Metric ? 0 : 1, "Melmeno", "3.0");
 
-                        fileName = lRes >= 0 ? datFile : string.Empty;
+                        fileName = lRes >= 0 ? convertedFile : string.Empty;
 
                         // File.Exists on an empty name returns false, so a failed conversion ends
                         // here with InvalidData.
@@ -209,8 +209,8 @@ namespace Melmeno.LogFileModel
                 // below turn their errors into a Result.
                 if (fileName.Contains(".csv"))
                 {
-                    var fileBinary = Path.ChangeExtension(fileName, Melmeno.Common.Constants.FilesInfo.ReportDatFileExtention);
-                    LoadDatFile(fileBinary);
+                    var datFile = Path.ChangeExtension(fileName, Melmeno.Common.Constants.FilesInfo.ReportDatFileExtention);
+                    LoadDatFile(datFile);
                     LoadCSVFile(fileName);
                 }
                 else
