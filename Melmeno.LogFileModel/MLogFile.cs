@@ -1214,10 +1214,10 @@ namespace Melmeno.LogFileModel
                         int no = Convert.ToInt32(regx1.Match(strTemp).Groups[3].Value.Replace(",", string.Empty));
                         // Coefficients are stored as a flat index, row-major. With 4 columns,
                         // index 9 goes to [2,1].
-                        int col = parameters.Coefficients.GetLength(1);
-                        int colNo = no / col;
-                        int rowNo = no % col;
-                        parameters.Coefficients[colNo, rowNo] = Convert.ToDouble(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
+                        int columnCount = parameters.Coefficients.GetLength(1);
+                        int row = no / columnCount;
+                        int column = no % columnCount;
+                        parameters.Coefficients[row, column] = Convert.ToDouble(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
                     }
                     else if (strTemp.Contains("Adjust"))
                     {
