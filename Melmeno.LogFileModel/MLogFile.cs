@@ -1101,7 +1101,7 @@ namespace Melmeno.LogFileModel
                 Regex regx = new Regex(@"^(.*)([0-9]*):()( *)(.*)$");
                 // Group 3 is the index number after the name, for example 2 in "TimingConstant 2:
                 // ...". It selects the array slot.
-                Regex regx1 = new Regex(@"^(\w+)(\s+)(\d+)(:)(.*)$");
+                Regex indexRegx = new Regex(@"^(\w+)(\s+)(\d+)(:)(.*)$");
 
                 while ((strTemp = oRd.ReadLine()) != null)
                 {
@@ -1184,7 +1184,7 @@ namespace Melmeno.LogFileModel
                     }
                     else if (strTemp.Contains("TimingConstant"))
                     {
-                        int no = Convert.ToInt32(regx1.Match(strTemp).Groups[3].Value.Replace(",", string.Empty));
+                        int no = Convert.ToInt32(indexRegx.Match(strTemp).Groups[3].Value.Replace(",", string.Empty));
                         parameters.TimingConstants[no] = Convert.ToUInt32(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
                     }
                     else if (strTemp.Contains("PulseLength"))
@@ -1201,17 +1201,17 @@ namespace Melmeno.LogFileModel
                     }
                     else if (strTemp.Contains("AxialProfiles"))
                     {
-                        int no = Convert.ToInt32(regx1.Match(strTemp).Groups[3].Value.Replace(",", string.Empty));
+                        int no = Convert.ToInt32(indexRegx.Match(strTemp).Groups[3].Value.Replace(",", string.Empty));
                         parameters.AxialProfiles[no] = Convert.ToDouble(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
                     }
                     else if (strTemp.Contains("SwirlProfiles"))
                     {
-                        int no = Convert.ToInt32(regx1.Match(strTemp).Groups[3].Value.Replace(",", string.Empty));
+                        int no = Convert.ToInt32(indexRegx.Match(strTemp).Groups[3].Value.Replace(",", string.Empty));
                         parameters.SwirlProfiles[no] = Convert.ToDouble(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
                     }
                     else if (strTemp.Contains("Coefficients"))
                     {
-                        int no = Convert.ToInt32(regx1.Match(strTemp).Groups[3].Value.Replace(",", string.Empty));
+                        int no = Convert.ToInt32(indexRegx.Match(strTemp).Groups[3].Value.Replace(",", string.Empty));
                         // Coefficients are stored as a flat index, row-major. With 4 columns,
                         // index 9 goes to [2,1].
                         int columnCount = parameters.Coefficients.GetLength(1);
@@ -1333,7 +1333,7 @@ namespace Melmeno.LogFileModel
                     }
                     else if (strTemp.Contains("SubstitutionParameters"))
                     {
-                        int no = Convert.ToInt32(regx1.Match(strTemp).Groups[3].Value.Replace(",", string.Empty));
+                        int no = Convert.ToInt32(indexRegx.Match(strTemp).Groups[3].Value.Replace(",", string.Empty));
                         parameters.SubstitutionParameters[no] = Convert.ToDouble(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
                     }
                     else if (strTemp.Contains("MeterFactor"))
