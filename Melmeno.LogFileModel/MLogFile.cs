@@ -1703,13 +1703,13 @@ namespace Melmeno.LogFileModel
         /// Returns the first number in the text, including a sign and an exponent, or 0 when there
         /// is none or it cannot be converted. For example, "Diameter: 0.3 m" gives 0.3.
         /// </summary>
-        private static double GetNumber(string mTempString)
+        private static double GetNumber(string text)
         {
             var num = 0.0;
             try
             {
                 Regex regx = new Regex(@"[-+]?(?:\b[0-9]+(?:\.[0-9]*)?|\.[0-9]+\b)(?:[eE][-+]?[0-9]+\b)?");
-                var match = regx.Match(mTempString);
+                var match = regx.Match(text);
                 num = match.Success ? Convert.ToDouble(match.Value) : 0;
             }
             catch (Exception ex)
@@ -1724,13 +1724,13 @@ namespace Melmeno.LogFileModel
         /// Returns the text after the first number and one space. For example, "Lower Limit: 10
         /// m3/h" gives "m3/h". It returns an empty string when there is no number.
         /// </summary>
-        private static string GetUnit(string mTempString)
+        private static string GetUnit(string text)
         {
             var strUnit = string.Empty;
             try
             {
                 Regex regx = new Regex(@"[-+]?(?:\b[0-9]+(?:\.[0-9]*)?|\.[0-9]+\b)(?:[eE][-+]?[0-9]+\b)?( )(.*)");
-                var match = regx.Match(mTempString);
+                var match = regx.Match(text);
                 strUnit = match.Groups[2].Value;
             }
             catch (Exception ex)
