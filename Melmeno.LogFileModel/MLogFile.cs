@@ -1378,7 +1378,7 @@ namespace Melmeno.LogFileModel
             try
             {
                 oRd = new StreamReader(filename);
-                string[] valueString = new string[1];
+                string[] headers = new string[1];
                 string strTemp;
                 var isHeaderLine = true;
                 var isMoreProcess = true;
@@ -1386,7 +1386,7 @@ namespace Melmeno.LogFileModel
                 {
                     if (isHeaderLine)
                     {
-                        valueString = strTemp.Split(new char[] { ',' });
+                        headers = strTemp.Split(new char[] { ',' });
                         isHeaderLine = false;
                     }
                     else
@@ -1413,257 +1413,257 @@ namespace Melmeno.LogFileModel
 
                             // Columns are matched by exact header text. Sample and efficiency
                             // columns are read but not stored.
-                            if (valueString[i].ToString() == "Sample")
+                            if (headers[i].ToString() == "Sample")
                             {
                             }
-                            else if (valueString[i].ToString() == "Number of Paths")
+                            else if (headers[i].ToString() == "Number of Paths")
                             {
                                 obj = new UsObservation(Convert.ToUInt16(value[i]));
                                 obj.NumPaths = Convert.ToUInt16(value[i]);
                             }
-                            else if (valueString[i].ToString() == "Sample Rate")
+                            else if (headers[i].ToString() == "Sample Rate")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.SampRate = numInt;
                             }
-                            else if (valueString[i].ToString() == "Number of valid samples path 1")
+                            else if (headers[i].ToString() == "Number of valid samples path 1")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.ValidSamples[0] = numInt;
                             }
-                            else if (valueString[i].ToString() == "Number of valid samples path 2")
+                            else if (headers[i].ToString() == "Number of valid samples path 2")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.ValidSamples[1] = numInt;
                             }
-                            else if (valueString[i].ToString() == "Number of valid samples path 3")
+                            else if (headers[i].ToString() == "Number of valid samples path 3")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.ValidSamples[2] = numInt;
                             }
-                            else if (valueString[i].ToString() == "Number of valid samples path 4")
+                            else if (headers[i].ToString() == "Number of valid samples path 4")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.ValidSamples[3] = numInt;
                             }
-                            else if (valueString[i].ToString() == "Number of valid samples path 5")
+                            else if (headers[i].ToString() == "Number of valid samples path 5")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.ValidSamples[4] = numInt;
                             }
-                            else if (valueString[i].ToString() == "AGC level transducer A path 1")
+                            else if (headers[i].ToString() == "AGC level transducer A path 1")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLevelA[0] = numInt;
                             }
-                            else if (valueString[i].ToString() == "AGC level transducer A path 2")
+                            else if (headers[i].ToString() == "AGC level transducer A path 2")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLevelA[1] = numInt;
                             }
-                            else if (valueString[i].ToString() == "AGC level transducer A path 3")
+                            else if (headers[i].ToString() == "AGC level transducer A path 3")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLevelA[2] = numInt;
                             }
-                            else if (valueString[i].ToString() == "AGC level transducer A path 4")
+                            else if (headers[i].ToString() == "AGC level transducer A path 4")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLevelA[3] = numInt;
                             }
-                            else if (valueString[i].ToString() == "AGC level transducer A path 5")
+                            else if (headers[i].ToString() == "AGC level transducer A path 5")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLevelA[4] = numInt;
                             }
-                            else if (valueString[i].ToString() == "AGC level transducer B path 1")
+                            else if (headers[i].ToString() == "AGC level transducer B path 1")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLevelB[0] = numInt;
                             }
-                            else if (valueString[i].ToString() == "AGC level transducer B path 2")
+                            else if (headers[i].ToString() == "AGC level transducer B path 2")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLevelB[1] = numInt;
                             }
-                            else if (valueString[i].ToString() == "AGC level transducer B path 3")
+                            else if (headers[i].ToString() == "AGC level transducer B path 3")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLevelB[2] = numInt;
                             }
-                            else if (valueString[i].ToString() == "AGC level transducer B path 4")
+                            else if (headers[i].ToString() == "AGC level transducer B path 4")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLevelB[3] = numInt;
                             }
-                            else if (valueString[i].ToString() == "AGC level transducer B path 5")
+                            else if (headers[i].ToString() == "AGC level transducer B path 5")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLevelB[4] = numInt;
                             }
-                            else if (valueString[i].ToString() == "AGC limit transducer A path 1")
+                            else if (headers[i].ToString() == "AGC limit transducer A path 1")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLimitA[0] = numInt;
                             }
-                            else if (valueString[i].ToString() == "AGC limit transducer A path 2")
+                            else if (headers[i].ToString() == "AGC limit transducer A path 2")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLimitA[1] = numInt;
                             }
-                            else if (valueString[i].ToString() == "AGC limit transducer A path 3")
+                            else if (headers[i].ToString() == "AGC limit transducer A path 3")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLimitA[2] = numInt;
                             }
-                            else if (valueString[i].ToString() == "AGC limit transducer A path 4")
+                            else if (headers[i].ToString() == "AGC limit transducer A path 4")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLimitA[3] = numInt;
                             }
-                            else if (valueString[i].ToString() == "AGC limit transducer A path 5")
+                            else if (headers[i].ToString() == "AGC limit transducer A path 5")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLimitA[4] = numInt;
                             }
-                            else if (valueString[i].ToString() == "AGC limit transducer B path 1")
+                            else if (headers[i].ToString() == "AGC limit transducer B path 1")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLimitB[0] = numInt;
                             }
-                            else if (valueString[i].ToString() == "AGC limit transducer B path 2")
+                            else if (headers[i].ToString() == "AGC limit transducer B path 2")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLimitB[1] = numInt;
                             }
-                            else if (valueString[i].ToString() == "AGC limit transducer B path 3")
+                            else if (headers[i].ToString() == "AGC limit transducer B path 3")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLimitB[2] = numInt;
                             }
-                            else if (valueString[i].ToString() == "AGC limit transducer B path 4")
+                            else if (headers[i].ToString() == "AGC limit transducer B path 4")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLimitB[3] = numInt;
                             }
-                            else if (valueString[i].ToString() == "AGC limit transducer B path 5")
+                            else if (headers[i].ToString() == "AGC limit transducer B path 5")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLimitB[4] = numInt;
                             }
-                            else if (valueString[i].ToString() == "Gas velocity after profile correction")
+                            else if (headers[i].ToString() == "Gas velocity after profile correction")
                             {
                                 double.TryParse(value[i], out numTp);
                                 obj.GasVel = numTp;
                             }
-                            else if (valueString[i].ToString() == "Velocity of sound in path 1")
+                            else if (headers[i].ToString() == "Velocity of sound in path 1")
                             {
                                 double.TryParse(value[i], out numTp);
                                 obj.SpeedOfSound[0] = numTp;
                             }
-                            else if (valueString[i].ToString() == "Velocity of sound in path 2")
+                            else if (headers[i].ToString() == "Velocity of sound in path 2")
                             {
                                 double.TryParse(value[i], out numTp);
                                 obj.SpeedOfSound[1] = numTp;
                             }
-                            else if (valueString[i].ToString() == "Velocity of sound in path 3")
+                            else if (headers[i].ToString() == "Velocity of sound in path 3")
                             {
                                 double.TryParse(value[i], out numTp);
                                 obj.SpeedOfSound[2] = numTp;
                             }
-                            else if (valueString[i].ToString() == "Velocity of sound in path 4")
+                            else if (headers[i].ToString() == "Velocity of sound in path 4")
                             {
                                 double.TryParse(value[i], out numTp);
                                 obj.SpeedOfSound[3] = numTp;
                             }
-                            else if (valueString[i].ToString() == "Velocity of sound in path 5")
+                            else if (headers[i].ToString() == "Velocity of sound in path 5")
                             {
                                 double.TryParse(value[i], out numTp);
                                 obj.SpeedOfSound[4] = numTp;
                             }
-                            else if (valueString[i].ToString() == "Gas velocity in path 1")
+                            else if (headers[i].ToString() == "Gas velocity in path 1")
                             {
                                 double.TryParse(value[i], out numTp);
                                 obj.GasVelocity[0] = numTp;
                             }
-                            else if (valueString[i].ToString() == "Gas velocity in path 2")
+                            else if (headers[i].ToString() == "Gas velocity in path 2")
                             {
                                 double.TryParse(value[i], out numTp);
                                 obj.GasVelocity[1] = numTp;
                             }
-                            else if (valueString[i].ToString() == "Gas velocity in path 3")
+                            else if (headers[i].ToString() == "Gas velocity in path 3")
                             {
                                 double.TryParse(value[i], out numTp);
                                 obj.GasVelocity[2] = numTp;
                             }
-                            else if (valueString[i].ToString() == "Gas velocity in path 4")
+                            else if (headers[i].ToString() == "Gas velocity in path 4")
                             {
                                 double.TryParse(value[i], out numTp);
                                 obj.GasVelocity[3] = numTp;
                             }
-                            else if (valueString[i].ToString() == "Gas velocity in path 5")
+                            else if (headers[i].ToString() == "Gas velocity in path 5")
                             {
                                 double.TryParse(value[i], out numTp);
                                 obj.GasVelocity[4] = numTp;
                             }
-                            else if (valueString[i].ToString() == "Diagnostic information for path 1")
+                            else if (headers[i].ToString() == "Diagnostic information for path 1")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.DiagBits[0] = numInt;
                             }
-                            else if (valueString[i].ToString() == "Diagnostic information for path 2")
+                            else if (headers[i].ToString() == "Diagnostic information for path 2")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.DiagBits[1] = numInt;
                             }
-                            else if (valueString[i].ToString() == "Diagnostic information for path 3")
+                            else if (headers[i].ToString() == "Diagnostic information for path 3")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.DiagBits[2] = numInt;
                             }
-                            else if (valueString[i].ToString() == "Diagnostic information for path 4")
+                            else if (headers[i].ToString() == "Diagnostic information for path 4")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.DiagBits[3] = numInt;
                             }
-                            else if (valueString[i].ToString() == "Diagnostic information for path 5")
+                            else if (headers[i].ToString() == "Diagnostic information for path 5")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.DiagBits[4] = numInt;
                             }
-                            else if (valueString[i].ToString() == "Calculated efficiency for path 1" ||
-                                     valueString[i].ToString() == "Calculated efficiency for path 2" ||
-                                     valueString[i].ToString() == "Calculated efficiency for path 3" ||
-                                     valueString[i].ToString() == "Calculated efficiency for path 4" ||
-                                     valueString[i].ToString() == "Calculated efficiency for path 5")
+                            else if (headers[i].ToString() == "Calculated efficiency for path 1" ||
+                                     headers[i].ToString() == "Calculated efficiency for path 2" ||
+                                     headers[i].ToString() == "Calculated efficiency for path 3" ||
+                                     headers[i].ToString() == "Calculated efficiency for path 4" ||
+                                     headers[i].ToString() == "Calculated efficiency for path 5")
                             {
                             }
-                            else if (valueString[i].ToString() == "Line Flow Rate")
+                            else if (headers[i].ToString() == "Line Flow Rate")
                             {
                                 double.TryParse(value[i], out numTp);
                                 obj.LVFR = numTp;
                             }
-                            else if (valueString[i].ToString() == "Temperature")
+                            else if (headers[i].ToString() == "Temperature")
                             {
                                 double.TryParse(value[i], out numTp);
                                 obj.TT = numTp;
                             }
-                            else if (valueString[i].ToString() == "Pressure")
+                            else if (headers[i].ToString() == "Pressure")
                             {
                                 double.TryParse(value[i], out numTp);
                                 obj.PT = numTp;
                             }
-                            else if (valueString[i].ToString() == "Swirl Angle")
+                            else if (headers[i].ToString() == "Swirl Angle")
                             {
                                 double.TryParse(value[i], out numTp);
                                 obj.SwirlAngle = numTp;
                             }
-                            else if (valueString[i].ToString() == "Speed of sound")
+                            else if (headers[i].ToString() == "Speed of sound")
                             {
                                 double.TryParse(value[i], out numTp);
                                 obj.SpdOfSnd = numTp;
                             }
-                            else if (valueString[i].ToString() == "Observation Time")
+                            else if (headers[i].ToString() == "Observation Time")
                             {
                                 // Convert.ToDateTime uses the thread's invariant culture, so the
                                 // date must be in a layout that culture accepts. Otherwise the
