@@ -1144,11 +1144,11 @@ namespace Melmeno.LogFileModel
                     }
                     else if (strTemp.Contains("SoftwareVersion"))
                     {
-                        parameters.SoftwareVersion = regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty).ToString();
+                        parameters.SoftwareVersion = regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty);
                     }
                     else if (strTemp.Contains("IdString"))
                     {
-                        parameters.IdString = regx.Match(strTemp).Groups[5].Value.ToString();
+                        parameters.IdString = regx.Match(strTemp).Groups[5].Value;
                     }
                     else if (strTemp.Contains("Diameter"))
                     {
@@ -1400,7 +1400,7 @@ namespace Melmeno.LogFileModel
                             var numTp = 0.0;
                             isMoreProcess = true;
                             // The "AVG" summary row ends processing of that row and is not raised.
-                            if (value[0].ToString().ToUpper() == "AVG")
+                            if (value[0].ToUpper() == "AVG")
                             {
                                 isMoreProcess = false;
                                 break;
@@ -1413,257 +1413,257 @@ namespace Melmeno.LogFileModel
 
                             // Columns are matched by exact header text. Sample and efficiency
                             // columns are read but not stored.
-                            if (headers[i].ToString() == "Sample")
+                            if (headers[i] == "Sample")
                             {
                             }
-                            else if (headers[i].ToString() == "Number of Paths")
+                            else if (headers[i] == "Number of Paths")
                             {
                                 obj = new UsObservation(Convert.ToUInt16(value[i]));
                                 obj.NumPaths = Convert.ToUInt16(value[i]);
                             }
-                            else if (headers[i].ToString() == "Sample Rate")
+                            else if (headers[i] == "Sample Rate")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.SampRate = numInt;
                             }
-                            else if (headers[i].ToString() == "Number of valid samples path 1")
+                            else if (headers[i] == "Number of valid samples path 1")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.ValidSamples[0] = numInt;
                             }
-                            else if (headers[i].ToString() == "Number of valid samples path 2")
+                            else if (headers[i] == "Number of valid samples path 2")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.ValidSamples[1] = numInt;
                             }
-                            else if (headers[i].ToString() == "Number of valid samples path 3")
+                            else if (headers[i] == "Number of valid samples path 3")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.ValidSamples[2] = numInt;
                             }
-                            else if (headers[i].ToString() == "Number of valid samples path 4")
+                            else if (headers[i] == "Number of valid samples path 4")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.ValidSamples[3] = numInt;
                             }
-                            else if (headers[i].ToString() == "Number of valid samples path 5")
+                            else if (headers[i] == "Number of valid samples path 5")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.ValidSamples[4] = numInt;
                             }
-                            else if (headers[i].ToString() == "AGC level transducer A path 1")
+                            else if (headers[i] == "AGC level transducer A path 1")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLevelA[0] = numInt;
                             }
-                            else if (headers[i].ToString() == "AGC level transducer A path 2")
+                            else if (headers[i] == "AGC level transducer A path 2")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLevelA[1] = numInt;
                             }
-                            else if (headers[i].ToString() == "AGC level transducer A path 3")
+                            else if (headers[i] == "AGC level transducer A path 3")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLevelA[2] = numInt;
                             }
-                            else if (headers[i].ToString() == "AGC level transducer A path 4")
+                            else if (headers[i] == "AGC level transducer A path 4")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLevelA[3] = numInt;
                             }
-                            else if (headers[i].ToString() == "AGC level transducer A path 5")
+                            else if (headers[i] == "AGC level transducer A path 5")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLevelA[4] = numInt;
                             }
-                            else if (headers[i].ToString() == "AGC level transducer B path 1")
+                            else if (headers[i] == "AGC level transducer B path 1")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLevelB[0] = numInt;
                             }
-                            else if (headers[i].ToString() == "AGC level transducer B path 2")
+                            else if (headers[i] == "AGC level transducer B path 2")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLevelB[1] = numInt;
                             }
-                            else if (headers[i].ToString() == "AGC level transducer B path 3")
+                            else if (headers[i] == "AGC level transducer B path 3")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLevelB[2] = numInt;
                             }
-                            else if (headers[i].ToString() == "AGC level transducer B path 4")
+                            else if (headers[i] == "AGC level transducer B path 4")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLevelB[3] = numInt;
                             }
-                            else if (headers[i].ToString() == "AGC level transducer B path 5")
+                            else if (headers[i] == "AGC level transducer B path 5")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLevelB[4] = numInt;
                             }
-                            else if (headers[i].ToString() == "AGC limit transducer A path 1")
+                            else if (headers[i] == "AGC limit transducer A path 1")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLimitA[0] = numInt;
                             }
-                            else if (headers[i].ToString() == "AGC limit transducer A path 2")
+                            else if (headers[i] == "AGC limit transducer A path 2")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLimitA[1] = numInt;
                             }
-                            else if (headers[i].ToString() == "AGC limit transducer A path 3")
+                            else if (headers[i] == "AGC limit transducer A path 3")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLimitA[2] = numInt;
                             }
-                            else if (headers[i].ToString() == "AGC limit transducer A path 4")
+                            else if (headers[i] == "AGC limit transducer A path 4")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLimitA[3] = numInt;
                             }
-                            else if (headers[i].ToString() == "AGC limit transducer A path 5")
+                            else if (headers[i] == "AGC limit transducer A path 5")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLimitA[4] = numInt;
                             }
-                            else if (headers[i].ToString() == "AGC limit transducer B path 1")
+                            else if (headers[i] == "AGC limit transducer B path 1")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLimitB[0] = numInt;
                             }
-                            else if (headers[i].ToString() == "AGC limit transducer B path 2")
+                            else if (headers[i] == "AGC limit transducer B path 2")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLimitB[1] = numInt;
                             }
-                            else if (headers[i].ToString() == "AGC limit transducer B path 3")
+                            else if (headers[i] == "AGC limit transducer B path 3")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLimitB[2] = numInt;
                             }
-                            else if (headers[i].ToString() == "AGC limit transducer B path 4")
+                            else if (headers[i] == "AGC limit transducer B path 4")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLimitB[3] = numInt;
                             }
-                            else if (headers[i].ToString() == "AGC limit transducer B path 5")
+                            else if (headers[i] == "AGC limit transducer B path 5")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLimitB[4] = numInt;
                             }
-                            else if (headers[i].ToString() == "Gas velocity after profile correction")
+                            else if (headers[i] == "Gas velocity after profile correction")
                             {
                                 double.TryParse(value[i], out numTp);
                                 obj.GasVel = numTp;
                             }
-                            else if (headers[i].ToString() == "Velocity of sound in path 1")
+                            else if (headers[i] == "Velocity of sound in path 1")
                             {
                                 double.TryParse(value[i], out numTp);
                                 obj.SpeedOfSound[0] = numTp;
                             }
-                            else if (headers[i].ToString() == "Velocity of sound in path 2")
+                            else if (headers[i] == "Velocity of sound in path 2")
                             {
                                 double.TryParse(value[i], out numTp);
                                 obj.SpeedOfSound[1] = numTp;
                             }
-                            else if (headers[i].ToString() == "Velocity of sound in path 3")
+                            else if (headers[i] == "Velocity of sound in path 3")
                             {
                                 double.TryParse(value[i], out numTp);
                                 obj.SpeedOfSound[2] = numTp;
                             }
-                            else if (headers[i].ToString() == "Velocity of sound in path 4")
+                            else if (headers[i] == "Velocity of sound in path 4")
                             {
                                 double.TryParse(value[i], out numTp);
                                 obj.SpeedOfSound[3] = numTp;
                             }
-                            else if (headers[i].ToString() == "Velocity of sound in path 5")
+                            else if (headers[i] == "Velocity of sound in path 5")
                             {
                                 double.TryParse(value[i], out numTp);
                                 obj.SpeedOfSound[4] = numTp;
                             }
-                            else if (headers[i].ToString() == "Gas velocity in path 1")
+                            else if (headers[i] == "Gas velocity in path 1")
                             {
                                 double.TryParse(value[i], out numTp);
                                 obj.GasVelocity[0] = numTp;
                             }
-                            else if (headers[i].ToString() == "Gas velocity in path 2")
+                            else if (headers[i] == "Gas velocity in path 2")
                             {
                                 double.TryParse(value[i], out numTp);
                                 obj.GasVelocity[1] = numTp;
                             }
-                            else if (headers[i].ToString() == "Gas velocity in path 3")
+                            else if (headers[i] == "Gas velocity in path 3")
                             {
                                 double.TryParse(value[i], out numTp);
                                 obj.GasVelocity[2] = numTp;
                             }
-                            else if (headers[i].ToString() == "Gas velocity in path 4")
+                            else if (headers[i] == "Gas velocity in path 4")
                             {
                                 double.TryParse(value[i], out numTp);
                                 obj.GasVelocity[3] = numTp;
                             }
-                            else if (headers[i].ToString() == "Gas velocity in path 5")
+                            else if (headers[i] == "Gas velocity in path 5")
                             {
                                 double.TryParse(value[i], out numTp);
                                 obj.GasVelocity[4] = numTp;
                             }
-                            else if (headers[i].ToString() == "Diagnostic information for path 1")
+                            else if (headers[i] == "Diagnostic information for path 1")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.DiagBits[0] = numInt;
                             }
-                            else if (headers[i].ToString() == "Diagnostic information for path 2")
+                            else if (headers[i] == "Diagnostic information for path 2")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.DiagBits[1] = numInt;
                             }
-                            else if (headers[i].ToString() == "Diagnostic information for path 3")
+                            else if (headers[i] == "Diagnostic information for path 3")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.DiagBits[2] = numInt;
                             }
-                            else if (headers[i].ToString() == "Diagnostic information for path 4")
+                            else if (headers[i] == "Diagnostic information for path 4")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.DiagBits[3] = numInt;
                             }
-                            else if (headers[i].ToString() == "Diagnostic information for path 5")
+                            else if (headers[i] == "Diagnostic information for path 5")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.DiagBits[4] = numInt;
                             }
-                            else if (headers[i].ToString() == "Calculated efficiency for path 1" ||
-                                     headers[i].ToString() == "Calculated efficiency for path 2" ||
-                                     headers[i].ToString() == "Calculated efficiency for path 3" ||
-                                     headers[i].ToString() == "Calculated efficiency for path 4" ||
-                                     headers[i].ToString() == "Calculated efficiency for path 5")
+                            else if (headers[i] == "Calculated efficiency for path 1" ||
+                                     headers[i] == "Calculated efficiency for path 2" ||
+                                     headers[i] == "Calculated efficiency for path 3" ||
+                                     headers[i] == "Calculated efficiency for path 4" ||
+                                     headers[i] == "Calculated efficiency for path 5")
                             {
                             }
-                            else if (headers[i].ToString() == "Line Flow Rate")
+                            else if (headers[i] == "Line Flow Rate")
                             {
                                 double.TryParse(value[i], out numTp);
                                 obj.LVFR = numTp;
                             }
-                            else if (headers[i].ToString() == "Temperature")
+                            else if (headers[i] == "Temperature")
                             {
                                 double.TryParse(value[i], out numTp);
                                 obj.TT = numTp;
                             }
-                            else if (headers[i].ToString() == "Pressure")
+                            else if (headers[i] == "Pressure")
                             {
                                 double.TryParse(value[i], out numTp);
                                 obj.PT = numTp;
                             }
-                            else if (headers[i].ToString() == "Swirl Angle")
+                            else if (headers[i] == "Swirl Angle")
                             {
                                 double.TryParse(value[i], out numTp);
                                 obj.SwirlAngle = numTp;
                             }
-                            else if (headers[i].ToString() == "Speed of sound")
+                            else if (headers[i] == "Speed of sound")
                             {
                                 double.TryParse(value[i], out numTp);
                                 obj.SpdOfSnd = numTp;
                             }
-                            else if (headers[i].ToString() == "Observation Time")
+                            else if (headers[i] == "Observation Time")
                             {
                                 // Convert.ToDateTime uses the thread's invariant culture, so the
                                 // date must be in a layout that culture accepts. Otherwise the
