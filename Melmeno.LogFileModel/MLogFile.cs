@@ -697,8 +697,8 @@ namespace Melmeno.LogFileModel
                                 // case.
                                 if (ParametersArrived !=null)
                                 {
-                                    int[] axialPaths = UsCalculations.GetAxialPaths((int)parameters.MeterType, false);
-                                    int[] swirlPaths = UsCalculations.GetSwirlPaths((int)parameters.MeterType, false);
+                                    int[] axialPaths = UsCalculations.GetAxialPaths(parameters.MeterType, false);
+                                    int[] swirlPaths = UsCalculations.GetSwirlPaths(parameters.MeterType, false);
                                     var modelPathCount = 0;
                                     // When the meter type has no known path layout, the path count
                                     // is taken from the digit after "Q.Sonic -" in the saved line.
@@ -1393,7 +1393,7 @@ namespace Melmeno.LogFileModel
                     {
                         var value = strTemp.Split(new char[] { ',' });
                         // We process data that is fully read in.
-                        var obj = new UsObservation((ushort)5);
+                        var obj = new UsObservation(5);
                         for (var i = 0; i < value.Length; i++)
                         {
                             var numInt = (uint)0;
