@@ -765,7 +765,7 @@ namespace Melmeno.LogFileModel
                         {
                             // Runs of spaces are collapsed so that splitting on a single space
                             // gives exactly one field per column.
-                            while ((sString.IndexOf("  ") >= 0))
+                            while (sString.IndexOf("  ") >= 0)
                             {
                                 sString = sString.Replace("  ", " ").Trim();
                             }
@@ -1059,12 +1059,12 @@ namespace Melmeno.LogFileModel
             }
             catch (IOException ex)
             {
-                Logger.WriteException((ex));
+                Logger.WriteException(ex);
                 PublishResult(EProcessResult.IOExeption);
             }
             catch (ThreadAbortException ex)
             {
-                Logger.WriteException((ex));
+                Logger.WriteException(ex);
                 PublishResult(EProcessResult.ThreadAborted);
             }
             catch (Exception ex)
