@@ -132,7 +132,7 @@ namespace Melmeno.LogFileModel
         /// </summary>
         private void LoadFile()
         {
-            //Temporarily save an appdomain
+            // The application folder, where the converter and its files must lie
             string path = AppDomain.CurrentDomain.BaseDirectory;
 
             var usControl = new UsControl();
