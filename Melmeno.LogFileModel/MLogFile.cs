@@ -382,27 +382,27 @@ namespace Melmeno.LogFileModel
                             }
                             else if (sString.IndexOf("Lower Limit:") >= 0 && section == "GASRange")
                             {
-                                double number1 = GetNumber(sString);
-                                number1 = isNeedUnitConvert ? UnitConverter.Switch(number1, parameters.Unit, EMeasurementTypes.Velocity) : number1;
-                                parameters.GasVelocityLowLimit = number1;
+                                double value = GetNumber(sString);
+                                value = isNeedUnitConvert ? UnitConverter.Switch(value, parameters.Unit, EMeasurementTypes.Velocity) : value;
+                                parameters.GasVelocityLowLimit = value;
                             }
                             else if (sString.IndexOf("Upper Limit:") >= 0 && section == "GASRange")
                             {
-                                double number1 = GetNumber(sString);
-                                number1 = isNeedUnitConvert ? UnitConverter.Switch(number1, parameters.Unit, EMeasurementTypes.Velocity) : number1;
-                                parameters.GasVelocityHighLimit = number1;
+                                double value = GetNumber(sString);
+                                value = isNeedUnitConvert ? UnitConverter.Switch(value, parameters.Unit, EMeasurementTypes.Velocity) : value;
+                                parameters.GasVelocityHighLimit = value;
                             }
                             else if (sString.IndexOf("Lower Limit:") >= 0 && section == "VOSRange")
                             {
-                                double number1 = GetNumber(sString);
-                                number1 = isNeedUnitConvert ? UnitConverter.Switch(number1, parameters.Unit, EMeasurementTypes.Velocity) : number1;
-                                parameters.VosLowLimit = number1;
+                                double value = GetNumber(sString);
+                                value = isNeedUnitConvert ? UnitConverter.Switch(value, parameters.Unit, EMeasurementTypes.Velocity) : value;
+                                parameters.VosLowLimit = value;
                             }
                             else if (sString.IndexOf("Upper Limit:") >= 0 && section == "VOSRange")
                             {
-                                double number1 = GetNumber(sString);
-                                number1 = isNeedUnitConvert ? UnitConverter.Switch(number1, parameters.Unit, EMeasurementTypes.Velocity) : number1;
-                                parameters.VosHighLimit = number1;
+                                double value = GetNumber(sString);
+                                value = isNeedUnitConvert ? UnitConverter.Switch(value, parameters.Unit, EMeasurementTypes.Velocity) : value;
+                                parameters.VosHighLimit = value;
                             }
                             else if (sString.IndexOf("Sample Rate:") >= 0)
                             {
@@ -431,15 +431,15 @@ namespace Melmeno.LogFileModel
                             }
                             else if (sString.IndexOf("Density:") >= 0)
                             {
-                                double number1 = GetNumber(sString); 
-                                number1 = isNeedUnitConvert ? UnitConverter.Switch(number1, parameters.Unit, EMeasurementTypes.Density) : number1;
-                                parameters.Density = number1;
+                                double value = GetNumber(sString); 
+                                value = isNeedUnitConvert ? UnitConverter.Switch(value, parameters.Unit, EMeasurementTypes.Density) : value;
+                                parameters.Density = value;
                             }
                             else if (sString.IndexOf("Dynamic Viscosity:") >= 0)
                             {
-                                double number1 = GetNumber(sString);
-                                number1 = isNeedUnitConvert ? UnitConverter.Switch(number1, parameters.Unit, EMeasurementTypes.Viscosity) : number1;
-                                parameters.Viscosity = number1;
+                                double value = GetNumber(sString);
+                                value = isNeedUnitConvert ? UnitConverter.Switch(value, parameters.Unit, EMeasurementTypes.Viscosity) : value;
+                                parameters.Viscosity = value;
                             }
                             else if (sString.IndexOf("Axial Path") >= 0)
                             {
@@ -638,9 +638,9 @@ namespace Melmeno.LogFileModel
                             }
                             else if (sString.IndexOf("Low Cut Threshold:") >= 0)
                             {
-                                double number1 = GetNumber(sString);
-                                number1 = isNeedUnitConvert ? UnitConverter.Switch(number1, parameters.Unit, EMeasurementTypes.Volume) : number1;
-                                parameters.Threshold = number1;
+                                double value = GetNumber(sString);
+                                value = isNeedUnitConvert ? UnitConverter.Switch(value, parameters.Unit, EMeasurementTypes.Volume) : value;
+                                parameters.Threshold = value;
                             }
                             else if (sString.IndexOf("Range:") >= 0)
                             {
@@ -654,17 +654,17 @@ namespace Melmeno.LogFileModel
                             {
                                 // Only the lower limit records the unit text. GetUnit returns
                                 // whatever follows the number and a space.
-                                double number1 = GetNumber(sString);
+                                double value = GetNumber(sString);
                                 string unit = GetUnit(sString);
-                                number1 = isNeedUnitConvert ? UnitConverter.Switch(number1, parameters.Unit, EMeasurementTypes.Flow) : number1;
+                                value = isNeedUnitConvert ? UnitConverter.Switch(value, parameters.Unit, EMeasurementTypes.Flow) : value;
                                 parameters.FreqOutUnit = unit;
-                                parameters.FreqOutLowValue = number1;
+                                parameters.FreqOutLowValue = value;
                             }
                             else if (sString.IndexOf("Upper Limit:") >= 0 && section == "VFlow")
                             {
-                                double number1 = GetNumber(sString);
-                                number1 = isNeedUnitConvert ? UnitConverter.Switch(number1, parameters.Unit, EMeasurementTypes.Flow) : number1;
-                                parameters.FreqOutHighValue = number1;
+                                double value = GetNumber(sString);
+                                value = isNeedUnitConvert ? UnitConverter.Switch(value, parameters.Unit, EMeasurementTypes.Flow) : value;
+                                parameters.FreqOutHighValue = value;
                             }
                             else if (sString.IndexOf("Lower Limit:") >= 0 && section == "FRange")
                             {
@@ -680,9 +680,9 @@ namespace Melmeno.LogFileModel
                             }
                             else if (sString.IndexOf("Meter Factor:") >= 0)
                             {
-                                double number1 = GetNumber(sString);
-                                number1 = isNeedUnitConvert ? UnitConverter.Switch(number1, parameters.Unit, EMeasurementTypes.Velocity) : number1;
-                                parameters.MeterFactor = number1;
+                                double value = GetNumber(sString);
+                                value = isNeedUnitConvert ? UnitConverter.Switch(value, parameters.Unit, EMeasurementTypes.Velocity) : value;
+                                parameters.MeterFactor = value;
                             }
                             else if (sString.IndexOf("Column  Item") >= 0)
                             {
@@ -754,8 +754,8 @@ namespace Melmeno.LogFileModel
                             }
                             else if (sString.IndexOf("Frequency Output:") >= 0)
                             {
-                                double number1 = GetNumber(sString);
-                                parameters.FreqOutSelect = Convert.ToInt32(number1);
+                                double value = GetNumber(sString);
+                                parameters.FreqOutSelect = Convert.ToInt32(value);
                             }
                             // Kept so the next line can look back at its label: the path type
                             // before Path Length, or the InstrumentType before the '>' line.
