@@ -754,8 +754,7 @@ namespace Melmeno.LogFileModel
                             }
                             else if (sString.IndexOf("Frequency Output:") >= 0)
                             {
-                                double value = GetNumber(sString);
-                                parameters.FreqOutSelect = Convert.ToInt32(value);
+                                parameters.FreqOutSelect = Convert.ToInt32(GetNumber(sString));
                             }
                             // Kept so the next line can look back at its label: the path type
                             // before Path Length, or the InstrumentType before the '>' line.
