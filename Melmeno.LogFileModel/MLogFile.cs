@@ -132,7 +132,7 @@ namespace Melmeno.LogFileModel
         /// </summary>
         private void LoadFile()
         {
-            //Temporarily save an appdomain
+            // The application folder, where the converter and its files must lie
             string path = AppDomain.CurrentDomain.BaseDirectory;
 
             var usControl = new UsControl();
@@ -140,24 +140,24 @@ namespace Melmeno.LogFileModel
             // Stays false until a Diameter line is seen. Values parsed before that line are never
             // converted, so the Diameter line must come before any converted quantity.
             var isNeedUnitConvert = false;
-            var number = 0;
-            var monitorPathLine = false;
+            var pathCount = 0;
+            var isDataSection = false;
             // The section marker that tells apart the repeated "Lower Limit:", "Upper Limit:" and
             // "pN:" labels.
-            var numbeOfLine = string.Empty;
+            var section = string.Empty;
             // The meter-model line that follows InstrumentType, which the path regex reads later.
             var meterModelLine = string.Empty;
-            var valueKeyPair = new List<KeyValuePair<int, string>>();
+            var columns = new List<KeyValuePair<int, string>>();
             var isSubstitution = false;
             StreamReader oRd = null;
             // Timestamp taken from the last "Time:" or "Log opened:" line. Observation dates are
             // offset from it.
-            DateTime objUnixTime = new DateTime();
-            // Holds the Interval value of the first row after that timestamp, not a microsecond
-            // count. Dates are computed in seconds relative to it.
-            var unixTimeMicroseconds = (long)0;
-            var isNeedInitUnitTime = false;
-            var isHaveUnixTime = false;
+            DateTime loggedTime = new DateTime();
+            // Holds the Interval value of the first row after that timestamp. Dates are computed
+            // in seconds relative to it.
+            var baseInterval = (long)0;
+            var needsBaseInterval = false;
+            var hasLoggedTime = false;
             string fileName;
 
             try
@@ -171,16 +171,16 @@ namespace Melmeno.LogFileModel
                         FileInfo file = new FileInfo(mLogFileName);
                         Guid guid = Guid.NewGuid();
 
-                        string datFile = Path.Combine(file.DirectoryName, guid + ".txt");
-                        if (File.Exists(datFile))
+                        string convertedFile = Path.Combine(file.DirectoryName, guid + ".txt");
+                        if (File.Exists(convertedFile))
                         {
-                            File.Delete(datFile);
+                            File.Delete(convertedFile);
                         }
                         // The converter takes unit code 0 for Metric and 1 otherwise. A negative
                         // return means conversion failed, and then no output file name is used.
-                        long lRes = ConvertLogFiles(mLogFileName, datFile, "Uniform.dbx", mUnit == EMeasurementUnits.Metric ? 0 : 1, "Melmeno", "3.0");
+                        long lRes = ConvertLogFiles(mLogFileName, convertedFile, "Uniform.dbx", mUnit == EMeasurementUnits.Metric ? 0 : 1, "Melmeno", "3.0");
 
-                        fileName = lRes >= 0 ? datFile : string.Empty;
+                        fileName = lRes >= 0 ? convertedFile : string.Empty;
 
                         // File.Exists on an empty name returns false, so a failed conversion ends
                         // here with InvalidData.
@@ -209,8 +209,8 @@ namespace Melmeno.LogFileModel
                 // below turn their errors into a Result.
                 if (fileName.Contains(".csv"))
                 {
-                    var fileBinary = Path.ChangeExtension(fileName, Melmeno.Common.Constants.FilesInfo.ReportDatFileExtention);
-                    LoadDatFile(fileBinary);
+                    var datFile = Path.ChangeExtension(fileName, Melmeno.Common.Constants.FilesInfo.ReportDatFileExtention);
+                    LoadDatFile(datFile);
                     LoadCSVFile(fileName);
                 }
                 else
@@ -224,7 +224,7 @@ namespace Melmeno.LogFileModel
                         // While false, the loop is in the header phase. The else-if chain is
                         // order-sensitive: the first matching label wins. For example, "Velocity
                         // of Sound Range:" must be tested before the generic "Range:".
-                        if (!monitorPathLine)
+                        if (!isDataSection)
                         {
                             // GetNumber takes the first number on the line. For example,
                             // "InstrumentType: 12" gives 12.
@@ -342,7 +342,7 @@ namespace Melmeno.LogFileModel
                             }
                             else if (sString.IndexOf("Line 1") >= 0 || sString.IndexOf("Line 2") >= 0 || sString.IndexOf("Line 3") >= 0 || sString.IndexOf("Line 4") >= 0 || sString.IndexOf("Line 5") >= 0)
                             {
-                                number = (int)GetNumber(sString);
+                                pathCount = (int)GetNumber(sString);
                             }
                             else if (sString.IndexOf("Path Length:") >= 0)
                             {
@@ -358,7 +358,7 @@ namespace Melmeno.LogFileModel
                                 double pathLength = GetNumber(sString);
                                 pathLength = isNeedUnitConvert ? UnitConverter.Switch(pathLength, parameters.Unit, EMeasurementTypes.Length) : pathLength;
                                 parameters.PathLengths.Add(pathLength);
-                                parameters.NumPaths = (ushort)number;
+                                parameters.NumPaths = (ushort)pathCount;
                             }
                             else if ( sString.IndexOf("Beam Angle:") >= 0)
                             {
@@ -374,35 +374,35 @@ namespace Melmeno.LogFileModel
                             }
                             else if (sString.IndexOf("Velocity of Sound Range:") >= 0)
                             {
-                                numbeOfLine = "VOSRange";
+                                section = "VOSRange";
                             }
                             else if (sString.IndexOf("Gas Velocity  Range:") >= 0)
                             {
-                                numbeOfLine = "GASRange";
+                                section = "GASRange";
                             }
-                            else if (sString.IndexOf("Lower Limit:") >= 0 && numbeOfLine == "GASRange")
+                            else if (sString.IndexOf("Lower Limit:") >= 0 && section == "GASRange")
                             {
-                                double number1 = GetNumber(sString);
-                                number1 = isNeedUnitConvert ? UnitConverter.Switch(number1, parameters.Unit, EMeasurementTypes.Velocity) : number1;
-                                parameters.GasVelocityLowLimit = number1;
+                                double value = GetNumber(sString);
+                                value = isNeedUnitConvert ? UnitConverter.Switch(value, parameters.Unit, EMeasurementTypes.Velocity) : value;
+                                parameters.GasVelocityLowLimit = value;
                             }
-                            else if (sString.IndexOf("Upper Limit:") >= 0 && numbeOfLine == "GASRange")
+                            else if (sString.IndexOf("Upper Limit:") >= 0 && section == "GASRange")
                             {
-                                double number1 = GetNumber(sString);
-                                number1 = isNeedUnitConvert ? UnitConverter.Switch(number1, parameters.Unit, EMeasurementTypes.Velocity) : number1;
-                                parameters.GasVelocityHighLimit = number1;
+                                double value = GetNumber(sString);
+                                value = isNeedUnitConvert ? UnitConverter.Switch(value, parameters.Unit, EMeasurementTypes.Velocity) : value;
+                                parameters.GasVelocityHighLimit = value;
                             }
-                            else if (sString.IndexOf("Lower Limit:") >= 0 && numbeOfLine == "VOSRange")
+                            else if (sString.IndexOf("Lower Limit:") >= 0 && section == "VOSRange")
                             {
-                                double number1 = GetNumber(sString);
-                                number1 = isNeedUnitConvert ? UnitConverter.Switch(number1, parameters.Unit, EMeasurementTypes.Velocity) : number1;
-                                parameters.VosLowLimit = number1;
+                                double value = GetNumber(sString);
+                                value = isNeedUnitConvert ? UnitConverter.Switch(value, parameters.Unit, EMeasurementTypes.Velocity) : value;
+                                parameters.VosLowLimit = value;
                             }
-                            else if (sString.IndexOf("Upper Limit:") >= 0 && numbeOfLine == "VOSRange")
+                            else if (sString.IndexOf("Upper Limit:") >= 0 && section == "VOSRange")
                             {
-                                double number1 = GetNumber(sString);
-                                number1 = isNeedUnitConvert ? UnitConverter.Switch(number1, parameters.Unit, EMeasurementTypes.Velocity) : number1;
-                                parameters.VosHighLimit = number1;
+                                double value = GetNumber(sString);
+                                value = isNeedUnitConvert ? UnitConverter.Switch(value, parameters.Unit, EMeasurementTypes.Velocity) : value;
+                                parameters.VosHighLimit = value;
                             }
                             else if (sString.IndexOf("Sample Rate:") >= 0)
                             {
@@ -431,80 +431,80 @@ namespace Melmeno.LogFileModel
                             }
                             else if (sString.IndexOf("Density:") >= 0)
                             {
-                                double number1 = GetNumber(sString); 
-                                number1 = isNeedUnitConvert ? UnitConverter.Switch(number1, parameters.Unit, EMeasurementTypes.Density) : number1;
-                                parameters.Density = number1;
+                                double value = GetNumber(sString); 
+                                value = isNeedUnitConvert ? UnitConverter.Switch(value, parameters.Unit, EMeasurementTypes.Density) : value;
+                                parameters.Density = value;
                             }
                             else if (sString.IndexOf("Dynamic Viscosity:") >= 0)
                             {
-                                double number1 = GetNumber(sString);
-                                number1 = isNeedUnitConvert ? UnitConverter.Switch(number1, parameters.Unit, EMeasurementTypes.Viscosity) : number1;
-                                parameters.Viscosity = number1;
+                                double value = GetNumber(sString);
+                                value = isNeedUnitConvert ? UnitConverter.Switch(value, parameters.Unit, EMeasurementTypes.Viscosity) : value;
+                                parameters.Viscosity = value;
                             }
                             else if (sString.IndexOf("Axial Path") >= 0)
                             {
-                                numbeOfLine = "AxPath";
+                                section = "AxPath";
                             }
                             else if (sString.IndexOf("Swirl Path") >= 0)
                             {
-                                numbeOfLine = "SwPath";
+                                section = "SwPath";
                             }
-                            else if (sString.IndexOf("p1:") >= 0 && numbeOfLine == "AxPath")
+                            else if (sString.IndexOf("p1:") >= 0 && section == "AxPath")
                             {
                                 sString = sString.Replace("p1:", string.Empty);
                                 parameters.AxialProfiles[0] = GetNumber(sString);
                             }
-                            else if (sString.IndexOf("p2:") >= 0 && numbeOfLine == "AxPath")
+                            else if (sString.IndexOf("p2:") >= 0 && section == "AxPath")
                             {
                                 sString = sString.Replace("p2:", string.Empty);
                                 parameters.AxialProfiles[1] = GetNumber(sString);
                             }
-                            else if (sString.IndexOf("p3:") >= 0 && numbeOfLine == "AxPath")
+                            else if (sString.IndexOf("p3:") >= 0 && section == "AxPath")
                             {
                                 sString = sString.Replace("p3:", string.Empty);
                                 parameters.AxialProfiles[2] = GetNumber(sString);
                             }
-                            else if (sString.IndexOf("p4:") >= 0 && numbeOfLine == "AxPath")
+                            else if (sString.IndexOf("p4:") >= 0 && section == "AxPath")
                             {
                                 sString = sString.Replace("p4:", string.Empty);
                                 parameters.AxialProfiles[3] = GetNumber(sString);
                             }
-                            else if (sString.IndexOf("p5:") >= 0 && numbeOfLine == "AxPath")
+                            else if (sString.IndexOf("p5:") >= 0 && section == "AxPath")
                             {
                                 sString = sString.Replace("p5:", string.Empty);
                                 parameters.AxialProfiles[4] = GetNumber(sString);
                             }
-                            else if (sString.IndexOf("p6:") >= 0 && numbeOfLine == "AxPath")
+                            else if (sString.IndexOf("p6:") >= 0 && section == "AxPath")
                             {
                                 sString = sString.Replace("p6:", string.Empty);
                                 parameters.AxialProfiles[5] = GetNumber(sString);
                             }
-                            else if (sString.IndexOf("p1:") >= 0 && numbeOfLine == "SwPath")
+                            else if (sString.IndexOf("p1:") >= 0 && section == "SwPath")
                             {
                                 sString = sString.Replace("p1:", string.Empty);
                                 parameters.SwirlProfiles[0] = GetNumber(sString);
                             }
-                            else if (sString.IndexOf("p2:") >= 0 && numbeOfLine == "SwPath")
+                            else if (sString.IndexOf("p2:") >= 0 && section == "SwPath")
                             {
                                 sString = sString.Replace("p2:", string.Empty);
                                 parameters.SwirlProfiles[1] = GetNumber(sString);
                             }
-                            else if (sString.IndexOf("p3:") >= 0 && numbeOfLine == "SwPath")
+                            else if (sString.IndexOf("p3:") >= 0 && section == "SwPath")
                             {
                                 sString = sString.Replace("p3:", string.Empty);
                                 parameters.SwirlProfiles[2] = GetNumber(sString);
                             }
-                            else if (sString.IndexOf("p4:") >= 0 && numbeOfLine == "SwPath")
+                            else if (sString.IndexOf("p4:") >= 0 && section == "SwPath")
                             {
                                 sString = sString.Replace("p4:", string.Empty);
                                 parameters.SwirlProfiles[3] = GetNumber(sString);
                             }
-                            else if (sString.IndexOf("p5:") >= 0 && numbeOfLine == "SwPath")
+                            else if (sString.IndexOf("p5:") >= 0 && section == "SwPath")
                             {
                                 sString = sString.Replace("p5:", string.Empty);
                                 parameters.SwirlProfiles[4] = GetNumber(sString);
                             }
-                            else if (sString.IndexOf("p6:") >= 0 && numbeOfLine == "SwPath")
+                            else if (sString.IndexOf("p6:") >= 0 && section == "SwPath")
                             {
                                 sString = sString.Replace("p6:", string.Empty);
                                 parameters.SwirlProfiles[5] = GetNumber(sString);
@@ -638,55 +638,55 @@ namespace Melmeno.LogFileModel
                             }
                             else if (sString.IndexOf("Low Cut Threshold:") >= 0)
                             {
-                                double number1 = GetNumber(sString);
-                                number1 = isNeedUnitConvert ? UnitConverter.Switch(number1, parameters.Unit, EMeasurementTypes.Volume) : number1;
-                                parameters.Threshold = number1;
+                                double value = GetNumber(sString);
+                                value = isNeedUnitConvert ? UnitConverter.Switch(value, parameters.Unit, EMeasurementTypes.Volume) : value;
+                                parameters.Threshold = value;
                             }
                             else if (sString.IndexOf("Range:") >= 0)
                             {
-                                numbeOfLine = "VFlow";
+                                section = "VFlow";
                             }
                             else if (sString.IndexOf("Frequency Range") >= 0)
                             {
-                                numbeOfLine = "FRange";
+                                section = "FRange";
                             }
-                            else if (sString.IndexOf("Lower Limit:") >= 0 && numbeOfLine == "VFlow")
+                            else if (sString.IndexOf("Lower Limit:") >= 0 && section == "VFlow")
                             {
                                 // Only the lower limit records the unit text. GetUnit returns
                                 // whatever follows the number and a space.
-                                double number1 = GetNumber(sString);
+                                double value = GetNumber(sString);
                                 string unit = GetUnit(sString);
-                                number1 = isNeedUnitConvert ? UnitConverter.Switch(number1, parameters.Unit, EMeasurementTypes.Flow) : number1;
+                                value = isNeedUnitConvert ? UnitConverter.Switch(value, parameters.Unit, EMeasurementTypes.Flow) : value;
                                 parameters.FreqOutUnit = unit;
-                                parameters.FreqOutLowValue = number1;
+                                parameters.FreqOutLowValue = value;
                             }
-                            else if (sString.IndexOf("Upper Limit:") >= 0 && numbeOfLine == "VFlow")
+                            else if (sString.IndexOf("Upper Limit:") >= 0 && section == "VFlow")
                             {
-                                double number1 = GetNumber(sString);
-                                number1 = isNeedUnitConvert ? UnitConverter.Switch(number1, parameters.Unit, EMeasurementTypes.Flow) : number1;
-                                parameters.FreqOutHighValue = number1;
+                                double value = GetNumber(sString);
+                                value = isNeedUnitConvert ? UnitConverter.Switch(value, parameters.Unit, EMeasurementTypes.Flow) : value;
+                                parameters.FreqOutHighValue = value;
                             }
-                            else if (sString.IndexOf("Lower Limit:") >= 0 && numbeOfLine == "FRange")
+                            else if (sString.IndexOf("Lower Limit:") >= 0 && section == "FRange")
                             {
                                 parameters.FreqOutLowFreq = GetNumber(sString);
                             }
-                            else if (sString.IndexOf("Upper Limit:") >= 0 && numbeOfLine == "FRange")
+                            else if (sString.IndexOf("Upper Limit:") >= 0 && section == "FRange")
                             {
                                 parameters.FreqOutHighFreq = GetNumber(sString);
                             }
-                            else if (sString.IndexOf("Error:") >= 0 && numbeOfLine == "FRange")
+                            else if (sString.IndexOf("Error:") >= 0 && section == "FRange")
                             {
                                 parameters.FreqOutErrFreq = GetNumber(sString);
                             }
                             else if (sString.IndexOf("Meter Factor:") >= 0)
                             {
-                                double number1 = GetNumber(sString);
-                                number1 = isNeedUnitConvert ? UnitConverter.Switch(number1, parameters.Unit, EMeasurementTypes.Velocity) : number1;
-                                parameters.MeterFactor = number1;
+                                double value = GetNumber(sString);
+                                value = isNeedUnitConvert ? UnitConverter.Switch(value, parameters.Unit, EMeasurementTypes.Velocity) : value;
+                                parameters.MeterFactor = value;
                             }
                             else if (sString.IndexOf("Column  Item") >= 0)
                             {
-                                monitorPathLine = true;
+                                isDataSection = true;
                                 if (ControlsArrived != null)
                                 {
                                     ControlsArrived(usControl);
@@ -697,24 +697,24 @@ namespace Melmeno.LogFileModel
                                 // case.
                                 if (ParametersArrived !=null)
                                 {
-                                    int[] an = UsCalculations.GetAxialPaths((int)parameters.MeterType, false);
-                                    int[] sn = UsCalculations.GetSwirlPaths((int)parameters.MeterType, false);
-                                    var intApCount = 0;
+                                    int[] axialPaths = UsCalculations.GetAxialPaths(parameters.MeterType, false);
+                                    int[] swirlPaths = UsCalculations.GetSwirlPaths(parameters.MeterType, false);
+                                    var modelPathCount = 0;
                                     // When the meter type has no known path layout, the path count
                                     // is taken from the digit after "Q.Sonic -" in the saved line.
                                     // If there is no match, the count is 0 and the path lists end
                                     // up empty.
-                                    if (an.Length == 0 && sn.Length == 0)
+                                    if (axialPaths.Length == 0 && swirlPaths.Length == 0)
                                     {
                                         var regex = new Regex(@"^(.*)(Q.Sonic)(\s)*(-)(\s)*([0-9])(.*)$");
                                         if (regex.IsMatch(meterModelLine))
                                         {
                                             var match = regex.Match(meterModelLine);
-                                            intApCount = Convert.ToInt32(match.Groups[6].Value);
+                                            modelPathCount = Convert.ToInt32(match.Groups[6].Value);
                                         }
 
-                                        an = UsCalculations.GetAxialPaths(intApCount, true);
-                                        sn = UsCalculations.GetSwirlPaths(intApCount, true);
+                                        axialPaths = UsCalculations.GetAxialPaths(modelPathCount, true);
+                                        swirlPaths = UsCalculations.GetSwirlPaths(modelPathCount, true);
 
                                         var intAxialIndex = lPathType.IndexOf("AXIAL");
                                         var intSwirlIndex = lPathType.IndexOf("SWIRL");
@@ -725,24 +725,24 @@ namespace Melmeno.LogFileModel
                                         // path. Each axial index gets the length and angle of the
                                         // first AXIAL entry, and each swirl index gets those of
                                         // the first SWIRL entry.
-                                        for (var i = 0; i < intApCount; i++)
+                                        for (var i = 0; i < modelPathCount; i++)
                                         {
-                                            if (an.Contains(i))
+                                            if (axialPaths.Contains(i))
                                             {
                                                 newPathlengths.Add(parameters.PathLengths[intAxialIndex]);
                                                 newPathAngles.Add(parameters.PathAngles[intAxialIndex]);
                                             }
-                                            else if (sn.Contains(i))
+                                            else if (swirlPaths.Contains(i))
                                             {
                                                 newPathlengths.Add(parameters.PathLengths[intSwirlIndex]);
                                                 newPathAngles.Add(parameters.PathAngles[intSwirlIndex]);
                                             }
                                         }
 
-                                        parameters.NumPaths = (ushort)intApCount;
+                                        parameters.NumPaths = (ushort)modelPathCount;
                                         // The observations created later are sized with this
                                         // count.
-                                        number = intApCount;
+                                        pathCount = modelPathCount;
                                         parameters.PathLengths.Clear();
                                         parameters.PathAngles.Clear();
                                         parameters.PathLengths = newPathlengths;
@@ -754,8 +754,7 @@ namespace Melmeno.LogFileModel
                             }
                             else if (sString.IndexOf("Frequency Output:") >= 0)
                             {
-                                double number1 = GetNumber(sString);
-                                parameters.FreqOutSelect = Convert.ToInt32(number1);
+                                parameters.FreqOutSelect = Convert.ToInt32(GetNumber(sString));
                             }
                             // Kept so the next line can look back at its label: the path type
                             // before Path Length, or the InstrumentType before the '>' line.
@@ -765,7 +764,7 @@ namespace Melmeno.LogFileModel
                         {
                             // Runs of spaces are collapsed so that splitting on a single space
                             // gives exactly one field per column.
-                            while ((sString.IndexOf("  ") >= 0))
+                            while (sString.IndexOf("  ") >= 0)
                             {
                                 sString = sString.Replace("  ", " ").Trim();
                             }
@@ -779,12 +778,12 @@ namespace Melmeno.LogFileModel
                                 // the month first. A line in the other layout fails to parse and
                                 // leaves the time unset.
                                 var fmt = parameters.Unit == EMeasurementUnits.Metric ? "dddd MMMM dd HH:mm:ss yyyy" : "MMMM dddd dd HH:mm:ss yyyy";
-                                if (DateTime.TryParseExact(sString, fmt, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AllowWhiteSpaces, out objUnixTime))
+                                if (DateTime.TryParseExact(sString, fmt, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AllowWhiteSpaces, out loggedTime))
                                 {
-                                    isHaveUnixTime = true;
+                                    hasLoggedTime = true;
                                     // Re-arms the base interval, so the first row after each time
                                     // line becomes the new zero point.
-                                    isNeedInitUnitTime = true;
+                                    needsBaseInterval = true;
                                 }
                             }
                             // A tab marks a column definition "n<TAB>label". n is the 1-based
@@ -792,7 +791,7 @@ namespace Melmeno.LogFileModel
                             if (sString.IndexOf('\t') >= 0)
                             {
                                 var s1 = sString.Split(Convert.ToChar("\t"));
-                                valueKeyPair.Add(new KeyValuePair<int, string>(Convert.ToInt32(s1[0]), s1[1]));
+                                columns.Add(new KeyValuePair<int, string>(Convert.ToInt32(s1[0]), s1[1]));
                             }
                             else
                             {
@@ -800,20 +799,20 @@ namespace Melmeno.LogFileModel
                                 // A row is decoded only when its field count equals the number of
                                 // columns defined. Lines with any other count, including leftover
                                 // header text, are ignored.
-                                if (s1.Count() == valueKeyPair.Count())
+                                if (s1.Count() == columns.Count())
                                 {
                                     // We process data that is fully read in.
-                                    var obj = new UsObservation((ushort)number);
-                                    foreach (var keyPair in valueKeyPair)
+                                    var obj = new UsObservation((ushort)pathCount);
+                                    foreach (var column in columns)
                                     {
                                         // Column numbers are 1-based. Key 3 reads s1[2].
-                                        var no = keyPair.Key - 1;
+                                        var no = column.Key - 1;
                                         var numTp = 0.0;
                                         var numInt = (uint)0;
                                         var numLong = (long)0;
                                         // Labels not listed here are skipped. Each value that
                                         // fails to parse is stored as 0.
-                                        switch (keyPair.Value)
+                                        switch (column.Value)
                                         {
                                             case "Sample Rate; [Hz]":
                                                 uint.TryParse(s1[no], out numInt);
@@ -1009,10 +1008,10 @@ namespace Melmeno.LogFileModel
                                                 obj.Interval = numLong;
                                                 // The first Interval after a time line becomes the
                                                 // base for the dates that follow.
-                                                if (isNeedInitUnitTime)
+                                                if (needsBaseInterval)
                                                 {
-                                                    unixTimeMicroseconds = obj.Interval;
-                                                    isNeedInitUnitTime = false;
+                                                    baseInterval = obj.Interval;
+                                                    needsBaseInterval = false;
                                                 }
                                                 break;
                                             case "Diagnostic Bits path 1":
@@ -1039,13 +1038,13 @@ namespace Melmeno.LogFileModel
                                     }
                                     if (ObservationArrived != null)
                                     {
-                                        if (isHaveUnixTime)
+                                        if (hasLoggedTime)
                                         {
                                             // The date is the logged time plus the interval
                                             // difference, counted in seconds. For example, logged
                                             // 10:00:00 with base 120 and Interval 135 gives
                                             // 10:00:15.
-                                            obj.Date = objUnixTime.AddSeconds(obj.Interval - unixTimeMicroseconds);
+                                            obj.Date = loggedTime.AddSeconds(obj.Interval - baseInterval);
                                         }
                                         ObservationArrived(obj);
                                     }
@@ -1059,12 +1058,12 @@ namespace Melmeno.LogFileModel
             }
             catch (IOException ex)
             {
-                Logger.WriteException((ex));
+                Logger.WriteException(ex);
                 PublishResult(EProcessResult.IOExeption);
             }
             catch (ThreadAbortException ex)
             {
-                Logger.WriteException((ex));
+                Logger.WriteException(ex);
                 PublishResult(EProcessResult.ThreadAborted);
             }
             catch (Exception ex)
@@ -1101,7 +1100,7 @@ namespace Melmeno.LogFileModel
                 Regex regx = new Regex(@"^(.*)([0-9]*):()( *)(.*)$");
                 // Group 3 is the index number after the name, for example 2 in "TimingConstant 2:
                 // ...". It selects the array slot.
-                Regex regx1 = new Regex(@"^(\w+)(\s+)(\d+)(:)(.*)$");
+                Regex indexRegx = new Regex(@"^(\w+)(\s+)(\d+)(:)(.*)$");
 
                 while ((strTemp = oRd.ReadLine()) != null)
                 {
@@ -1144,11 +1143,11 @@ namespace Melmeno.LogFileModel
                     }
                     else if (strTemp.Contains("SoftwareVersion"))
                     {
-                        parameters.SoftwareVersion = regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty).ToString();
+                        parameters.SoftwareVersion = regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty);
                     }
                     else if (strTemp.Contains("IdString"))
                     {
-                        parameters.IdString = regx.Match(strTemp).Groups[5].Value.ToString();
+                        parameters.IdString = regx.Match(strTemp).Groups[5].Value;
                     }
                     else if (strTemp.Contains("Diameter"))
                     {
@@ -1184,7 +1183,7 @@ namespace Melmeno.LogFileModel
                     }
                     else if (strTemp.Contains("TimingConstant"))
                     {
-                        int no = Convert.ToInt32(regx1.Match(strTemp).Groups[3].Value.Replace(",", string.Empty));
+                        int no = Convert.ToInt32(indexRegx.Match(strTemp).Groups[3].Value.Replace(",", string.Empty));
                         parameters.TimingConstants[no] = Convert.ToUInt32(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
                     }
                     else if (strTemp.Contains("PulseLength"))
@@ -1201,23 +1200,23 @@ namespace Melmeno.LogFileModel
                     }
                     else if (strTemp.Contains("AxialProfiles"))
                     {
-                        int no = Convert.ToInt32(regx1.Match(strTemp).Groups[3].Value.Replace(",", string.Empty));
+                        int no = Convert.ToInt32(indexRegx.Match(strTemp).Groups[3].Value.Replace(",", string.Empty));
                         parameters.AxialProfiles[no] = Convert.ToDouble(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
                     }
                     else if (strTemp.Contains("SwirlProfiles"))
                     {
-                        int no = Convert.ToInt32(regx1.Match(strTemp).Groups[3].Value.Replace(",", string.Empty));
+                        int no = Convert.ToInt32(indexRegx.Match(strTemp).Groups[3].Value.Replace(",", string.Empty));
                         parameters.SwirlProfiles[no] = Convert.ToDouble(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
                     }
                     else if (strTemp.Contains("Coefficients"))
                     {
-                        int no = Convert.ToInt32(regx1.Match(strTemp).Groups[3].Value.Replace(",", string.Empty));
+                        int no = Convert.ToInt32(indexRegx.Match(strTemp).Groups[3].Value.Replace(",", string.Empty));
                         // Coefficients are stored as a flat index, row-major. With 4 columns,
                         // index 9 goes to [2,1].
-                        int col = parameters.Coefficients.GetLength(1);
-                        int colNo = no / col;
-                        int rowNo = no % col;
-                        parameters.Coefficients[colNo, rowNo] = Convert.ToDouble(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
+                        int columnCount = parameters.Coefficients.GetLength(1);
+                        int row = no / columnCount;
+                        int column = no % columnCount;
+                        parameters.Coefficients[row, column] = Convert.ToDouble(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
                     }
                     else if (strTemp.Contains("Adjust"))
                     {
@@ -1333,7 +1332,7 @@ namespace Melmeno.LogFileModel
                     }
                     else if (strTemp.Contains("SubstitutionParameters"))
                     {
-                        int no = Convert.ToInt32(regx1.Match(strTemp).Groups[3].Value.Replace(",", string.Empty));
+                        int no = Convert.ToInt32(indexRegx.Match(strTemp).Groups[3].Value.Replace(",", string.Empty));
                         parameters.SubstitutionParameters[no] = Convert.ToDouble(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
                     }
                     else if (strTemp.Contains("MeterFactor"))
@@ -1378,29 +1377,29 @@ namespace Melmeno.LogFileModel
             try
             {
                 oRd = new StreamReader(filename);
-                string[] valueString = new string[1];
+                string[] headers = new string[1];
                 string strTemp;
-                var monitor = true;
+                var isHeaderLine = true;
                 var isMoreProcess = true;
                 while ((strTemp = oRd.ReadLine()) != null)
                 {
-                    if (monitor)
+                    if (isHeaderLine)
                     {
-                        valueString = strTemp.Split(new char[] { ',' });
-                        monitor = false;
+                        headers = strTemp.Split(new char[] { ',' });
+                        isHeaderLine = false;
                     }
                     else
                     {
                         var value = strTemp.Split(new char[] { ',' });
                         // We process data that is fully read in.
-                        var obj = new UsObservation((ushort)5);
+                        var obj = new UsObservation(5);
                         for (var i = 0; i < value.Length; i++)
                         {
                             var numInt = (uint)0;
                             var numTp = 0.0;
                             isMoreProcess = true;
                             // The "AVG" summary row ends processing of that row and is not raised.
-                            if (value[0].ToString().ToUpper() == "AVG")
+                            if (value[0].ToUpper() == "AVG")
                             {
                                 isMoreProcess = false;
                                 break;
@@ -1413,257 +1412,257 @@ namespace Melmeno.LogFileModel
 
                             // Columns are matched by exact header text. Sample and efficiency
                             // columns are read but not stored.
-                            if (valueString[i].ToString() == "Sample")
+                            if (headers[i] == "Sample")
                             {
                             }
-                            else if (valueString[i].ToString() == "Number of Paths")
+                            else if (headers[i] == "Number of Paths")
                             {
                                 obj = new UsObservation(Convert.ToUInt16(value[i]));
                                 obj.NumPaths = Convert.ToUInt16(value[i]);
                             }
-                            else if (valueString[i].ToString() == "Sample Rate")
+                            else if (headers[i] == "Sample Rate")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.SampRate = numInt;
                             }
-                            else if (valueString[i].ToString() == "Number of valid samples path 1")
+                            else if (headers[i] == "Number of valid samples path 1")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.ValidSamples[0] = numInt;
                             }
-                            else if (valueString[i].ToString() == "Number of valid samples path 2")
+                            else if (headers[i] == "Number of valid samples path 2")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.ValidSamples[1] = numInt;
                             }
-                            else if (valueString[i].ToString() == "Number of valid samples path 3")
+                            else if (headers[i] == "Number of valid samples path 3")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.ValidSamples[2] = numInt;
                             }
-                            else if (valueString[i].ToString() == "Number of valid samples path 4")
+                            else if (headers[i] == "Number of valid samples path 4")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.ValidSamples[3] = numInt;
                             }
-                            else if (valueString[i].ToString() == "Number of valid samples path 5")
+                            else if (headers[i] == "Number of valid samples path 5")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.ValidSamples[4] = numInt;
                             }
-                            else if (valueString[i].ToString() == "AGC level transducer A path 1")
+                            else if (headers[i] == "AGC level transducer A path 1")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLevelA[0] = numInt;
                             }
-                            else if (valueString[i].ToString() == "AGC level transducer A path 2")
+                            else if (headers[i] == "AGC level transducer A path 2")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLevelA[1] = numInt;
                             }
-                            else if (valueString[i].ToString() == "AGC level transducer A path 3")
+                            else if (headers[i] == "AGC level transducer A path 3")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLevelA[2] = numInt;
                             }
-                            else if (valueString[i].ToString() == "AGC level transducer A path 4")
+                            else if (headers[i] == "AGC level transducer A path 4")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLevelA[3] = numInt;
                             }
-                            else if (valueString[i].ToString() == "AGC level transducer A path 5")
+                            else if (headers[i] == "AGC level transducer A path 5")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLevelA[4] = numInt;
                             }
-                            else if (valueString[i].ToString() == "AGC level transducer B path 1")
+                            else if (headers[i] == "AGC level transducer B path 1")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLevelB[0] = numInt;
                             }
-                            else if (valueString[i].ToString() == "AGC level transducer B path 2")
+                            else if (headers[i] == "AGC level transducer B path 2")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLevelB[1] = numInt;
                             }
-                            else if (valueString[i].ToString() == "AGC level transducer B path 3")
+                            else if (headers[i] == "AGC level transducer B path 3")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLevelB[2] = numInt;
                             }
-                            else if (valueString[i].ToString() == "AGC level transducer B path 4")
+                            else if (headers[i] == "AGC level transducer B path 4")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLevelB[3] = numInt;
                             }
-                            else if (valueString[i].ToString() == "AGC level transducer B path 5")
+                            else if (headers[i] == "AGC level transducer B path 5")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLevelB[4] = numInt;
                             }
-                            else if (valueString[i].ToString() == "AGC limit transducer A path 1")
+                            else if (headers[i] == "AGC limit transducer A path 1")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLimitA[0] = numInt;
                             }
-                            else if (valueString[i].ToString() == "AGC limit transducer A path 2")
+                            else if (headers[i] == "AGC limit transducer A path 2")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLimitA[1] = numInt;
                             }
-                            else if (valueString[i].ToString() == "AGC limit transducer A path 3")
+                            else if (headers[i] == "AGC limit transducer A path 3")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLimitA[2] = numInt;
                             }
-                            else if (valueString[i].ToString() == "AGC limit transducer A path 4")
+                            else if (headers[i] == "AGC limit transducer A path 4")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLimitA[3] = numInt;
                             }
-                            else if (valueString[i].ToString() == "AGC limit transducer A path 5")
+                            else if (headers[i] == "AGC limit transducer A path 5")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLimitA[4] = numInt;
                             }
-                            else if (valueString[i].ToString() == "AGC limit transducer B path 1")
+                            else if (headers[i] == "AGC limit transducer B path 1")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLimitB[0] = numInt;
                             }
-                            else if (valueString[i].ToString() == "AGC limit transducer B path 2")
+                            else if (headers[i] == "AGC limit transducer B path 2")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLimitB[1] = numInt;
                             }
-                            else if (valueString[i].ToString() == "AGC limit transducer B path 3")
+                            else if (headers[i] == "AGC limit transducer B path 3")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLimitB[2] = numInt;
                             }
-                            else if (valueString[i].ToString() == "AGC limit transducer B path 4")
+                            else if (headers[i] == "AGC limit transducer B path 4")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLimitB[3] = numInt;
                             }
-                            else if (valueString[i].ToString() == "AGC limit transducer B path 5")
+                            else if (headers[i] == "AGC limit transducer B path 5")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.AGCLimitB[4] = numInt;
                             }
-                            else if (valueString[i].ToString() == "Gas velocity after profile correction")
+                            else if (headers[i] == "Gas velocity after profile correction")
                             {
                                 double.TryParse(value[i], out numTp);
                                 obj.GasVel = numTp;
                             }
-                            else if (valueString[i].ToString() == "Velocity of sound in path 1")
+                            else if (headers[i] == "Velocity of sound in path 1")
                             {
                                 double.TryParse(value[i], out numTp);
                                 obj.SpeedOfSound[0] = numTp;
                             }
-                            else if (valueString[i].ToString() == "Velocity of sound in path 2")
+                            else if (headers[i] == "Velocity of sound in path 2")
                             {
                                 double.TryParse(value[i], out numTp);
                                 obj.SpeedOfSound[1] = numTp;
                             }
-                            else if (valueString[i].ToString() == "Velocity of sound in path 3")
+                            else if (headers[i] == "Velocity of sound in path 3")
                             {
                                 double.TryParse(value[i], out numTp);
                                 obj.SpeedOfSound[2] = numTp;
                             }
-                            else if (valueString[i].ToString() == "Velocity of sound in path 4")
+                            else if (headers[i] == "Velocity of sound in path 4")
                             {
                                 double.TryParse(value[i], out numTp);
                                 obj.SpeedOfSound[3] = numTp;
                             }
-                            else if (valueString[i].ToString() == "Velocity of sound in path 5")
+                            else if (headers[i] == "Velocity of sound in path 5")
                             {
                                 double.TryParse(value[i], out numTp);
                                 obj.SpeedOfSound[4] = numTp;
                             }
-                            else if (valueString[i].ToString() == "Gas velocity in path 1")
+                            else if (headers[i] == "Gas velocity in path 1")
                             {
                                 double.TryParse(value[i], out numTp);
                                 obj.GasVelocity[0] = numTp;
                             }
-                            else if (valueString[i].ToString() == "Gas velocity in path 2")
+                            else if (headers[i] == "Gas velocity in path 2")
                             {
                                 double.TryParse(value[i], out numTp);
                                 obj.GasVelocity[1] = numTp;
                             }
-                            else if (valueString[i].ToString() == "Gas velocity in path 3")
+                            else if (headers[i] == "Gas velocity in path 3")
                             {
                                 double.TryParse(value[i], out numTp);
                                 obj.GasVelocity[2] = numTp;
                             }
-                            else if (valueString[i].ToString() == "Gas velocity in path 4")
+                            else if (headers[i] == "Gas velocity in path 4")
                             {
                                 double.TryParse(value[i], out numTp);
                                 obj.GasVelocity[3] = numTp;
                             }
-                            else if (valueString[i].ToString() == "Gas velocity in path 5")
+                            else if (headers[i] == "Gas velocity in path 5")
                             {
                                 double.TryParse(value[i], out numTp);
                                 obj.GasVelocity[4] = numTp;
                             }
-                            else if (valueString[i].ToString() == "Diagnostic information for path 1")
+                            else if (headers[i] == "Diagnostic information for path 1")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.DiagBits[0] = numInt;
                             }
-                            else if (valueString[i].ToString() == "Diagnostic information for path 2")
+                            else if (headers[i] == "Diagnostic information for path 2")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.DiagBits[1] = numInt;
                             }
-                            else if (valueString[i].ToString() == "Diagnostic information for path 3")
+                            else if (headers[i] == "Diagnostic information for path 3")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.DiagBits[2] = numInt;
                             }
-                            else if (valueString[i].ToString() == "Diagnostic information for path 4")
+                            else if (headers[i] == "Diagnostic information for path 4")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.DiagBits[3] = numInt;
                             }
-                            else if (valueString[i].ToString() == "Diagnostic information for path 5")
+                            else if (headers[i] == "Diagnostic information for path 5")
                             {
                                 uint.TryParse(value[i], out numInt);
                                 obj.DiagBits[4] = numInt;
                             }
-                            else if (valueString[i].ToString() == "Calculated efficiency for path 1" ||
-                                     valueString[i].ToString() == "Calculated efficiency for path 2" ||
-                                     valueString[i].ToString() == "Calculated efficiency for path 3" ||
-                                     valueString[i].ToString() == "Calculated efficiency for path 4" ||
-                                     valueString[i].ToString() == "Calculated efficiency for path 5")
+                            else if (headers[i] == "Calculated efficiency for path 1" ||
+                                     headers[i] == "Calculated efficiency for path 2" ||
+                                     headers[i] == "Calculated efficiency for path 3" ||
+                                     headers[i] == "Calculated efficiency for path 4" ||
+                                     headers[i] == "Calculated efficiency for path 5")
                             {
                             }
-                            else if (valueString[i].ToString() == "Line Flow Rate")
+                            else if (headers[i] == "Line Flow Rate")
                             {
                                 double.TryParse(value[i], out numTp);
                                 obj.LVFR = numTp;
                             }
-                            else if (valueString[i].ToString() == "Temperature")
+                            else if (headers[i] == "Temperature")
                             {
                                 double.TryParse(value[i], out numTp);
                                 obj.TT = numTp;
                             }
-                            else if (valueString[i].ToString() == "Pressure")
+                            else if (headers[i] == "Pressure")
                             {
                                 double.TryParse(value[i], out numTp);
                                 obj.PT = numTp;
                             }
-                            else if (valueString[i].ToString() == "Swirl Angle")
+                            else if (headers[i] == "Swirl Angle")
                             {
                                 double.TryParse(value[i], out numTp);
                                 obj.SwirlAngle = numTp;
                             }
-                            else if (valueString[i].ToString() == "Speed of sound")
+                            else if (headers[i] == "Speed of sound")
                             {
                                 double.TryParse(value[i], out numTp);
                                 obj.SpdOfSnd = numTp;
                             }
-                            else if (valueString[i].ToString() == "Observation Time")
+                            else if (headers[i] == "Observation Time")
                             {
                                 // Convert.ToDateTime uses the thread's invariant culture, so the
                                 // date must be in a layout that culture accepts. Otherwise the
@@ -1703,13 +1702,13 @@ namespace Melmeno.LogFileModel
         /// Returns the first number in the text, including a sign and an exponent, or 0 when there
         /// is none or it cannot be converted. For example, "Diameter: 0.3 m" gives 0.3.
         /// </summary>
-        private static double GetNumber(string mTempString)
+        private static double GetNumber(string text)
         {
             var num = 0.0;
             try
             {
                 Regex regx = new Regex(@"[-+]?(?:\b[0-9]+(?:\.[0-9]*)?|\.[0-9]+\b)(?:[eE][-+]?[0-9]+\b)?");
-                var match = regx.Match(mTempString);
+                var match = regx.Match(text);
                 num = match.Success ? Convert.ToDouble(match.Value) : 0;
             }
             catch (Exception ex)
@@ -1724,13 +1723,13 @@ namespace Melmeno.LogFileModel
         /// Returns the text after the first number and one space. For example, "Lower Limit: 10
         /// m3/h" gives "m3/h". It returns an empty string when there is no number.
         /// </summary>
-        private static string GetUnit(string mTempString)
+        private static string GetUnit(string text)
         {
             var strUnit = string.Empty;
             try
             {
                 Regex regx = new Regex(@"[-+]?(?:\b[0-9]+(?:\.[0-9]*)?|\.[0-9]+\b)(?:[eE][-+]?[0-9]+\b)?( )(.*)");
-                var match = regx.Match(mTempString);
+                var match = regx.Match(text);
                 strUnit = match.Groups[2].Value;
             }
             catch (Exception ex)
