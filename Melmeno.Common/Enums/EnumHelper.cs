@@ -19,7 +19,7 @@ namespace Melmeno.Common.Enums
     /// Measurement units
     /// <example>
     /// <para>
-    /// <c>EMeasurementUnits.Metric</c> indicates metric units (Meters, Celcius, Kelvin etc).
+    /// <c>EMeasurementUnits.Metric</c> indicates metric units (Meters, Celsius, Kelvin etc).
     /// </para>
     /// <para>
     /// <c>EMeasurementUnits.ImperialAbsolute</c> indicates imperial units with absolute values (feet, psia, Fahrenheit etc).

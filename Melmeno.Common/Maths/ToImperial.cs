@@ -70,7 +70,7 @@ namespace Melmeno.Common.Maths
             return (number - 273.15) * 1.8 + 32;
         }
 
-        public static double CelciusToFahrenheit(double number)
+        public static double CelsiusToFahrenheit(double number)
         {
             // For example, 100 °C gives 1.8 * 100 + 32 = 212 °F.
             return 1.8 * number + 32;

@@ -63,7 +63,7 @@ namespace Melmeno.Common.Maths
             return (number + 459.67) * 0.5555555555555556;
         }
 
-        public static double FahrenheitToCelcius(double number)
+        public static double FahrenheitToCelsius(double number)
         {
             return (number - 32) * 0.5555555555555556;
         }

@@ -92,9 +92,9 @@ namespace Melmeno.Common.ProcessData
             switch (newUnit)
             {
                 case EMeasurementUnits.Metric:
-                    this.BaseTemperature = ToMetric.FahrenheitToCelcius(this.BaseTemperature);
-                    this.ProcessTemperature = ToMetric.FahrenheitToCelcius(this.ProcessTemperature);
-                    this.CombTemperature = ToMetric.FahrenheitToCelcius(this.CombTemperature);
+                    this.BaseTemperature = ToMetric.FahrenheitToCelsius(this.BaseTemperature);
+                    this.ProcessTemperature = ToMetric.FahrenheitToCelsius(this.ProcessTemperature);
+                    this.CombTemperature = ToMetric.FahrenheitToCelsius(this.CombTemperature);
                     switch (oldUnit)
                     {
                         case EMeasurementUnits.ImperialAbsolute:
@@ -117,9 +117,9 @@ namespace Melmeno.Common.ProcessData
                             this.ProcessPressure = ToImperial.PsiaToPsig(this.ProcessPressure, atmosPressure);
                             break;
                         case EMeasurementUnits.Metric:
-                            this.BaseTemperature = ToImperial.CelciusToFahrenheit(this.BaseTemperature);
-                            this.ProcessTemperature = ToImperial.CelciusToFahrenheit(this.ProcessTemperature);
-                            this.CombTemperature = ToImperial.CelciusToFahrenheit(this.CombTemperature);
+                            this.BaseTemperature = ToImperial.CelsiusToFahrenheit(this.BaseTemperature);
+                            this.ProcessTemperature = ToImperial.CelsiusToFahrenheit(this.ProcessTemperature);
+                            this.CombTemperature = ToImperial.CelsiusToFahrenheit(this.CombTemperature);
                             this.BasePressure = ToImperial.BaraToPsig(this.BasePressure, atmosPressure);
                             this.ProcessPressure = ToImperial.BaraToPsig(this.ProcessPressure, atmosPressure);
                             break;
@@ -133,9 +133,9 @@ namespace Melmeno.Common.ProcessData
                             this.ProcessPressure = ToImperial.PsigToPsia(this.ProcessPressure, atmosPressure);
                             break;
                         case EMeasurementUnits.Metric:
-                            this.BaseTemperature = ToImperial.CelciusToFahrenheit(this.BaseTemperature);
-                            this.ProcessTemperature = ToImperial.CelciusToFahrenheit(this.ProcessTemperature);
-                            this.CombTemperature = ToImperial.CelciusToFahrenheit(this.CombTemperature);
+                            this.BaseTemperature = ToImperial.CelsiusToFahrenheit(this.BaseTemperature);
+                            this.ProcessTemperature = ToImperial.CelsiusToFahrenheit(this.ProcessTemperature);
+                            this.CombTemperature = ToImperial.CelsiusToFahrenheit(this.CombTemperature);
                             this.BasePressure = ToImperial.BaraToPsia(this.BasePressure);
                             this.ProcessPressure = ToImperial.BaraToPsia(this.ProcessPressure);
                             break;
