@@ -13,11 +13,11 @@ namespace Melmeno.Common.Constants
         public static readonly double VelocityOfGasDeviationAlarm = 3;    // Velocity of Gas alarm
 
         // Valid VoS and VoG ranges
-        public static readonly double MaxVOSLimitMatric = 122;
-        public static readonly double MinVOSLimitMatric = 1000;
+        public static readonly double MaxVOSLimitMetric = 122;
+        public static readonly double MinVOSLimitMetric = 1000;
 
-        public static readonly double MaxVOGLimitMatric = -100;
-        public static readonly double MinVOGLimitMatric = 100;
+        public static readonly double MaxVOGLimitMetric = -100;
+        public static readonly double MinVOGLimitMetric = 100;
 
         public static readonly double MaxVOSLimitImperial = 400;
         public static readonly double MinVOSLimitImperial = 4200;
