@@ -13,17 +13,17 @@ namespace Melmeno.Common.Constants
         public static readonly double VelocityOfGasDeviationAlarm = 3;    // Velocity of Gas alarm
 
         // Valid VoS and VoG ranges
-        public static readonly double MaxVOSLimitMetric = 122;
-        public static readonly double MinVOSLimitMetric = 1000;
+        public static readonly double MinVOSLimitMetric = 122;
+        public static readonly double MaxVOSLimitMetric = 1000;
 
-        public static readonly double MaxVOGLimitMetric = -100;
-        public static readonly double MinVOGLimitMetric = 100;
+        public static readonly double MinVOGLimitMetric = -100;
+        public static readonly double MaxVOGLimitMetric = 100;
 
-        public static readonly double MaxVOSLimitImperial = 400;
-        public static readonly double MinVOSLimitImperial = 4200;
+        public static readonly double MinVOSLimitImperial = 400;
+        public static readonly double MaxVOSLimitImperial = 4200;
 
-        public static readonly double MaxVOGLimitImperial = -200;
-        public static readonly double MinVOGLimitImperial = 200;
+        public static readonly double MinVOGLimitImperial = -200;
+        public static readonly double MaxVOGLimitImperial = 200;
 
         // Path Level Ratio limits for axial flow
         public static readonly double AxialPathLevelRatioMin = 0.5;
