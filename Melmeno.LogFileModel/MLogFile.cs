@@ -209,7 +209,7 @@ namespace Melmeno.LogFileModel
                 // below turn their errors into a Result.
                 if (fileName.Contains(".csv"))
                 {
-                    var fileBinary = Path.ChangeExtension(fileName, Melmeno.Common.Constants.FilesInfo.ReportDatFileExtention);
+                    var fileBinary = Path.ChangeExtension(fileName, Melmeno.Common.Constants.FilesInfo.ReportDatFileExtension);
                     LoadDatFile(fileBinary);
                     LoadCSVFile(fileName);
                 }

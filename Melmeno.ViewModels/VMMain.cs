@@ -758,7 +758,7 @@ namespace Melmeno.ViewModels
                 }
 
                 string filename = ViewService.Instance.OpenFile(lastLocation, string.Empty,
-                                                                     FilesInfo.LogFileExtention,
+                                                                     FilesInfo.LogFileExtension,
                                                                      FilesInfo.LogFileFilter);
                 if (!string.IsNullOrEmpty(filename))
                 {

@@ -210,7 +210,7 @@ namespace Melmeno.Views
 
                 // Save PDF
                 var saveFileName = ViewService.Instance.SaveFile(folderLocation, defaultFileName,
-                                                                 Constants.FilesInfo.ReportPDFFileExtention,
+                                                                 Constants.FilesInfo.ReportPDFFileExtension,
                                                                  Constants.FilesInfo.ReportPDFFileFilter);
                 // A null or empty result means the dialog was cancelled. In that case nothing is
                 // written and the last folder is not changed.
@@ -235,7 +235,7 @@ namespace Melmeno.Views
                 string secondSaveFileName = saveFileName;
                 if (ext != null)
                     secondSaveFileName = saveFileName.Substring(0, saveFileName.Length - ext.Length);
-                secondSaveFileName += Constants.FilesInfo.ReportCSVFileExtention;
+                secondSaveFileName += Constants.FilesInfo.ReportCSVFileExtension;
                 // The outcome of the CSV step alone picks the message text.
                 bool showMessageAfterSaveDump = mHealthCheckResult.SaveReport(secondSaveFileName);
                 ViewService.Instance.ShowMessage(

@@ -331,7 +331,7 @@ namespace Melmeno.ViewModels.DeviceData
                     // The settings file is written first, beside the report, with the same name
                     // but the report-dat extension. If a later step fails, that file is left in
                     // place and the method returns false.
-                    string prefFileName = Path.ChangeExtension(fileName, FilesInfo.ReportDatFileExtention);
+                    string prefFileName = Path.ChangeExtension(fileName, FilesInfo.ReportDatFileExtension);
 
                     StreamWriter prefCsvFile = new StreamWriter(prefFileName, false);
                     string[] prefCsv = this.MakePreferenceFile();

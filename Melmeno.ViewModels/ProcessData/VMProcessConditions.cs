@@ -503,7 +503,7 @@ namespace Melmeno.ViewModels.ProcessData
                 string filename;
                 string lastLocation = VMMain.GetLastLocation();
 
-                filename = ViewService.Instance.OpenFile(lastLocation, string.Empty, FilesInfo.GasCompositionFileExtention, FilesInfo.GasCompositionFileFilter);
+                filename = ViewService.Instance.OpenFile(lastLocation, string.Empty, FilesInfo.GasCompositionFileExtension, FilesInfo.GasCompositionFileFilter);
                 if (filename != string.Empty)
                 {
                     // A load is treated as successful only when ErrLangMan is empty. Otherwise
@@ -728,7 +728,7 @@ namespace Melmeno.ViewModels.ProcessData
                 string filename;
                 string lastLocation = VMMain.GetLastLocation();
 
-                filename = ViewService.Instance.SaveFile(lastLocation, string.Empty, FilesInfo.GasCompositionFileExtention, FilesInfo.GasCompositionFileFilter);
+                filename = ViewService.Instance.SaveFile(lastLocation, string.Empty, FilesInfo.GasCompositionFileExtension, FilesInfo.GasCompositionFileFilter);
                 if (filename != string.Empty)
                 {
                     EProcessResult result = EProcessResult.Failure;
