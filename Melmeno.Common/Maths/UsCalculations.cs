@@ -201,7 +201,7 @@ namespace Melmeno.Common.Maths
         /// </summary>
         /// <param name="velocities">Consecutive gas velocities of one path.</param>
         /// <returns>Turbulence in percent.</returns>
-        public static double CalculateTurbulance(double[] velocities)
+        public static double CalculateTurbulence(double[] velocities)
         {
             if (velocities.Length < 2)
                 return 0;

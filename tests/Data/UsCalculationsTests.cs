@@ -31,7 +31,7 @@ namespace Melmeno.Tests.Data
             Assert.Equal(0.04, UsCalculations.CalculateAsymmetry(5, new[] { 5.2, 5.0, 4.8 }), 9);
             Assert.Equal(double.NaN, UsCalculations.CalculateAsymmetry(5, new[] { 5.2 }));
             // Mean 10, standard deviation 1: 10 %.
-            Assert.Equal(10, UsCalculations.CalculateTurbulance(new[] { 9.0, 11.0 }), 9);
+            Assert.Equal(10, UsCalculations.CalculateTurbulence(new[] { 9.0, 11.0 }), 9);
         }
 
         [Fact]
