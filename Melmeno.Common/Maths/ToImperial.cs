@@ -48,9 +48,9 @@ namespace Melmeno.Common.Maths
         /// Gauge pressure is absolute pressure minus atmospheric. For example, 1 bara with 14.7
         /// gives 14.50377377 - 14.7 ≈ -0.196 psig.
         /// </summary>
-        public static double BaraToPsig(double number, double atmospressure)
+        public static double BaraToPsig(double number, double atmosPressure)
         {
-            return number * 14.50377377 - atmospressure;
+            return number * 14.50377377 - atmosPressure;
         }
 
         public static double PsiaToPsig(double number, double atmosPressure)

@@ -49,9 +49,9 @@ namespace Melmeno.Common.Maths
         /// The gauge reading plus atmospheric pressure, both in psi, gives absolute psi before
         /// scaling to bar. For example, (600 + 14.7) × 0.0689476 ≈ 42.38 bara.
         /// </summary>
-        public static double PsigToBara(double number, double atmospressure)
+        public static double PsigToBara(double number, double atmosPressure)
         {
-            return (number + atmospressure) * 0.06894757293;
+            return (number + atmosPressure) * 0.06894757293;
         }
 
         /// <summary>
