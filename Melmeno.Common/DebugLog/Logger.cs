@@ -28,11 +28,11 @@ namespace Melmeno.Common.DebugLog
             string fileName = string.Concat(strAppData, @"\Melmeno\Log ", strYear, strMonth, strDay);
 
             // Open Stack Trace
-            StackTrace magicStackTrace = new StackTrace();
+            StackTrace stackTrace = new StackTrace();
             // Frame 0 is this method and frame 1 is the public Write* wrapper, so frame 2 is the
             // caller's method. Any direct call, or any extra wrapper layer, would report the wrong
             // method.
-            MethodBase originalMethod = magicStackTrace.GetFrame(2).GetMethod();
+            MethodBase originalMethod = stackTrace.GetFrame(2).GetMethod();
 
             string logMessage = DateTime.Now.ToShortDateString() + " " + DateTime.Now.ToLongTimeString() + " ==> ";
 
