@@ -21,7 +21,7 @@ namespace Melmeno.Common.USMData
         }
 
         /// <summary>
-        /// Path type - upstream or downstream.
+        /// Path type - swirl or axial.
         /// </summary>
         public EPathType PathType
         {
@@ -45,7 +45,7 @@ namespace Melmeno.Common.USMData
             set;
         }
         /// <summary>
-        /// AGC level Tranmit "B".
+        /// AGC level Transmit "B".
         /// </summary>
         public uint AGCLevelB
         {
@@ -61,7 +61,7 @@ namespace Melmeno.Common.USMData
             set;
         }
         /// <summary>
-        /// AGC limit Tranmit "B".
+        /// AGC limit Transmit "B".
         /// </summary>
         public uint AGCLimitB
         {
