@@ -79,7 +79,7 @@ namespace Melmeno.Common.Enums
     }
 
     /// <summary>
-    /// Setting properites
+    /// Setting properties
     /// </summary>
     public enum ESettingProperties
     {
@@ -103,7 +103,7 @@ namespace Melmeno.Common.Enums
     }
 
     /// <summary>
-    /// Application status mesage.
+    /// Application status message.
     /// </summary>
     public enum EStatusMessage
     {
