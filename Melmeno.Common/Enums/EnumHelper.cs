@@ -19,7 +19,7 @@ namespace Melmeno.Common.Enums
     /// Measurement units
     /// <example>
     /// <para>
-    /// <c>EMeasurementUnits.Metric</c> indicates metric units (Meters, Celcius, Kelvin etc).
+    /// <c>EMeasurementUnits.Metric</c> indicates metric units (Meters, Celsius, Kelvin etc).
     /// </para>
     /// <para>
     /// <c>EMeasurementUnits.ImperialAbsolute</c> indicates imperial units with absolute values (feet, psia, Fahrenheit etc).
@@ -79,7 +79,7 @@ namespace Melmeno.Common.Enums
     }
 
     /// <summary>
-    /// Setting properites
+    /// Setting properties
     /// </summary>
     public enum ESettingProperties
     {
@@ -103,7 +103,7 @@ namespace Melmeno.Common.Enums
     }
 
     /// <summary>
-    /// Application status mesage.
+    /// Application status message.
     /// </summary>
     public enum EStatusMessage
     {
