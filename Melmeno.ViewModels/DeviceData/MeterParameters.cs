@@ -14,7 +14,7 @@ namespace Melmeno.ViewModels.DeviceData
     /// </summary>
     public class MeterParameters
     {
-        #region BacisInfo
+        #region BasicInfo
 
         //info from Unigard
         private EMeasurementUnits unit;
@@ -625,21 +625,21 @@ namespace Melmeno.ViewModels.DeviceData
             try
             {
                 //step one MeterType (U16) | Control (U16) * DetThreshold (U16) * DetCriterion (U16) * OptocouplerControl (U16)
-                byte[] tempByteArrray = MeterType.ToByteArray();
-                chkSum = AfxCRC16(0xFFFF, tempByteArrray);
+                byte[] tempByteArray = MeterType.ToByteArray();
+                chkSum = AfxCRC16(0xFFFF, tempByteArray);
                 // The uint values are cast to ushort, so only their low 16 bits are included. For
                 // example, 0x00012345 contributes 0x2345.
-                tempByteArrray = ((ushort)Control).ToByteArray();
-                chkSum = AfxCRC16(chkSum, tempByteArrray);
+                tempByteArray = ((ushort)Control).ToByteArray();
+                chkSum = AfxCRC16(chkSum, tempByteArray);
                 // DetThreshold enters the CRC as a 4-byte float of the value divided by 100, not
                 // as an integer. For example, 2500 is encoded as 25.0f.
                 float tempFloat = (float)DetThreshold / 100;
-                tempByteArrray = tempFloat.ToByteArray();
-                chkSum = AfxCRC16(chkSum, tempByteArrray);
-                tempByteArrray = ((ushort)DetCriterion).ToByteArray();
-                chkSum = AfxCRC16(chkSum, tempByteArrray);
-                tempByteArrray = ((ushort)OptocouplerControl).ToByteArray();
-                chkSum = AfxCRC16(chkSum, tempByteArrray);
+                tempByteArray = tempFloat.ToByteArray();
+                chkSum = AfxCRC16(chkSum, tempByteArray);
+                tempByteArray = ((ushort)DetCriterion).ToByteArray();
+                chkSum = AfxCRC16(chkSum, tempByteArray);
+                tempByteArray = ((ushort)OptocouplerControl).ToByteArray();
+                chkSum = AfxCRC16(chkSum, tempByteArray);
                 // MiscellaneousControl is included only when it is non-zero. A zero value leaves
                 // the CRC exactly as it was after OptocouplerControl.
                 if (MiscellaneousControl != 0)
