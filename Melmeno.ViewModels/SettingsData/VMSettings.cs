@@ -60,7 +60,7 @@ namespace Melmeno.ViewModels.SettingsData
         private readonly int[] BAUD_RATES = new int[] { 4800, 9600, 19200, 38400 };
         private readonly string[] PARITY_BITS = new string[] { "Even", "Mark", "None", "Odd", "Space" };
         private readonly int[] DATA_BITS_AVAILABLE = new int[] { 5, 6, 7, 8 };
-        private readonly double[] STOP_BIS_AVAILABLE = new double[] { 0, 1, 1.5, 2 };
+        private readonly double[] STOP_BITS_AVAILABLE = new double[] { 0, 1, 1.5, 2 };
 
         private readonly string[] PROTOCOLS_AVAILABLE = new string[] { "Uniform","Modbus" };
 
@@ -92,7 +92,7 @@ namespace Melmeno.ViewModels.SettingsData
 
         public double[] StopBitsAvailable
         {
-            get { return STOP_BIS_AVAILABLE; }
+            get { return STOP_BITS_AVAILABLE; }
         }
 
         public string[] ProtocolsAvailable
@@ -121,11 +121,11 @@ namespace Melmeno.ViewModels.SettingsData
             }
         }
 
-        private  readonly int[] REQUIRED_RECORDS_AVAIBALE = new int[] { 60, 90, 120 };
+        private  readonly int[] REQUIRED_RECORDS_AVAILABLE = new int[] { 60, 90, 120 };
 
         public int[] RequiredRecordsAvaibale
         {
-            get { return REQUIRED_RECORDS_AVAIBALE; }
+            get { return REQUIRED_RECORDS_AVAILABLE; }
         }
 
         private EMeasurementUnits mUnit;
