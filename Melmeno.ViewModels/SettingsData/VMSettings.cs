@@ -123,7 +123,7 @@ namespace Melmeno.ViewModels.SettingsData
 
         private  readonly int[] REQUIRED_RECORDS_AVAILABLE = new int[] { 60, 90, 120 };
 
-        public int[] RequiredRecordsAvaibale
+        public int[] RequiredRecordsAvailable
         {
             get { return REQUIRED_RECORDS_AVAILABLE; }
         }
