@@ -1054,7 +1054,7 @@ namespace Melmeno.Views
                 // The average is rounded to a whole percent before comparing. With a limit of
                 // 95.00, an average of 94.6 rounds to 95 and passes, while 94.4 rounds to 94 and
                 // alarms.
-                double aquiredSamplesAverage = Math.Round(performance.AquiredSamplesAverage);
+                double aquiredSamplesAverage = Math.Round(performance.AcquiredSamplesAverage);
                 
                 table.AddCell(CreateCell((mLangMan.GetText("LblPercentAcceptedPulses") + " " + performance.PathName)));
                 table.AddCell(CreateCell((performanceLimit.ToString("F2") + " " + mHealthCheckResult.Symbols.Percent)));

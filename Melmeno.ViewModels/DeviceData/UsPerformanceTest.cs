@@ -121,7 +121,7 @@ namespace Melmeno.ViewModels.DeviceData
                         PathName = meterInfo.Paths[pathIndex].Name,
                         PathEfficiencyAverage =
                             observations.Average(usData => usData.PathData[pathIndex].PathEfficiency),
-                        AquiredSamplesAverage = Math.Truncate(
+                        AcquiredSamplesAverage = Math.Truncate(
                             observations.Average(usData => usData.PathData[pathIndex].ValidSamples)) /
                             Math.Truncate(this.PathSampleRateAverage) * 100,
                         PathPerformanceLimit = appliedSettings.PathPerformance
@@ -156,7 +156,7 @@ namespace Melmeno.ViewModels.DeviceData
         public struct Performance
         {
             private string m_PathName;
-            private double m_AquiredSamplesAverage;
+            private double m_AcquiredSamplesAverage;
             private double m_PathEfficiencyAverage;
             private double m_PathPerformanceLimit;
 
@@ -166,10 +166,10 @@ namespace Melmeno.ViewModels.DeviceData
                 set { this.m_PathName = value; }
             }
 
-            public double AquiredSamplesAverage
+            public double AcquiredSamplesAverage
             {
-                get { return this.m_AquiredSamplesAverage; }
-                set { this.m_AquiredSamplesAverage = value; }
+                get { return this.m_AcquiredSamplesAverage; }
+                set { this.m_AcquiredSamplesAverage = value; }
             }
 
             public double PathEfficiencyAverage
