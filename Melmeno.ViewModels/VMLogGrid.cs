@@ -9,7 +9,7 @@ namespace Melmeno.ViewModels
     /// </summary>
     public class VMLogGrid : ViewModelBase
     {
-        private ObservableCollection<LogDataCollection> mheathcareobs;
+        private ObservableCollection<LogDataCollection> mHealthCareObs;
 
         public string StatusMessage
         {
@@ -28,11 +28,11 @@ namespace Melmeno.ViewModels
         {
             get
             {
-                return mheathcareobs;
+                return mHealthCareObs;
             }
             set
             {
-                mheathcareobs = value;
+                mHealthCareObs = value;
                 NotifyPropertyChanged("HealthCareObs");
             }
         }
@@ -44,10 +44,10 @@ namespace Melmeno.ViewModels
         public VMLogGrid(ObservableCollection<MeterObservation> healthCheckObservations)
         {
             ObservableCollection<LogDataCollection> healthobscollection = new ObservableCollection<LogDataCollection>();
-            foreach (MeterObservation healthconditiondt in healthCheckObservations)
+            foreach (MeterObservation observation in healthCheckObservations)
             {
-                LogDataCollection t1 = new LogDataCollection(healthconditiondt);
-                healthobscollection.Add(t1);
+                LogDataCollection logData = new LogDataCollection(observation);
+                healthobscollection.Add(logData);
             }
 
             HealthCareObs = healthobscollection;
