@@ -58,14 +58,14 @@ namespace Melmeno.ViewModels.DeviceData
                     }
                     // Throws when observations is empty, which ends the whole constructor. Each
                     // observation must have PathData for every path index.
-                    var t1VOGPath = observations.Average(usdata => usdata.PathData[idx].VOGPathToVOGAverage);
-                    var t1Max = meterInfo.Paths[idx].PathType==Common.Enums.EPathType.Axial  ? axialMax: swirlMax;
-                    var t1Min = meterInfo.Paths[idx].PathType == Common.Enums.EPathType.Axial ? axialMin : swirlMin;
+                    var pathRatioAverage = observations.Average(usdata => usdata.PathData[idx].VOGPathToVOGAverage);
+                    var maxValue = meterInfo.Paths[idx].PathType==Common.Enums.EPathType.Axial  ? axialMax: swirlMax;
+                    var minValue = meterInfo.Paths[idx].PathType == Common.Enums.EPathType.Axial ? axialMin : swirlMin;
                     // Averages above 10 or below 0.1 become NaN, so the chart shows no point for
                     // them.
-                    if (t1VOGPath > 10.0d || t1VOGPath < 0.1d)
+                    if (pathRatioAverage > 10.0d || pathRatioAverage < 0.1d)
                     {//catch invalid average
-                        t1VOGPath = double.NaN;
+                        pathRatioAverage = double.NaN;
                     }
 
                     // pathCounter counts swirl paths in path order. Once it reaches 2, every later
@@ -73,36 +73,36 @@ namespace Melmeno.ViewModels.DeviceData
                     // keep the axial band.
                     if (pathCounter == 2)
                     {
-                        t1Max = meterInfo.Paths[idx].PathType == Common.Enums.EPathType.Axial ? axialMax : swirlMaxDual;
-                        t1Min = meterInfo.Paths[idx].PathType == Common.Enums.EPathType.Axial ? axialMin : swirlMinDual;                        
+                        maxValue = meterInfo.Paths[idx].PathType == Common.Enums.EPathType.Axial ? axialMax : swirlMaxDual;
+                        minValue = meterInfo.Paths[idx].PathType == Common.Enums.EPathType.Axial ? axialMin : swirlMinDual;                        
                     }
 
                     VOGRatioTest.Add(new VOGRatio()
                     {
                         PathName = meterInfo.Paths[idx].Name,
                         PathType = meterInfo.Paths[idx].PathType,
-                        VOGPathToVOGAvgAverage = (t1VOGPath),
-                        MinimumValue = (t1Min),
-                        MaximumValue = (t1Max),
+                        VOGPathToVOGAvgAverage = pathRatioAverage,
+                        MinimumValue = minValue,
+                        MaximumValue = maxValue,
                         
                     });
                 }
 
                 //For WPF Series chart binding check
                 double yValueMin = (VOGRatioTest.Select(usHealthCheck => usHealthCheck.VOGPathToVOGAvgAverage).Where(v => !double.IsNaN(v)).DefaultIfEmpty(double.NaN).Min());
-                double t1yValueMin = Math.Min(axialMin, swirlMin);
-                t1yValueMin = Math.Min(t1yValueMin, swirlMinDual);
+                double bandMin = Math.Min(axialMin, swirlMin);
+                bandMin = Math.Min(bandMin, swirlMinDual);
                 // The axis runs 0.1 below the lower of the lowest band minimum and the lowest
                 // average. NaN averages are left out, as Max leaves them out; when all are NaN,
                 // the comparison with NaN is false, so the band minimum is used.
-                AxisMinValue = yValueMin < (t1yValueMin - 0.1) ? yValueMin - 0.1 : t1yValueMin - 0.1;
+                AxisMinValue = yValueMin < (bandMin - 0.1) ? yValueMin - 0.1 : bandMin - 0.1;
 
                 double yValueMax = VOGRatioTest.Select(usHealthCheck => usHealthCheck.VOGPathToVOGAvgAverage).Max();
-                double t1yValueMax = Math.Max(axialMax, swirlMax);
-                t1yValueMax = Math.Max(t1yValueMax, swirlMaxDual);
+                double bandMax = Math.Max(axialMax, swirlMax);
+                bandMax = Math.Max(bandMax, swirlMaxDual);
                 // The same rule applies at the top, with 0.1 of headroom above the highest band or
                 // average.
-                AxisMaxValue = yValueMax > (t1yValueMax + 0.1) ? yValueMax + 0.1 : t1yValueMax + 0.1;
+                AxisMaxValue = yValueMax > (bandMax + 0.1) ? yValueMax + 0.1 : bandMax + 0.1;
 
                 PathNamesForGraph = new string[meterInfo.NumPaths];
                 VOGRatioForGraph = new double[meterInfo.NumPaths];
