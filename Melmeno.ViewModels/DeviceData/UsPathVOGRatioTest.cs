@@ -126,7 +126,7 @@ namespace Melmeno.ViewModels.DeviceData
             }
         }
 
-        #region XXChartSeries
+        #region ChartSeries
 
         public double AxisMinValue { get; set; }
 
