@@ -23,8 +23,8 @@ namespace Melmeno.ViewModels.DeviceData
         private double asymmetryMin;
         private double asymmetryMax;
         private string axisLabel ;
-        private string axisYMin;
-        private string axisYMax;
+        private string axisMinLabel;
+        private string axisMaxLabel;
 
         #endregion
 
@@ -56,14 +56,14 @@ namespace Melmeno.ViewModels.DeviceData
 
         public string AxisMinLabel
         {
-            get { return axisYMin; }
-            set { axisYMin = value; }
+            get { return axisMinLabel; }
+            set { axisMinLabel = value; }
         }
 
         public string AxisMaxLabel
         {
-            get { return axisYMax; }
-            set { axisYMax = value; }
+            get { return axisMaxLabel; }
+            set { axisMaxLabel = value; }
         }
 
         public List<Asymmetry> AsymmetryForChart
