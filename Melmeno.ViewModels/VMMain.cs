@@ -898,13 +898,13 @@ namespace Melmeno.ViewModels
 
         #region private methods
 
-        private void UpdateStatus(EStatusMessage statusWelcome)
+        private void UpdateStatus(EStatusMessage status)
         {
             // Posted to the UI dispatcher because this is called from data-model events as well as
             // from commands.
             mCurrentDispatcher.BeginInvoke(new System.Action(() =>
                 {
-                    switch (statusWelcome)
+                    switch (status)
                     {
                         case EStatusMessage.StatusWelcome:
                             StatusMessage = LangMan.GetText("StatusWelcome");
