@@ -44,11 +44,11 @@ namespace Melmeno.ViewModels.DeviceData
             {
                 mDeviceComSetting = value;
                 
-                var tmpstr = string.Copy(value);
+                var comSetting = string.Copy(value);
                 // Colons are treated like commas, so "COM1:9600,N,8,1" gives five parts.
-                var tmpstr2 = tmpstr.Replace(":", ",");
+                var commaSeparated = comSetting.Replace(":", ",");
 
-                var comParams = tmpstr2.Split(',');
+                var comParams = commaSeparated.Split(',');
 
                 // Any part count other than five or four leaves the individual fields as they
                 // were.
