@@ -40,7 +40,7 @@ namespace Melmeno.ViewModels.DeviceData
         {
             get
             {
-                List<ProfileFactor> List = new List<ProfileFactor>();
+                List<ProfileFactor> chartPoints = new List<ProfileFactor>();
                 // Three chart points: only the middle one carries the measured ratios, so the
                 // limit lines span a width while the value is drawn once. The outer points use NaN
                 // for the measured fields.
@@ -67,8 +67,8 @@ namespace Melmeno.ViewModels.DeviceData
                 ProfileData[2].ProfileFactorSwAxMax = ProfileFactorSwAxMax;
                 ProfileData[2].ProfileFactorSwAxMin = ProfileFactorSwAxMin;
 
-                List.AddRange(ProfileData);
-                return List;
+                chartPoints.AddRange(ProfileData);
+                return chartPoints;
             }
         }
 
