@@ -63,8 +63,8 @@ namespace Melmeno.ViewModels.DeviceData
                     {
                         // Every row in the window must have at least path+1 velocities, or
                         // indexing throws and the catch ends the build early.
-                        var data_ = last_five_rows.Select(q => q[path]).ToArray();
-                        path_turbs[path] = UsCalculations.CalculateTurbulance(data_);
+                        var windowVelocities = last_five_rows.Select(q => q[path]).ToArray();
+                        path_turbs[path] = UsCalculations.CalculateTurbulance(windowVelocities);
                     }
                     // The limit is fixed at 1 for every row rather than read from settings.
                     this.Turbulances.Add(new Turbulance { TurbulanceLimit = 1, TurbulanceValues = path_turbs });
