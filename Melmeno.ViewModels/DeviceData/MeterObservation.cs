@@ -215,7 +215,7 @@ namespace Melmeno.ViewModels.DeviceData
                 this.SwirlAngleCalculated = swirlAngle;
 
                 // asymmetry
-                double asymmetry = UsCalculations.CalculateAsymmetry((uint)this.NumPaths, this.PathData.Where(pd => pd.PathType == EPathType.Axial).Select(pd => pd.GasVelocity).ToArray());
+                double asymmetry = UsCalculations.CalculateAsymmetry(this.NumPaths, this.PathData.Where(pd => pd.PathType == EPathType.Axial).Select(pd => pd.GasVelocity).ToArray());
                 this.Asymmetry = asymmetry;
 
                 // The meter's measured speed of sound over the AGA 10 calculated one.

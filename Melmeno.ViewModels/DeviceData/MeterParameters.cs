@@ -556,12 +556,11 @@ namespace Melmeno.ViewModels.DeviceData
                 // order is [0,0], [0,1], [0,2], [1,0], [1,1], [1,2]. Using the array's bounds
                 // instead of starting at 0 also copies arrays with non-zero lower bounds.
                 Coefficients = new List<double>();
-                for (int i = (parameters.Coefficients).GetLowerBound(0); i <= (parameters.Coefficients).GetUpperBound(0); i++)
+                for (int i = parameters.Coefficients.GetLowerBound(0); i <= parameters.Coefficients.GetUpperBound(0); i++)
                 {
-                    for (int j = (parameters.Coefficients).GetLowerBound(1); j <= (parameters.Coefficients).GetUpperBound(1); j++)
+                    for (int j = parameters.Coefficients.GetLowerBound(1); j <= parameters.Coefficients.GetUpperBound(1); j++)
                     {
-                        double temp = (double)(parameters.Coefficients)[i, j];
-                        Coefficients.Add(temp);
+                        Coefficients.Add(parameters.Coefficients[i, j]);
                     }
                 }
                 Adjust = parameters.Adjust;

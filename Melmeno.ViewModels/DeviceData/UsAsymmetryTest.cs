@@ -118,8 +118,8 @@ namespace Melmeno.ViewModels.DeviceData
                 // The swirl and axial path sets come from the meter type. When neither is known
                 // for that type, the axial paths are looked up again by path count with the flag
                 // set to true.
-                int[] swirl = UsCalculations.GetSwirlPaths((int)meterInfo.MeterType, false);
-                int[] axial = UsCalculations.GetAxialPaths((int)meterInfo.MeterType, false);
+                int[] swirl = UsCalculations.GetSwirlPaths(meterInfo.MeterType, false);
+                int[] axial = UsCalculations.GetAxialPaths(meterInfo.MeterType, false);
                 if (swirl.Length == 0 && axial.Length == 0)
                 {
                     axial = UsCalculations.GetAxialPaths(meterInfo.NumPaths, true);
