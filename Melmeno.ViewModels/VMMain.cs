@@ -1312,12 +1312,12 @@ namespace Melmeno.ViewModels
 
         public MessageResult ShowExitMessage()
         {
-            return ViewService.Instance.ShowMessage(LanguageManager.GetText(Messages.MsgReportNotSavedExit),LanguageManager.GetText(Messages.MsgReportNotSavedExitHeader), MessageButton.YesNoCancel, new object[0]);
+            return ViewService.Instance.ShowMessage(LanguageManager.GetText(Messages.MsgReportNotSavedExit),LanguageManager.GetText(Messages.MsgReportNotSavedExitHeader), MessageButton.YesNoCancel);
         }
 
         public MessageResult ShowSaveMessage()
         {
-            return ViewService.Instance.ShowMessage(LanguageManager.GetText(Messages.MsgReportNotSaved),LanguageManager.GetText(Messages.MsgReportNotSavedHeader), MessageButton.YesNoCancel, new object[0]);
+            return ViewService.Instance.ShowMessage(LanguageManager.GetText(Messages.MsgReportNotSaved),LanguageManager.GetText(Messages.MsgReportNotSavedHeader), MessageButton.YesNoCancel);
         }
         #endregion
     }

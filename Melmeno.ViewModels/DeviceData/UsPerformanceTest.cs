@@ -105,8 +105,8 @@ namespace Melmeno.ViewModels.DeviceData
                 // Average throws on an empty collection, which the catch logs and rethrows.
                 this.PathSampleRateAverage = list_of_observations.Average(usData => usData.SampRate);
 
-                this.AxisLabel = langMan.GetText("LegendUSM", new object[0]);
-                this.AxisMinLabel = langMan.GetText("LegendMIN", new object[0]);
+                this.AxisLabel = langMan.GetText("LegendUSM");
+                this.AxisMinLabel = langMan.GetText("LegendMIN");
 
                 this.AxisMinValue = 0.0;
                 this.AxisMaxValue = 100.0;

@@ -42,7 +42,7 @@ namespace Melmeno.ViewModels.DeviceData
         {
             try
             {
-                this.MaxLabel = langMan.GetText("LegendMAX", new object[0]);
+                this.MaxLabel = langMan.GetText("LegendMAX");
                 this.Turbulances = new ObservableCollection<Turbulance>();
                 List<double[]> last_five_rows = new List<double[]>();
                 // Rows come out in the same order as the observations, so the chart's time axis
