@@ -160,32 +160,25 @@ namespace Melmeno.ViewModels.DeviceData
                     };
 
                     // calculated fields for each path
-                    double efficiency = UsCalculations.CalculatePathEfficiency(pathsData.ValidSamples, this.SampRate);
-                    pathsData.PathEfficiency = efficiency;
+                    pathsData.PathEfficiency = UsCalculations.CalculatePathEfficiency(pathsData.ValidSamples, this.SampRate);
 
-                    double devVOSToVOSAvg = UsCalculations.CalculateDeviationVOStoVOSAvg(pathsData.SpeedOfSound, this.SpdOfSnd);
-                    pathsData.DeviationVOStoVOSAvg = devVOSToVOSAvg;
+                    pathsData.DeviationVOStoVOSAvg = UsCalculations.CalculateDeviationVOStoVOSAvg(pathsData.SpeedOfSound, this.SpdOfSnd);
                   
                     // Ratio rather than difference, e.g. path 402 m/s against meter 400 m/s gives
                     // 1.005; a meter speed of zero yields infinity or NaN, not an exception.
-                    double deviationVOSRatio = pathsData.SpeedOfSound / this.SpdOfSnd;
-                    pathsData.VOSRatio = deviationVOSRatio;
+                    pathsData.VOSRatio = pathsData.SpeedOfSound / this.SpdOfSnd;
 
 
 
-                    double devVOGToVOGAvg = UsCalculations.CalculateDeviation(this.GasVel, pathsData.GasVelocity);
-                    pathsData.DeviationVOGAvgToGasVelocity = devVOGToVOGAvg; 
+                    pathsData.DeviationVOGAvgToGasVelocity = UsCalculations.CalculateDeviation(this.GasVel, pathsData.GasVelocity);
                     // Near-zero meter gas velocity blows this ratio up, so it is only meaningful
                     // with flow present.
-                    double deviationVOGRatio = pathsData.GasVelocity / this.GasVel;
-                    pathsData.VOGPathToVOGAverage = deviationVOGRatio; 
+                    pathsData.VOGPathToVOGAverage = pathsData.GasVelocity / this.GasVel;
 
                     // Plain mean of both transducer ends, e.g. levels 30 and 34 give 32.
-                    double avgAGCLevel = (pathsData.AGCLevelA + pathsData.AGCLevelB) / 2.0;
-                    pathsData.AGCLevelAverage = avgAGCLevel;
+                    pathsData.AGCLevelAverage = (pathsData.AGCLevelA + pathsData.AGCLevelB) / 2.0;
 
-                    double avgAGCLimit = (pathsData.AGCLimitA + pathsData.AGCLimitB) / 2.0;
-                    pathsData.AGCLimitAverage = avgAGCLimit;
+                    pathsData.AGCLimitAverage = (pathsData.AGCLimitA + pathsData.AGCLimitB) / 2.0;
 
 
                     double seriesLimitLevelA = UsCalculations.CalculateSeriesLimitLevel(pathsData.AGCLimitA, pathsData.AGCLevelA, meterParameters.MeterType);
@@ -194,8 +187,7 @@ namespace Melmeno.ViewModels.DeviceData
                     pathsData.RatioLimitBToLevelB = seriesLimitLevelB;
 
                     // Averaging the two end ratios gives one gain figure per path for display.
-                    double limitLevelAvg = (seriesLimitLevelA + seriesLimitLevelB) / 2.0;
-                    pathsData.AvgAGCLimitRatio = limitLevelAvg;
+                    pathsData.AvgAGCLimitRatio = (seriesLimitLevelA + seriesLimitLevelB) / 2.0;
 
                     this.PathData.Add(pathsData);   // each path
                 }
@@ -215,8 +207,7 @@ namespace Melmeno.ViewModels.DeviceData
                 this.SwirlAngleCalculated = swirlAngle;
 
                 // asymmetry
-                double asymmetry = UsCalculations.CalculateAsymmetry(this.NumPaths, this.PathData.Where(pd => pd.PathType == EPathType.Axial).Select(pd => pd.GasVelocity).ToArray());
-                this.Asymmetry = asymmetry;
+                this.Asymmetry = UsCalculations.CalculateAsymmetry(this.NumPaths, this.PathData.Where(pd => pd.PathType == EPathType.Axial).Select(pd => pd.GasVelocity).ToArray());
 
                 // The meter's measured speed of sound over the AGA 10 calculated one.
                 this.RatioVOSMeasuredvsVOSCalculated = this.SpdOfSnd / processConditions.AGA10VOS;
