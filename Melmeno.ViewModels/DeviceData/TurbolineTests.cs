@@ -34,14 +34,12 @@ namespace Melmeno.ViewModels.DeviceData
             {
                 // The three-point series puts NaN at both ends, so the measured value plots only
                 // at the middle point while the limit line spans all three.
-                var retListVosRatio = new List<VOSRatioToAGA10>()
+                return new List<VOSRatioToAGA10>()
                     {
                         new VOSRatioToAGA10() {VOSRatioMeasuredToAGA10 = double.NaN, AGA10VOSLimit = AGA10VOSLimit},
                         new VOSRatioToAGA10() {VOSRatioMeasuredToAGA10 = VOSRatioMeasuredToAGA10,AGA10VOSLimit = AGA10VOSLimit},
                         new VOSRatioToAGA10() {VOSRatioMeasuredToAGA10 = double.NaN, AGA10VOSLimit = AGA10VOSLimit}
                     };
-
-                return retListVosRatio;
             }
         }
 
@@ -232,14 +230,12 @@ namespace Melmeno.ViewModels.DeviceData
             {
                 // Same three-point layout as the speed-of-sound chart: only the middle point
                 // carries the measured average.
-                var retList = new List<SwirlAngle>()
+                return new List<SwirlAngle>()
                     {
                         new SwirlAngle() {SwirlAngleAverage = double.NaN, SwirlAngleMin = SwirlAngleMin, SwirlAngleMax = SwirlAngleMax},
                         new SwirlAngle() {SwirlAngleAverage = SwirlAngleAverage,SwirlAngleMin = SwirlAngleMin, SwirlAngleMax = SwirlAngleMax},
                         new SwirlAngle() {SwirlAngleAverage =double.NaN, SwirlAngleMin = SwirlAngleMin, SwirlAngleMax = SwirlAngleMax}
                     };
-
-                return retList;
             }
         }
 

@@ -74,13 +74,12 @@ namespace Melmeno.ViewModels.DeviceData
                 // only on the middle point, with NaN on the outer points, so only the middle point
                 // is drawn as a value. The min and max limits are the same on all three points, so
                 // they span the chart width.
-                List<Asymmetry> tempList = new List<Asymmetry>
+                return new List<Asymmetry>
                 {
                     new Asymmetry {AsymmetryCalculated = Double.NaN, AsymmetryMin = AsymmetryMin, AsymmetryMax = AsymmetryMax},
                     new Asymmetry {AsymmetryCalculated = AsymmetryCalculated, AsymmetryMin = AsymmetryMin, AsymmetryMax = AsymmetryMax}, 
                     new Asymmetry {AsymmetryCalculated = Double.NaN, AsymmetryMin = AsymmetryMin, AsymmetryMax = AsymmetryMax}
                 };
-                return tempList;
             }
         }
 
