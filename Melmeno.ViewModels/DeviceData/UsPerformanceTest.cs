@@ -101,9 +101,8 @@ namespace Melmeno.ViewModels.DeviceData
             try
             {
                 mMeterInfo = meterInfo;
-                var list_of_observations = observations;
                 // Average throws on an empty collection, which the catch logs and rethrows.
-                this.PathSampleRateAverage = list_of_observations.Average(usData => usData.SampRate);
+                this.PathSampleRateAverage = observations.Average(usData => usData.SampRate);
 
                 this.AxisLabel = langMan.GetText("LegendUSM");
                 this.AxisMinLabel = langMan.GetText("LegendMIN");

@@ -189,8 +189,7 @@ namespace Melmeno.ViewModels.ProcessData
         {
             // Returns the first gas in list order with this id, or null if none has it. Ids are
             // not checked for duplicates on add or insert.
-            var reqGas = mGasList.Find(g => g.GasId == gasId);
-            return reqGas;
+            return mGasList.Find(g => g.GasId == gasId);
         }
         
         /// <summary>
@@ -203,8 +202,7 @@ namespace Melmeno.ViewModels.ProcessData
             // Matching ignores case under the current culture, so "oxygen" finds "Oxygen". The
             // first match in list order wins, and a gas whose Name is null throws during the
             // search.
-            var reqGas = mGasList.Find(g => g.Name.Equals(gasName, StringComparison.CurrentCultureIgnoreCase));
-            return reqGas;
+            return mGasList.Find(g => g.Name.Equals(gasName, StringComparison.CurrentCultureIgnoreCase));
         }
 
         /// <summary>

@@ -776,7 +776,7 @@ namespace Melmeno.ViewModels.ProcessData
                 // percentages are divided by 100, e.g. 90 % methane gives 0.9. n-pentane and
                 // neopentane share one slot, so 0.3 % and 0.1 % give 0.004. Each access rebuilds
                 // the array with a name lookup for every entry.
-                double[] aga8Composition = new double[]
+                return new double[]
                     {
                         this.GasComposition.Find(GasComponents.Methane.Name).MolPct / 100,
                         this.GasComposition.Find(GasComponents.Nitrogen.Name).MolPct / 100,
@@ -800,7 +800,6 @@ namespace Melmeno.ViewModels.ProcessData
                         this.GasComposition.Find(GasComponents.Helium.Name).MolPct / 100,
                         this.GasComposition.Find(GasComponents.Argon.Name).MolPct / 100,
                     };
-                return aga8Composition;
             } 
         }
 

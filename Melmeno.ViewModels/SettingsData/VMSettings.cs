@@ -666,7 +666,6 @@ namespace Melmeno.ViewModels.SettingsData
         private string GetLastSettingsLocation()
         {
             string commonFolder = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
-            string settingsFolder;
 
             // Directory.CreateDirectory also creates any missing parent folders, so a single call
             // covers the whole nested path.
@@ -676,9 +675,7 @@ namespace Melmeno.ViewModels.SettingsData
                 
             }
 
-            settingsFolder = commonFolder + "\\ExampleVendor\\Melmeno";
-
-            return settingsFolder;
+            return commonFolder + "\\ExampleVendor\\Melmeno";
         }
 
 
