@@ -70,8 +70,8 @@ namespace Melmeno.ViewModels.DeviceData
         {
             get
             {
-                var DisplayOrder = this.mMeterInfo.DisplayOrder;
-                return DisplayOrder.Select(i => PathPerformance[i]).ToList();
+                var displayOrder = this.mMeterInfo.DisplayOrder;
+                return displayOrder.Select(i => PathPerformance[i]).ToList();
             }
         }
 
