@@ -220,55 +220,55 @@ namespace Melmeno.ViewModels.DeviceData
         /// DateTime.MinValue, so callers cannot tell an empty snapshot from real zero readings
         /// except by that time.
         /// </summary>
-        public LogDataCollection(MeterObservation healthObservations)
+        public LogDataCollection(MeterObservation observation)
         {
-            // Everything inside this block depends on healthObservations, so the null check must
+            // Everything inside this block depends on observation, so the null check must
             // stay around both the meter-wide copy and the path loop.
-            if(healthObservations != null)
+            if(observation != null)
             {
                 // The meter-wide values are copied before the path loop. Reordering does not
                 // change the result, since the loop touches only per-path properties.
-                NumPaths = healthObservations.NumPaths;
-                SampRate = healthObservations.SampRate;
-                SpdOfSnd = healthObservations.SpdOfSnd;
-                GasVel = healthObservations.GasVel;
-                BFR = healthObservations.BFR;
-                LVFR = healthObservations.LVFR;
-                PT = healthObservations.PT;
-                TT = healthObservations.TT;
-                AccVF_F = healthObservations.AccVF_F;
-                AccErrVF_F = healthObservations.AccErrVF_F;
-                AccVF_R = healthObservations.AccVF_R;
-                AccErrVF_R = healthObservations.AccErrVF_R;
-                Interval = healthObservations.Interval;
-                Stability = healthObservations.Stability;
-                Tspare = healthObservations.Tspare;
-                SwirlAngle = healthObservations.SwirlAngle;
-                ObservationTime = healthObservations.ObservationTime;
-                SwirlAngleCalculated = healthObservations.SwirlAngleCalculated;
-                Asymmetry = healthObservations.Asymmetry;
-                AvgEfficiency = healthObservations.AvgEfficiency;
-                AvgVOSRatio = healthObservations.AvgVOSRatio;
-                RatioVOSMeasuredvsVOSCalculated = healthObservations.RatioVOSMeasuredvsVOSCalculated;
-                AvgSeriesLimitLevelRatio = healthObservations.AvgSeriesLimitLevelRatio;
-                AvgVOSSwirlPaths = healthObservations.AvgVOSSwirlPaths;
-                AvgVOSAxialPaths = healthObservations.AvgVOSAxialPaths;
-                AvgVOGSwirlPaths = healthObservations.AvgVOGSwirlPaths;
-                AvgVOGAxialPaths = healthObservations.AvgVOGAxialPaths;
-                RatioVOSAxialToVOSSwirl = healthObservations.RatioVOSAxialToVOSSwirl;
-                RatioVOSSwirlToVOSAxial = healthObservations.RatioVOSSwirlToVOSAxial;
-                RatioVOGAxialToVOGSwirl = healthObservations.RatioVOGAxialToVOGSwirl;
-                RatioVOGSwirlToVOGAxial = healthObservations.RatioVOGSwirlToVOGAxial;
-                DeviationAxialToSwirlPaths = healthObservations.DeviationAxialToSwirlPaths;
-                MaxVelocityOfSound = healthObservations.MaxVelocityOfSound;
-                MinVelocityOfSound = healthObservations.MinVelocityOfSound;
-                MaxVelocityOfGas = healthObservations.MaxVelocityOfGas;
-                MinVelocityOfGas = healthObservations.MinVelocityOfGas;
+                NumPaths = observation.NumPaths;
+                SampRate = observation.SampRate;
+                SpdOfSnd = observation.SpdOfSnd;
+                GasVel = observation.GasVel;
+                BFR = observation.BFR;
+                LVFR = observation.LVFR;
+                PT = observation.PT;
+                TT = observation.TT;
+                AccVF_F = observation.AccVF_F;
+                AccErrVF_F = observation.AccErrVF_F;
+                AccVF_R = observation.AccVF_R;
+                AccErrVF_R = observation.AccErrVF_R;
+                Interval = observation.Interval;
+                Stability = observation.Stability;
+                Tspare = observation.Tspare;
+                SwirlAngle = observation.SwirlAngle;
+                ObservationTime = observation.ObservationTime;
+                SwirlAngleCalculated = observation.SwirlAngleCalculated;
+                Asymmetry = observation.Asymmetry;
+                AvgEfficiency = observation.AvgEfficiency;
+                AvgVOSRatio = observation.AvgVOSRatio;
+                RatioVOSMeasuredvsVOSCalculated = observation.RatioVOSMeasuredvsVOSCalculated;
+                AvgSeriesLimitLevelRatio = observation.AvgSeriesLimitLevelRatio;
+                AvgVOSSwirlPaths = observation.AvgVOSSwirlPaths;
+                AvgVOSAxialPaths = observation.AvgVOSAxialPaths;
+                AvgVOGSwirlPaths = observation.AvgVOGSwirlPaths;
+                AvgVOGAxialPaths = observation.AvgVOGAxialPaths;
+                RatioVOSAxialToVOSSwirl = observation.RatioVOSAxialToVOSSwirl;
+                RatioVOSSwirlToVOSAxial = observation.RatioVOSSwirlToVOSAxial;
+                RatioVOGAxialToVOGSwirl = observation.RatioVOGAxialToVOGSwirl;
+                RatioVOGSwirlToVOGAxial = observation.RatioVOGSwirlToVOGAxial;
+                DeviationAxialToSwirlPaths = observation.DeviationAxialToSwirlPaths;
+                MaxVelocityOfSound = observation.MaxVelocityOfSound;
+                MinVelocityOfSound = observation.MinVelocityOfSound;
+                MaxVelocityOfGas = observation.MaxVelocityOfGas;
+                MinVelocityOfGas = observation.MinVelocityOfGas;
 
                 // When two entries map to the same slot, the later one in PathData wins because
                 // every property of that slot is overwritten. Slots with no matching entry keep
                 // their defaults: null name, zero counts and 0.0 readings.
-                foreach (var usPathData in healthObservations.PathData)
+                foreach (var usPathData in observation.PathData)
                 {
                     // Slot selection goes by the first digit, checked in order 1 to 5, that
                     // appears anywhere in the name, not by position in PathData. A name holding
