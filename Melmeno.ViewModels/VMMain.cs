@@ -993,7 +993,7 @@ namespace Melmeno.ViewModels
                     conditions.BasePressure = MelmeNoSettings.Default.BasePressure;
                     conditions.BaseTemperature = MelmeNoSettings.Default.BaseTemperature;
                     conditions.CombTemperature = MelmeNoSettings.Default.CombTemperature;
-                    conditions.ProcessPressure = MelmeNoSettings.Default.ProcessPressure; ;
+                    conditions.ProcessPressure = MelmeNoSettings.Default.ProcessPressure;
                     conditions.ProcessTemperature = MelmeNoSettings.Default.ProcessTemperature;
                 }
             }
