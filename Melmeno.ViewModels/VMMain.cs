@@ -486,7 +486,7 @@ namespace Melmeno.ViewModels
         {
             try
             {
-                //get the current dispatcher to be cross thread copatible
+                //get the current dispatcher to be cross thread compatible
                 mCurrentDispatcher = Dispatcher.CurrentDispatcher;
                 // LanguageManager is assigned through the dispatcher, so LangMan is still null
                 // until the queued call runs; UpdateStatus is queued after it and can use it.
@@ -956,7 +956,7 @@ namespace Melmeno.ViewModels
         private static Settings GetLastSettings()
         {
 
-            //for upgrade get the last settings if avaiable
+            //for upgrade get the last settings if available
             if (MelmeNoSettings.Default.MelmenoSettings != null)
             {
                 return MelmeNoSettings.Default.MelmenoSettings;

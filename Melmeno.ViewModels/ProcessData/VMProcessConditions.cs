@@ -64,7 +64,7 @@ namespace Melmeno.ViewModels.ProcessData
                 this.NotifyPropertyChanged("GasComposition");
                 this.NotifyPropertyChanged("Total");
 
-                // Only calculate AGAProperites when component contains all
+                // Only calculate AGAProperties when component contains all
                 // gas and have the correct total
                 if (this.GasComposition.Count == this.mCurrentGasComposition.Gases.Count())
                 {
@@ -445,7 +445,7 @@ namespace Melmeno.ViewModels.ProcessData
         }
         
         /// <summary>
-        /// Notify proeprty changed event if gas has been updated
+        /// Notify property changed event if gas has been updated
         /// </summary>
         private void GasListUpdated()
         {
@@ -463,7 +463,7 @@ namespace Melmeno.ViewModels.ProcessData
         }
 
         /// <summary>
-        /// Close the gass view, dont accept changes made
+        /// Close the gas view, don't accept changes made
         /// </summary>
         /// <param name="notused">not used</param>
         private void CloseVMGas(object notused)
