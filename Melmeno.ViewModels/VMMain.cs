@@ -486,7 +486,7 @@ namespace Melmeno.ViewModels
         {
             try
             {
-                //get the current dispatcher to be cross thread copatible
+                //get the current dispatcher to be cross thread compatible
                 mCurrentDispatcher = Dispatcher.CurrentDispatcher;
                 // LanguageManager is assigned through the dispatcher, so LangMan is still null
                 // until the queued call runs; UpdateStatus is queued after it and can use it.
@@ -898,13 +898,13 @@ namespace Melmeno.ViewModels
 
         #region private methods
 
-        private void UpdateStatus(EStatusMessage statusWelcome)
+        private void UpdateStatus(EStatusMessage status)
         {
             // Posted to the UI dispatcher because this is called from data-model events as well as
             // from commands.
             mCurrentDispatcher.BeginInvoke(new System.Action(() =>
                 {
-                    switch (statusWelcome)
+                    switch (status)
                     {
                         case EStatusMessage.StatusWelcome:
                             StatusMessage = LangMan.GetText("StatusWelcome");
@@ -956,7 +956,7 @@ namespace Melmeno.ViewModels
         private static Settings GetLastSettings()
         {
 
-            //for upgrade get the last settings if avaiable
+            //for upgrade get the last settings if available
             if (MelmeNoSettings.Default.MelmenoSettings != null)
             {
                 return MelmeNoSettings.Default.MelmenoSettings;
@@ -993,7 +993,7 @@ namespace Melmeno.ViewModels
                     conditions.BasePressure = MelmeNoSettings.Default.BasePressure;
                     conditions.BaseTemperature = MelmeNoSettings.Default.BaseTemperature;
                     conditions.CombTemperature = MelmeNoSettings.Default.CombTemperature;
-                    conditions.ProcessPressure = MelmeNoSettings.Default.ProcessPressure; ;
+                    conditions.ProcessPressure = MelmeNoSettings.Default.ProcessPressure;
                     conditions.ProcessTemperature = MelmeNoSettings.Default.ProcessTemperature;
                 }
             }
@@ -1312,12 +1312,12 @@ namespace Melmeno.ViewModels
 
         public MessageResult ShowExitMessage()
         {
-            return ViewService.Instance.ShowMessage(LanguageManager.GetText(Messages.MsgReportNotSavedExit),LanguageManager.GetText(Messages.MsgReportNotSavedExitHeader), MessageButton.YesNoCancel, new object[0]);
+            return ViewService.Instance.ShowMessage(LanguageManager.GetText(Messages.MsgReportNotSavedExit),LanguageManager.GetText(Messages.MsgReportNotSavedExitHeader), MessageButton.YesNoCancel);
         }
 
         public MessageResult ShowSaveMessage()
         {
-            return ViewService.Instance.ShowMessage(LanguageManager.GetText(Messages.MsgReportNotSaved),LanguageManager.GetText(Messages.MsgReportNotSavedHeader), MessageButton.YesNoCancel, new object[0]);
+            return ViewService.Instance.ShowMessage(LanguageManager.GetText(Messages.MsgReportNotSaved),LanguageManager.GetText(Messages.MsgReportNotSavedHeader), MessageButton.YesNoCancel);
         }
         #endregion
     }

@@ -14,7 +14,7 @@ namespace Melmeno.ViewModels.DeviceData
     /// </summary>
     public class MeterParameters
     {
-        #region BacisInfo
+        #region BasicInfo
 
         //info from Unigard
         private EMeasurementUnits unit;
@@ -556,12 +556,11 @@ namespace Melmeno.ViewModels.DeviceData
                 // order is [0,0], [0,1], [0,2], [1,0], [1,1], [1,2]. Using the array's bounds
                 // instead of starting at 0 also copies arrays with non-zero lower bounds.
                 Coefficients = new List<double>();
-                for (int i = (parameters.Coefficients).GetLowerBound(0); i <= (parameters.Coefficients).GetUpperBound(0); i++)
+                for (int i = parameters.Coefficients.GetLowerBound(0); i <= parameters.Coefficients.GetUpperBound(0); i++)
                 {
-                    for (int j = (parameters.Coefficients).GetLowerBound(1); j <= (parameters.Coefficients).GetUpperBound(1); j++)
+                    for (int j = parameters.Coefficients.GetLowerBound(1); j <= parameters.Coefficients.GetUpperBound(1); j++)
                     {
-                        double temp = (double)(parameters.Coefficients)[i, j];
-                        Coefficients.Add(temp);
+                        Coefficients.Add(parameters.Coefficients[i, j]);
                     }
                 }
                 Adjust = parameters.Adjust;
@@ -625,21 +624,21 @@ namespace Melmeno.ViewModels.DeviceData
             try
             {
                 //step one MeterType (U16) | Control (U16) * DetThreshold (U16) * DetCriterion (U16) * OptocouplerControl (U16)
-                byte[] tempByteArrray = MeterType.ToByteArray();
-                chkSum = AfxCRC16(0xFFFF, tempByteArrray);
+                byte[] tempByteArray = MeterType.ToByteArray();
+                chkSum = AfxCRC16(0xFFFF, tempByteArray);
                 // The uint values are cast to ushort, so only their low 16 bits are included. For
                 // example, 0x00012345 contributes 0x2345.
-                tempByteArrray = ((ushort)Control).ToByteArray();
-                chkSum = AfxCRC16(chkSum, tempByteArrray);
+                tempByteArray = ((ushort)Control).ToByteArray();
+                chkSum = AfxCRC16(chkSum, tempByteArray);
                 // DetThreshold enters the CRC as a 4-byte float of the value divided by 100, not
                 // as an integer. For example, 2500 is encoded as 25.0f.
                 float tempFloat = (float)DetThreshold / 100;
-                tempByteArrray = tempFloat.ToByteArray();
-                chkSum = AfxCRC16(chkSum, tempByteArrray);
-                tempByteArrray = ((ushort)DetCriterion).ToByteArray();
-                chkSum = AfxCRC16(chkSum, tempByteArrray);
-                tempByteArrray = ((ushort)OptocouplerControl).ToByteArray();
-                chkSum = AfxCRC16(chkSum, tempByteArrray);
+                tempByteArray = tempFloat.ToByteArray();
+                chkSum = AfxCRC16(chkSum, tempByteArray);
+                tempByteArray = ((ushort)DetCriterion).ToByteArray();
+                chkSum = AfxCRC16(chkSum, tempByteArray);
+                tempByteArray = ((ushort)OptocouplerControl).ToByteArray();
+                chkSum = AfxCRC16(chkSum, tempByteArray);
                 // MiscellaneousControl is included only when it is non-zero. A zero value leaves
                 // the CRC exactly as it was after OptocouplerControl.
                 if (MiscellaneousControl != 0)

@@ -23,8 +23,8 @@ namespace Melmeno.ViewModels.DeviceData
         private double asymmetryMin;
         private double asymmetryMax;
         private string axisLabel ;
-        private string axisYMin;
-        private string axisYMax;
+        private string axisMinLabel;
+        private string axisMaxLabel;
 
         #endregion
 
@@ -56,14 +56,14 @@ namespace Melmeno.ViewModels.DeviceData
 
         public string AxisMinLabel
         {
-            get { return axisYMin; }
-            set { axisYMin = value; }
+            get { return axisMinLabel; }
+            set { axisMinLabel = value; }
         }
 
         public string AxisMaxLabel
         {
-            get { return axisYMax; }
-            set { axisYMax = value; }
+            get { return axisMaxLabel; }
+            set { axisMaxLabel = value; }
         }
 
         public List<Asymmetry> AsymmetryForChart
@@ -74,13 +74,12 @@ namespace Melmeno.ViewModels.DeviceData
                 // only on the middle point, with NaN on the outer points, so only the middle point
                 // is drawn as a value. The min and max limits are the same on all three points, so
                 // they span the chart width.
-                List<Asymmetry> tempList = new List<Asymmetry>
+                return new List<Asymmetry>
                 {
                     new Asymmetry {AsymmetryCalculated = Double.NaN, AsymmetryMin = AsymmetryMin, AsymmetryMax = AsymmetryMax},
                     new Asymmetry {AsymmetryCalculated = AsymmetryCalculated, AsymmetryMin = AsymmetryMin, AsymmetryMax = AsymmetryMax}, 
                     new Asymmetry {AsymmetryCalculated = Double.NaN, AsymmetryMin = AsymmetryMin, AsymmetryMax = AsymmetryMax}
                 };
-                return tempList;
             }
         }
 
@@ -118,8 +117,8 @@ namespace Melmeno.ViewModels.DeviceData
                 // The swirl and axial path sets come from the meter type. When neither is known
                 // for that type, the axial paths are looked up again by path count with the flag
                 // set to true.
-                int[] swirl = UsCalculations.GetSwirlPaths((int)meterInfo.MeterType, false);
-                int[] axial = UsCalculations.GetAxialPaths((int)meterInfo.MeterType, false);
+                int[] swirl = UsCalculations.GetSwirlPaths(meterInfo.MeterType, false);
+                int[] axial = UsCalculations.GetAxialPaths(meterInfo.MeterType, false);
                 if (swirl.Length == 0 && axial.Length == 0)
                 {
                     axial = UsCalculations.GetAxialPaths(meterInfo.NumPaths, true);

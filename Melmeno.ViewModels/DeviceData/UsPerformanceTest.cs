@@ -70,8 +70,8 @@ namespace Melmeno.ViewModels.DeviceData
         {
             get
             {
-                var DisplayOrder = this.mMeterInfo.DisplayOrder;
-                return DisplayOrder.Select(i => PathPerformance[i]).ToList();
+                var displayOrder = this.mMeterInfo.DisplayOrder;
+                return displayOrder.Select(i => PathPerformance[i]).ToList();
             }
         }
 
@@ -101,12 +101,11 @@ namespace Melmeno.ViewModels.DeviceData
             try
             {
                 mMeterInfo = meterInfo;
-                var list_of_observations = observations;
                 // Average throws on an empty collection, which the catch logs and rethrows.
-                this.PathSampleRateAverage = list_of_observations.Average(usData => usData.SampRate);
+                this.PathSampleRateAverage = observations.Average(usData => usData.SampRate);
 
-                this.AxisLabel = langMan.GetText("LegendUSM", new object[0]);
-                this.AxisMinLabel = langMan.GetText("LegendMIN", new object[0]);
+                this.AxisLabel = langMan.GetText("LegendUSM");
+                this.AxisMinLabel = langMan.GetText("LegendMIN");
 
                 this.AxisMinValue = 0.0;
                 this.AxisMaxValue = 100.0;
@@ -121,7 +120,7 @@ namespace Melmeno.ViewModels.DeviceData
                         PathName = meterInfo.Paths[pathIndex].Name,
                         PathEfficiencyAverage =
                             observations.Average(usData => usData.PathData[pathIndex].PathEfficiency),
-                        AquiredSamplesAverage = Math.Truncate(
+                        AcquiredSamplesAverage = Math.Truncate(
                             observations.Average(usData => usData.PathData[pathIndex].ValidSamples)) /
                             Math.Truncate(this.PathSampleRateAverage) * 100,
                         PathPerformanceLimit = appliedSettings.PathPerformance
@@ -156,7 +155,7 @@ namespace Melmeno.ViewModels.DeviceData
         public struct Performance
         {
             private string m_PathName;
-            private double m_AquiredSamplesAverage;
+            private double m_AcquiredSamplesAverage;
             private double m_PathEfficiencyAverage;
             private double m_PathPerformanceLimit;
 
@@ -166,10 +165,10 @@ namespace Melmeno.ViewModels.DeviceData
                 set { this.m_PathName = value; }
             }
 
-            public double AquiredSamplesAverage
+            public double AcquiredSamplesAverage
             {
-                get { return this.m_AquiredSamplesAverage; }
-                set { this.m_AquiredSamplesAverage = value; }
+                get { return this.m_AcquiredSamplesAverage; }
+                set { this.m_AcquiredSamplesAverage = value; }
             }
 
             public double PathEfficiencyAverage
