@@ -15,9 +15,9 @@ namespace Melmeno.Views
 {
     public partial class VMain : Midafen.MVVM.ViewBase
     {
-        public VMMain mVVMain { get; set; }
-        private KeyGesture settings = new KeyGesture(Key.I, ModifierKeys.Control);
-        private bool gotfocus = false;
+        public VMMain MainViewModel { get; set; }
+        private KeyGesture simulatorShortcut = new KeyGesture(Key.I, ModifierKeys.Control);
+        private bool gotFocus = false;
 
         public VMain()
         {
@@ -54,12 +54,12 @@ namespace Melmeno.Views
 
         void MainViewDataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
-            // This runs before mVVMain is assigned. It reads DataContext itself and does nothing
+            // This runs before MainViewModel is assigned. It reads DataContext itself and does nothing
             // unless the new context is a ViewModelBase.
             this.InitializeAddIns();
             // This is null when the new context is not a VMMain. HomeButtonClick reads the view
             // model from this field, not from DataContext.
-            this.mVVMain = e.NewValue as VMMain;
+            this.MainViewModel = e.NewValue as VMMain;
 
             // Make sure the view has the focus at start up.
             this.Focus();
@@ -141,7 +141,7 @@ namespace Melmeno.Views
 
         private void HomeButtonClick(object sender, RoutedEventArgs e)
         {
-            VMMain vm = mVVMain;
+            VMMain vm = MainViewModel;
             
             // The prompt appears only when leaving Reports with an unsaved report. A Cancel result
             // still goes home, and any other result stays on the report.
@@ -204,7 +204,7 @@ namespace Melmeno.Views
 
             // With a null target, only the key and modifiers are compared. Only the shortcut is
             // marked handled; every other key goes on to the view's controls.
-            if (settings.Matches(null, args))
+            if (simulatorShortcut.Matches(null, args))
             {
                 args.Handled = true;
                 VMMain vm = (VMMain)DataContext;
@@ -225,7 +225,7 @@ namespace Melmeno.Views
         {
             // LayoutUpdated fires on every layout pass. Focus keeps moving to HomeButton until a
             // GotFocus event sets the flag.
-            if (!gotfocus)
+            if (!gotFocus)
             {
                 this.HomeButton.Focus();
             }
@@ -248,7 +248,7 @@ namespace Melmeno.Views
         {
             // GotFocus bubbles, so focus landing on any child, including HomeButton, stops the
             // repeated focusing.
-            gotfocus = true;
+            gotFocus = true;
         }
         //-------------------------------------------------------------
     }
