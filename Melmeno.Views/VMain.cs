@@ -94,7 +94,7 @@ namespace Melmeno.Views
                     return;
 
                 // Load the style file
-                Assembly a = Assembly.LoadFrom(@"Midafen.Styles.dll");
+                Assembly.LoadFrom(@"Midafen.Styles.dll");
                 ResourceDictionary dictStyles = new ResourceDictionary();
                 dictStyles.Source = new Uri("pack://application:,,,/Midafen.Styles;component/Styles.xaml");
                 // Every window the service shows takes this dictionary as its resources.
