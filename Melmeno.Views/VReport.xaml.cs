@@ -166,16 +166,16 @@ namespace Melmeno.Views
             {
                 if (mHealthCheckResult == null)
                     return;
-                string mLastSavedReportName = "NoID";
+                string meterIdPart = "NoID";
                 if (mHealthCheckResult.MeterInformation.IdString != null)
-                    mLastSavedReportName = (mHealthCheckResult.MeterInformation.IdString);
+                    meterIdPart = mHealthCheckResult.MeterInformation.IdString;
                 // Each invalid file name character is replaced in turn. For example, the id "A/1"
                 // becomes "A_1". A null id becomes "NoID", while an empty id leaves the part
                 // between the underscores blank.
-                mLastSavedReportName = System.IO.Path.GetInvalidFileNameChars().Aggregate(mLastSavedReportName, (current, c) => current.Replace(c.ToString(), "_"));
+                meterIdPart = System.IO.Path.GetInvalidFileNameChars().Aggregate(meterIdPart, (current, c) => current.Replace(c.ToString(), "_"));
                 // The default name has the form Uni_<id>_<HH>h<MM>m_<date>. For example, 14:05
                 // gives "14h05m_".
-                String defaultFileName = "Uni_" + mLastSavedReportName + "_" +
+                String defaultFileName = "Uni_" + meterIdPart + "_" +
                                          mHealthCheckResult.ReportStartDate.Hour.ToString("00") + "h" +
                                          mHealthCheckResult.ReportStartDate.Minute.ToString("00") + "m_";
                 String datePart = string.Empty;
@@ -232,14 +232,14 @@ namespace Melmeno.Views
                 // The CSV takes the PDF path with its extension swapped. For example, "C:\r\a.pdf"
                 // becomes "C:\r\a" plus the CSV extension. A path without an extension is used
                 // whole.
-                string secondSaveFileName = saveFileName;
+                string csvFileName = saveFileName;
                 if (ext != null)
-                    secondSaveFileName = saveFileName.Substring(0, saveFileName.Length - ext.Length);
-                secondSaveFileName += Constants.FilesInfo.ReportCSVFileExtention;
+                    csvFileName = saveFileName.Substring(0, saveFileName.Length - ext.Length);
+                csvFileName += Constants.FilesInfo.ReportCSVFileExtention;
                 // The outcome of the CSV step alone picks the message text.
-                bool showMessageAfterSaveDump = mHealthCheckResult.SaveReport(secondSaveFileName);
+                bool csvSaved = mHealthCheckResult.SaveReport(csvFileName);
                 ViewService.Instance.ShowMessage(
-                    showMessageAfterSaveDump ? ("MelmeNo healthcheck report and data saved successfully.") : ("There is error while saving data. Please try again."),
+                    csvSaved ? ("MelmeNo healthcheck report and data saved successfully.") : ("There is error while saving data. Please try again."),
                     "Melmeno",
                     MessageButton.OK, MessageIcon.Information);
                 ViewModels.VMMain.ReportSaved = true;
@@ -836,10 +836,10 @@ namespace Melmeno.Views
 
 
             PdfPTable table = CreateTable(2, 50);
-            foreach (var values1 in values)
+            foreach (var value in values)
             {
-                table.AddCell(CreateCell(values1.Key, false, mLangMan, null, 0, 9));
-                table.AddCell(CreateCell(values1.Value.Value));
+                table.AddCell(CreateCell(value.Key, false, mLangMan, null, 0, 9));
+                table.AddCell(CreateCell(value.Value.Value));
             }
             var tablePara = CreateTable(1, 100);
             tablePara.SpacingBefore = 5;
@@ -967,7 +967,7 @@ namespace Melmeno.Views
             // followed by alternating value columns of 14 and spacer columns of 5.
             float[] widths = new float[] { 20, 5, 14, 5, 14, 5, 14, 5, 14, 5 };
             CreateTableColumns(table, widths);
-            int n = 1;
+            int rowNumber = 1;
             for (int i = 0; i < mHealthCheckResult.MeterInformation.Coefficients.Count; i++)
             {
                 // A new row label starts every 4 coefficients. Each row is label, spacer, then 4
@@ -975,9 +975,9 @@ namespace Melmeno.Views
                 // give "Row 1" and "Row 2", with 4 values each.
                 if (i == 0 || i % 4 == 0)
                 {
-                    table.AddCell(CreateCell(coeffRow + " " + n));
+                    table.AddCell(CreateCell(coeffRow + " " + rowNumber));
                     table.AddCell(CreateCell(string.Empty));
-                    n++;
+                    rowNumber++;
                 }
                 table.AddCell(CreateCell(mHealthCheckResult.MeterInformation.Coefficients[i].ToString("F4"), false, null, null, 2, 9));
                 table.AddCell(CreateCell(string.Empty));
@@ -1014,13 +1014,13 @@ namespace Melmeno.Views
 
         private PdfPTable GetLowFlowCutOff()
         {
-            string strDisabled = mHealthCheckResult.MeterInformation.LowCutMode == 1
+            string cutOffMode = mHealthCheckResult.MeterInformation.LowCutMode == 1
                                      ? mLangMan.GetText("LblEnabled")
                                      : mLangMan.GetText("LblDisabled");
             List<KeyValuePair<string, ValueData>> values =
                    new List<KeyValuePair<string, ValueData>>
                     {
-                        new KeyValuePair<string, ValueData>("LblLowFlowCutOffMode", new ValueData(strDisabled))
+                        new KeyValuePair<string, ValueData>("LblLowFlowCutOffMode", new ValueData(cutOffMode))
                     ,   new KeyValuePair<string, ValueData>("LblLowFlowCutOffThreshold", new ValueData(mHealthCheckResult.MeterInformation.Threshold.ToString("F4") + " " + mHealthCheckResult.Symbols.Velocity))
                     };
 
@@ -1364,10 +1364,10 @@ namespace Melmeno.Views
         /// must be coloured before it is translated. CreateCell translates it afterwards through
         /// mLangMan.
         /// </summary>
-        private static string CheckAGCLevel(double value, EAGCLevel axialLevel)
+        private static string CheckAGCLevel(double value, EAGCLevel level)
         {
             string result = string.Empty;
-            switch (axialLevel)
+            switch (level)
             {
                 case EAGCLevel.AxialLevel:
                     result = "LblStatusPass";
@@ -1689,17 +1689,17 @@ namespace Melmeno.Views
             // An empty gas list leaves only the header, with no sum row.
             if (mHealthCheckResult.AppliedGasComposition.Gases.Count > 0)
             {
-                foreach (var t in mHealthCheckResult.AppliedGasComposition.Gases)
+                foreach (var gas in mHealthCheckResult.AppliedGasComposition.Gases)
                 {
-                    table.AddCell(CreateCell(t.Symbol));
-                    table.AddCell(CreateCell(t.Name));
-                    table.AddCell(CreateCell(t.MolPct.ToString("F4")));
+                    table.AddCell(CreateCell(gas.Symbol));
+                    table.AddCell(CreateCell(gas.Name));
+                    table.AddCell(CreateCell(gas.MolPct.ToString("F4")));
                 }
                 table.AddCell(CreateCell(string.Empty));
                 table.AddCell(CreateCell(("LblGasSum"), true, mLangMan));
                 // This sums the printed values. For example, entries of 95.0000 and 5.0000 give
                 // 100.0000.
-                double sum = mHealthCheckResult.AppliedGasComposition.Gases.Aggregate(0.0, (current, t) => (current + t.MolPct));
+                double sum = mHealthCheckResult.AppliedGasComposition.Gases.Aggregate(0.0, (current, gas) => (current + gas.MolPct));
                 table.AddCell(CreateCell(sum.ToString("F4"), true));
             }
             
@@ -1906,7 +1906,7 @@ namespace Melmeno.Views
             // First column width
             widths[0] = firstColumnWidth;
             // Percent left for all other columns
-            int p = 100 - firstColumnWidth;
+            int percentLeft = 100 - firstColumnWidth;
             // Others columns width
             if (columns > 1)
             {
@@ -1914,7 +1914,7 @@ namespace Melmeno.Views
                 {
                     // The 1f makes the division floating point. For example, 35 / 4 is 8.75 rather
                     // than 8.
-                    widths[i] = p / (columns - 1f);
+                    widths[i] = percentLeft / (columns - 1f);
                 }
             }
             PdfPTable table = new PdfPTable(widths)
