@@ -288,7 +288,7 @@ namespace Melmeno.Views
             mPdfDoc.Add(GetSoftwareInfo());
 
             mPdfDoc.Add(GetParagraph("LblMeterPara", mLangMan, 12, true, 10));
-            mPdfDoc.Add(GetMeterParaMeters());
+            mPdfDoc.Add(GetMeterParameters());
 
             // Spool Piece Parameters
             mPdfDoc.Add(GetParagraph("LblSpoolPiecePara", mLangMan, 12, true, 10));
@@ -386,7 +386,7 @@ namespace Melmeno.Views
             mPdfDoc.Add(new Paragraph(" "));
 
             // Turbulence, VOS and VOG graph images
-            mPdfDoc.Add(GetTurbulanceVosVogImages());
+            mPdfDoc.Add(GetTurbulenceVosVogImages());
 
             // Page break
             mPdfDoc.Add(Chunk.Nextpage);
@@ -466,7 +466,7 @@ namespace Melmeno.Views
             GraphAsymmetry graphAsym = new GraphAsymmetry(mHealthCheckResult) { Height = 200, Width = 400 };
 
             // Swirl Angle
-            GraphSwirlAngle graphsSwAngle = new GraphSwirlAngle(mHealthCheckResult) { Height = 200, Width = 400 };
+            GraphSwirlAngle graphSwAngle = new GraphSwirlAngle(mHealthCheckResult) { Height = 200, Width = 400 };
 
             // Each profile factor copy checks one of its two toggles and collapses both. The
             // snapshot then shows a fixed mode without the controls.
@@ -516,19 +516,19 @@ namespace Melmeno.Views
             table.AddCell(GetCellWithImage(graphAsym, 200, 400, 55));
 
             // Swirl Angle
-            table.AddCell(GetCellWithImage(graphsSwAngle, 200, 400, 55));
+            table.AddCell(GetCellWithImage(graphSwAngle, 200, 400, 55));
             table.AddCell(CreateCell("GraphHeadAsymmetry", true, mLangMan, null, 1, 10));
             table.AddCell(CreateCell("GraphHeadSwAngle", true, mLangMan, null, 1, 10));
 
             return table;
         }
 
-        private PdfPTable GetTurbulanceVosVogImages()
+        private PdfPTable GetTurbulenceVosVogImages()
         {
             PdfPTable table = CreateTable(1,100);
             table.SpacingBefore = 10;
-            // Turbulance
-            GraphTurbulence graphTurbulance = new GraphTurbulence(mHealthCheckResult) { Height = 220, Width = 500 };
+            // Turbulence
+            GraphTurbulence graphTurbulence = new GraphTurbulence(mHealthCheckResult) { Height = 220, Width = 500 };
 
             // VOS
             GraphVOS graphVos = new GraphVOS(mHealthCheckResult) { Height = 220, Width = 500 };
@@ -537,8 +537,8 @@ namespace Melmeno.Views
             GraphVOG graphVog = new GraphVOG(mHealthCheckResult) { Height = 220, Width = 500 };
             
 
-            // Turbulance
-            table.AddCell(GetCellWithImage(graphTurbulance, 220, 500, 85));
+            // Turbulence
+            table.AddCell(GetCellWithImage(graphTurbulence, 220, 500, 85));
             table.AddCell(CreateCell("GraphHeadTurbulence", true, mLangMan, null, 1, 10));
             // An empty cell adds space between one graph's caption and the next image. None
             // follows the last caption.
@@ -625,20 +625,20 @@ namespace Melmeno.Views
             return tablePara;
         }
 
-        private PdfPTable GetMeterParaMeters()
+        private PdfPTable GetMeterParameters()
         {
-            string paraMeters = mLangMan.GetText("LblSetupPara");
+            string setupParameter = mLangMan.GetText("LblSetupPara");
             // The labels are numbered after the translated prefix. X4 pads each value to four hex
             // digits, so 255 prints as 0x00FF.
             List<KeyValuePair<string, ValueData>> values =
                    new List<KeyValuePair<string, ValueData>>
                     {
-                         new KeyValuePair<string, ValueData>(paraMeters + " 1", new ValueData("0x" + mHealthCheckResult.MeterInformation.Control.ToString("X4")))
-                    ,    new KeyValuePair<string, ValueData>(paraMeters + " 2", new ValueData("0x" + mHealthCheckResult.MeterInformation.DetThreshold.ToString("X4")))
-                    ,    new KeyValuePair<string, ValueData>(paraMeters + " 3", new ValueData("0x" + mHealthCheckResult.MeterInformation.DetCriterion.ToString("X4")))
-                    ,    new KeyValuePair<string, ValueData>(paraMeters + " 4", new ValueData("0x" + mHealthCheckResult.MeterInformation.OptocouplerControl.ToString("X4")))
-                    ,    new KeyValuePair<string, ValueData>(paraMeters + " 5", new ValueData("0x" + mHealthCheckResult.MeterInformation.ConfigCheckSum.ToString("X4")))
-                    ,    new KeyValuePair<string, ValueData>(paraMeters + " 6", new ValueData("0x" + mHealthCheckResult.MeterInformation.MiscellaneousControl.ToString("X4")))
+                         new KeyValuePair<string, ValueData>(setupParameter + " 1", new ValueData("0x" + mHealthCheckResult.MeterInformation.Control.ToString("X4")))
+                    ,    new KeyValuePair<string, ValueData>(setupParameter + " 2", new ValueData("0x" + mHealthCheckResult.MeterInformation.DetThreshold.ToString("X4")))
+                    ,    new KeyValuePair<string, ValueData>(setupParameter + " 3", new ValueData("0x" + mHealthCheckResult.MeterInformation.DetCriterion.ToString("X4")))
+                    ,    new KeyValuePair<string, ValueData>(setupParameter + " 4", new ValueData("0x" + mHealthCheckResult.MeterInformation.OptocouplerControl.ToString("X4")))
+                    ,    new KeyValuePair<string, ValueData>(setupParameter + " 5", new ValueData("0x" + mHealthCheckResult.MeterInformation.ConfigCheckSum.ToString("X4")))
+                    ,    new KeyValuePair<string, ValueData>(setupParameter + " 6", new ValueData("0x" + mHealthCheckResult.MeterInformation.MiscellaneousControl.ToString("X4")))
                     };
 
 
@@ -1054,18 +1054,18 @@ namespace Melmeno.Views
                 // The average is rounded to a whole percent before comparing. With a limit of
                 // 95.00, an average of 94.6 rounds to 95 and passes, while 94.4 rounds to 94 and
                 // alarms.
-                double aquiredSamplesAverage = Math.Round(performance.AquiredSamplesAverage);
+                double acquiredSamplesAverage = Math.Round(performance.AquiredSamplesAverage);
                 
                 table.AddCell(CreateCell((mLangMan.GetText("LblPercentAcceptedPulses") + " " + performance.PathName)));
                 table.AddCell(CreateCell((performanceLimit.ToString("F2") + " " + mHealthCheckResult.Symbols.Percent)));
-                table.AddCell(CreateCell((aquiredSamplesAverage + " " + mHealthCheckResult.Symbols.Percent)));
+                table.AddCell(CreateCell((acquiredSamplesAverage + " " + mHealthCheckResult.Symbols.Percent)));
                 table.AddCell(CreateCell(string.Empty));
                 // An alarm is raised only when the value is strictly below the limit, so a value
                 // equal to the limit passes.
-                table.AddCell(CreateCell((aquiredSamplesAverage < performanceLimit
+                table.AddCell(CreateCell((acquiredSamplesAverage < performanceLimit
 					? mLangMan.GetText("LblStatusAlarm")
 					: mLangMan.GetText("LblStatusPass")), true, null,
-					aquiredSamplesAverage < performanceLimit ? red : green));
+					acquiredSamplesAverage < performanceLimit ? red : green));
             }
             var tablePara = CreateTable(1, 100);
             tablePara.SpacingBefore = 5;
@@ -1950,20 +1950,20 @@ namespace Melmeno.Views
             encoder.Save(msPng);
             // The PNG round trip carries the alpha channel into System.Drawing so that the image
             // can be drawn onto an opaque canvas.
-            System.Drawing.Bitmap bitmapTransprent = new System.Drawing.Bitmap(msPng);
+            System.Drawing.Bitmap bitmapTransparent = new System.Drawing.Bitmap(msPng);
 
-            System.Drawing.Bitmap bitmapWithWhiteBackground = new System.Drawing.Bitmap(bitmapTransprent.Width, bitmapTransprent.Height);
+            System.Drawing.Bitmap bitmapWithWhiteBackground = new System.Drawing.Bitmap(bitmapTransparent.Width, bitmapTransparent.Height);
             System.Drawing.Graphics gfxWhiteBackground = System.Drawing.Graphics.FromImage(bitmapWithWhiteBackground);
             // Filling with white first makes the transparent chart background white in the PDF.
             gfxWhiteBackground.Clear(System.Drawing.Color.White);
-            gfxWhiteBackground.DrawImageUnscaled(bitmapTransprent, 0, 0, bitmapTransprent.Width, bitmapTransprent.Height);
+            gfxWhiteBackground.DrawImageUnscaled(bitmapTransparent, 0, 0, bitmapTransparent.Width, bitmapTransparent.Height);
             MemoryStream msBmp = new MemoryStream();
             // The returned bytes are BMP-encoded.
             bitmapWithWhiteBackground.Save(msBmp, System.Drawing.Imaging.ImageFormat.Bmp);
             byte[] bytes = msBmp.ToArray();
             gfxWhiteBackground.Dispose();
             bitmapWithWhiteBackground.Dispose();
-            bitmapTransprent.Dispose();
+            bitmapTransparent.Dispose();
             return bytes;
         }
 
