@@ -791,18 +791,18 @@ namespace Melmeno.Views
                 {
                     if (mHealthCheckResult.MeterInformation.FreqOutUnit.ToUpper() == "CFH" || mHealthCheckResult.MeterInformation.FreqOutUnit.ToUpper() == "CMH")
                     {
-                        frqOutMode = ((FreqOutMode)FreqOutMode.QLine).ToString();
+                        frqOutMode = FreqOutMode.QLine.ToString();
                         unit = " - " + mHealthCheckResult.Symbols.Flow;
                     }
                     else
                     {
-                        frqOutMode = ((FreqOutMode)FreqOutMode.OFF).ToString();
+                        frqOutMode = FreqOutMode.OFF.ToString();
                     }
                     
                 }
                 else
                 {
-                    frqOutMode = ((FreqOutMode)FreqOutMode.OFF).ToString();
+                    frqOutMode = FreqOutMode.OFF.ToString();
                 }
             }
 
@@ -1214,14 +1214,14 @@ namespace Melmeno.Views
             CreateTableColumns(table, new float[] { 40f, 15f, 15f, 15f, 15f });
             CreateTableHeader(table, new[] { string.Empty, ("LblLimit"), ("LblMeasured"), ("LblValue"), ("LblStatus") }, mLangMan);
 
-            int[] swirlPaths = UsCalculations.GetSwirlPaths((int)mHealthCheckResult.MeterInformation.MeterType, false);
-            int[] axialPaths = UsCalculations.GetAxialPaths((int)mHealthCheckResult.MeterInformation.MeterType, false);
+            int[] swirlPaths = UsCalculations.GetSwirlPaths(mHealthCheckResult.MeterInformation.MeterType, false);
+            int[] axialPaths = UsCalculations.GetAxialPaths(mHealthCheckResult.MeterInformation.MeterType, false);
             // SPI Setup 3 Path Model
             if ((!(swirlPaths.Length > 0)) && (!(axialPaths.Length > 0)))
             {
                 // Same fallback as in the level-ratio sections: the lookup is keyed by path count
                 // with the flag set when the meter type maps to no paths.
-                swirlPaths = UsCalculations.GetSwirlPaths((int)mHealthCheckResult.MeterInformation.NumPaths, true);
+                swirlPaths = UsCalculations.GetSwirlPaths(mHealthCheckResult.MeterInformation.NumPaths, true);
             }
             // Profile factors are shown only with at least two swirl paths. Otherwise a single N/A
             // row fills the five columns.
@@ -1279,13 +1279,13 @@ namespace Melmeno.Views
             PdfPTable table = CreateTable(5);
             CreateTableColumns(table, new float[] { 40f, 15f, 15f, 15f, 15f });
             CreateTableHeader(table, new[] { string.Empty, ("LblLimit"), ("LblMeasured"), ("LblValue"), ("LblStatus") }, mLangMan);
-            int[] swirlPaths = UsCalculations.GetSwirlPaths((int)mHealthCheckResult.MeterInformation.MeterType, false);
-            int[] axialPaths = UsCalculations.GetAxialPaths((int)mHealthCheckResult.MeterInformation.MeterType, false);
+            int[] swirlPaths = UsCalculations.GetSwirlPaths(mHealthCheckResult.MeterInformation.MeterType, false);
+            int[] axialPaths = UsCalculations.GetAxialPaths(mHealthCheckResult.MeterInformation.MeterType, false);
             // SPI Setup 3 Path Model
             if (!(swirlPaths.Length > 0) && !(axialPaths.Length > 0) && mHealthCheckResult.MeterInformation.NumPaths > 0)
             {
                 // Unlike the other sections, this fallback also requires at least one path.
-                swirlPaths = UsCalculations.GetSwirlPaths((int)mHealthCheckResult.MeterInformation.NumPaths, true);
+                swirlPaths = UsCalculations.GetSwirlPaths(mHealthCheckResult.MeterInformation.NumPaths, true);
             }
             // The swirl angle is shown only with at least two swirl paths.
             if ((swirlPaths.Length >= 2))
@@ -1322,12 +1322,12 @@ namespace Melmeno.Views
             CreateTableColumns(table, new float[] { 40f, 15f, 15f, 15f, 15f });
             CreateTableHeader(table, new[] { string.Empty, ("LblLimit"), ("LblMeasured"), ("LblValue"), ("LblStatus") }, mLangMan);
 
-            int[] axialPath = UsCalculations.GetAxialPaths((int)mHealthCheckResult.MeterInformation.MeterType, false);
-            int[] swirlPath = UsCalculations.GetSwirlPaths((int)mHealthCheckResult.MeterInformation.MeterType, false);
+            int[] axialPath = UsCalculations.GetAxialPaths(mHealthCheckResult.MeterInformation.MeterType, false);
+            int[] swirlPath = UsCalculations.GetSwirlPaths(mHealthCheckResult.MeterInformation.MeterType, false);
             // only Multi chose the pairs same as "SPI Setup 3 Path Model"
             if ((!(swirlPath.Length > 0) && !(axialPath.Length > 0)))
             {
-                axialPath = UsCalculations.GetAxialPaths((int)mHealthCheckResult.MeterInformation.NumPaths, true);
+                axialPath = UsCalculations.GetAxialPaths(mHealthCheckResult.MeterInformation.NumPaths, true);
             }
             // Asymmetry needs at least two axial paths. Its limit and measured value print without
             // a unit symbol.
@@ -1448,14 +1448,14 @@ namespace Melmeno.Views
             CreateTableHeader(table, new[] { string.Empty, ("LblMinimum"), ("LblMaximum"), ("LblMeasured"), ("LblStatus") }, mLangMan);
 
             //SPI PERMANI SETUP & SPI SETUP 3 PATH
-            int[] axialPaths = UsCalculations.GetAxialPaths((int)mHealthCheckResult.MeterInformation.MeterType, false);
-            int[] swirlPaths = UsCalculations.GetSwirlPaths((int)mHealthCheckResult.MeterInformation.MeterType, false);
+            int[] axialPaths = UsCalculations.GetAxialPaths(mHealthCheckResult.MeterInformation.MeterType, false);
+            int[] swirlPaths = UsCalculations.GetSwirlPaths(mHealthCheckResult.MeterInformation.MeterType, false);
             if ((!(swirlPaths.Length > 0) && !(axialPaths.Length > 0)))
             {
                 // When the meter type maps to neither axial nor swirl paths, the lookup is
                 // repeated keyed by the path count with the flag set. This keeps the axial pair
                 // count and the list offset consistent with that layout.
-                axialPaths = UsCalculations.GetAxialPaths((int)mHealthCheckResult.MeterInformation.NumPaths, true);
+                axialPaths = UsCalculations.GetAxialPaths(mHealthCheckResult.MeterInformation.NumPaths, true);
             }
 
             // Counts ordered pairs among the axial paths, n*(n-1). For example, 3 axial paths give
@@ -1501,12 +1501,12 @@ namespace Melmeno.Views
             CreateTableColumns(table, new float[] { 40f, 15f, 15f, 15f, 15f });
             CreateTableHeader(table, new[] { string.Empty, ("LblMinimum"), ("LblMaximum"), ("LblMeasured"), ("LblStatus") }, mLangMan);
 
-            int[] swirlPaths = UsCalculations.GetSwirlPaths((int)mHealthCheckResult.MeterInformation.MeterType, false);
-            int[] axialPaths = UsCalculations.GetAxialPaths((int)mHealthCheckResult.MeterInformation.MeterType, false);
+            int[] swirlPaths = UsCalculations.GetSwirlPaths(mHealthCheckResult.MeterInformation.MeterType, false);
+            int[] axialPaths = UsCalculations.GetAxialPaths(mHealthCheckResult.MeterInformation.MeterType, false);
             // SPI Setup 3 Path Model
             if ((!(swirlPaths.Length > 0)) && (!(axialPaths.Length > 0)))
             {
-                swirlPaths = UsCalculations.GetSwirlPaths((int)mHealthCheckResult.MeterInformation.NumPaths, true);
+                swirlPaths = UsCalculations.GetSwirlPaths(mHealthCheckResult.MeterInformation.NumPaths, true);
             }
             // For example, 2 swirl paths give 2 ordered pairs (A/B and B/A), and fewer than 2 give
             // 0 and the N/A row.
