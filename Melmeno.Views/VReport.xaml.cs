@@ -264,10 +264,9 @@ namespace Melmeno.Views
             mPdfDoc = new Document(mPdfPageSize, 56, 56, 100, 42);
             mPdfStream = new MemoryStream();
             mPdfWriter = PdfWriter.GetInstance(mPdfDoc, mPdfStream);
-            var events = new PdfPageEventHandler(mHealthCheckResult, mLangMan);
             // The page event handler is attached before Open so it receives events for every page,
             // including the first.
-            mPdfWriter.PageEvent = events;
+            mPdfWriter.PageEvent = new PdfPageEventHandler(mHealthCheckResult, mLangMan);
             // Keeps mPdfStream open when the document is closed. The stream must still be readable
             // after Close to rewind it and hand it to the viewer.
             mPdfWriter.CloseStream = false;
@@ -1416,19 +1415,17 @@ namespace Melmeno.Views
                     }
                     break;
                 case EAGCLevel.LimitLevel:
-                    double limitLevelRatioWarning = Constants.Limits.LimitLevelRatioWarning;
-                    double limitLevelRatioAlarm = Constants.Limits.LimitLevelRatioAlarm;
                     result = "LblStatusPass";
                     // Three bands: below the alarm limit gives an alarm, from the alarm limit up
                     // to the warning limit (both ends inclusive) gives a warning, and above the
                     // warning limit gives a pass. For example, with an alarm limit of 0.5 and a
                     // warning limit of 0.8, the value 0.5 is a warning, 0.49 an alarm and 0.81 a
                     // pass.
-                    if (value < limitLevelRatioAlarm)
+                    if (value < Constants.Limits.LimitLevelRatioAlarm)
                     {
                         result = "LblStatusAlarm";
                     }
-                    else if (value <= limitLevelRatioWarning && value >= limitLevelRatioAlarm)
+                    else if (value <= Constants.Limits.LimitLevelRatioWarning && value >= Constants.Limits.LimitLevelRatioAlarm)
                     {
                         result = "LblStatusWarning";
                     }
@@ -1839,8 +1836,7 @@ namespace Melmeno.Views
         private Paragraph GetParagraph(string label, LanguageManager langMan, float fontSize = 9, bool isBold = false, float spacingBefore = 0)
         {
             var font = new Font(isBold ? mBaseFontBold : mBaseFont) { Size = fontSize };
-            var ph = new Paragraph((langMan == null) ? label : langMan.GetText(label), font) { SpacingBefore = spacingBefore };
-            return ph;
+            return new Paragraph((langMan == null) ? label : langMan.GetText(label), font) { SpacingBefore = spacingBefore };
         }
 
         /// <summary>
@@ -1854,12 +1850,11 @@ namespace Melmeno.Views
             // Each call gets a new Font from GetParagraph, so setting its colour affects only this
             // cell.
             ph.Font.Color = brush ?? BaseColor.Black;
-                var cell = new PdfPCell(ph)
-                {
-                    BorderWidth = 0,
-                    HorizontalAlignment = alignment == 0 ? Element.ALIGN_LEFT : alignment
-                };
-            return cell;
+            return new PdfPCell(ph)
+            {
+                BorderWidth = 0,
+                HorizontalAlignment = alignment == 0 ? Element.ALIGN_LEFT : alignment
+            };
         }
 
         /// <summary>
@@ -1917,11 +1912,10 @@ namespace Melmeno.Views
                     widths[i] = percentLeft / (columns - 1f);
                 }
             }
-            PdfPTable table = new PdfPTable(widths)
+            return new PdfPTable(widths)
             {
                 WidthPercentage = 100
             };
-            return table;
         }
 
         /// <summary>
