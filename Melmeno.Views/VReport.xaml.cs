@@ -584,7 +584,7 @@ namespace Melmeno.Views
             PdfPTable table = CreateTable(2, 50);
             foreach (var value in values)
             {
-                table.AddCell(CreateCell(value.Key, false, mLangMan, null, 0, 9));
+                table.AddCell(CreateCell(value.Key, false, mLangMan, null, Element.ALIGN_LEFT, 9));
                 table.AddCell(CreateCell(value.Value.Value));
             }
 
@@ -608,13 +608,13 @@ namespace Melmeno.Views
             PdfPTable table = CreateTable(2, 50);
             foreach (var value in values)
             {
-                table.AddCell(CreateCell(value.Key, false, mLangMan, null, 0, 9));
+                table.AddCell(CreateCell(value.Key, false, mLangMan, null, Element.ALIGN_LEFT, 9));
                 table.AddCell(CreateCell(value.Value.Value));
                 // Modbus master connections get an extra device ID row directly below the protocol
                 // row.
                 if (value.Value.Value == "ModbusMaster")
                 {
-                    table.AddCell(CreateCell("LabelDeviceID", false, mLangMan, null, 0, 9));
+                    table.AddCell(CreateCell("LabelDeviceID", false, mLangMan, null, Element.ALIGN_LEFT, 9));
                     table.AddCell(CreateCell(mHealthCheckResult.AppliedSetting.DeviceId.ToString()));
                 }
             }
@@ -676,8 +676,8 @@ namespace Melmeno.Views
             CreateTableColumns(table, widths);
             foreach (var value in values)
             {
-                table.AddCell(CreateCell(value.Key, false, mLangMan, null, 0, 9));
-                table.AddCell(CreateCell(value.Value.Value, false, null, null, 2, 9));
+                table.AddCell(CreateCell(value.Key, false, mLangMan, null, Element.ALIGN_LEFT, 9));
+                table.AddCell(CreateCell(value.Value.Value, false, null, null, Element.ALIGN_RIGHT, 9));
                 table.AddCell(CreateCell(value.Value.Symbol));
                 table.AddCell(CreateCell(string.Empty));
                 table.AddCell(CreateCell(string.Empty));
@@ -700,10 +700,10 @@ namespace Melmeno.Views
             for (int i = 0; i < values.Count / 2; i++)
             {
                 table.AddCell(CreateCell(values[i].Key));
-                table.AddCell(CreateCell(values[i].Value.Value, false, null, null, 2, 9));
+                table.AddCell(CreateCell(values[i].Value.Value, false, null, null, Element.ALIGN_RIGHT, 9));
                 table.AddCell(CreateCell(values[i].Value.Symbol));
                 table.AddCell(CreateCell(values[values.Count / 2 + i].Key));
-                table.AddCell(CreateCell(values[values.Count / 2 + i].Value.Value, false, null, null, 2, 9));
+                table.AddCell(CreateCell(values[values.Count / 2 + i].Value.Value, false, null, null, Element.ALIGN_RIGHT, 9));
                 table.AddCell(CreateCell(values[values.Count / 2 + i].Value.Symbol));
             }
             PdfPTable tablePara = CreateTable(1, 100);
@@ -736,10 +736,10 @@ namespace Melmeno.Views
             for (int i = 0; i < values.Count / 2; i++)
             {
                 table.AddCell(CreateCell(values[i].Key));
-                table.AddCell(CreateCell(values[i].Value.Value, false, null, null, 2, 9));
+                table.AddCell(CreateCell(values[i].Value.Value, false, null, null, Element.ALIGN_RIGHT, 9));
                 table.AddCell(CreateCell(values[i].Value.Symbol));
                 table.AddCell(CreateCell(values[values.Count / 2 + i].Key));
-                table.AddCell(CreateCell(values[values.Count / 2 + i].Value.Value, false, null, null, 2, 9));
+                table.AddCell(CreateCell(values[values.Count / 2 + i].Value.Value, false, null, null, Element.ALIGN_RIGHT, 9));
                 table.AddCell(CreateCell(values[values.Count / 2 + i].Value.Symbol));
 
             }
@@ -752,7 +752,7 @@ namespace Melmeno.Views
             for (int i = 0; i < values.Count; i++)
             {
                 table.AddCell(CreateCell(values[i].Key, false, mLangMan));
-                table.AddCell(CreateCell(values[i].Value.Value, false, null, null, 2, 9));
+                table.AddCell(CreateCell(values[i].Value.Value, false, null, null, Element.ALIGN_RIGHT, 9));
                 table.AddCell(CreateCell(string.Empty));
                 table.AddCell(CreateCell(string.Empty));
                 table.AddCell(CreateCell(string.Empty));
@@ -837,7 +837,7 @@ namespace Melmeno.Views
             PdfPTable table = CreateTable(2, 50);
             foreach (var value in values)
             {
-                table.AddCell(CreateCell(value.Key, false, mLangMan, null, 0, 9));
+                table.AddCell(CreateCell(value.Key, false, mLangMan, null, Element.ALIGN_LEFT, 9));
                 table.AddCell(CreateCell(value.Value.Value));
             }
             var tablePara = CreateTable(1, 100);
@@ -867,10 +867,10 @@ namespace Melmeno.Views
             for (int i = 0; i < values.Count / 2; i++)
             {
                 table.AddCell(CreateCell(values[i].Key));
-                table.AddCell(CreateCell(values[i].Value.Value, false, null, null, 2, 9));
+                table.AddCell(CreateCell(values[i].Value.Value, false, null, null, Element.ALIGN_RIGHT, 9));
                 table.AddCell(CreateCell(string.Empty));
                 table.AddCell(CreateCell(values[values.Count / 2 + i].Key));
-                table.AddCell(CreateCell(values[values.Count / 2 + i].Value.Value, false, null, null, 2, 9));
+                table.AddCell(CreateCell(values[values.Count / 2 + i].Value.Value, false, null, null, Element.ALIGN_RIGHT, 9));
                 table.AddCell(CreateCell(string.Empty));
             }
             var tablePara = CreateTable(1, 100);
@@ -896,8 +896,8 @@ namespace Melmeno.Views
             // already translated text.
             foreach (var value in values)
             {
-                table.AddCell(CreateCell(value.Key, false, mLangMan, null, 0, 9));
-                table.AddCell(CreateCell(value.Value.Value, false, null, null, 2, 9));
+                table.AddCell(CreateCell(value.Key, false, mLangMan, null, Element.ALIGN_LEFT, 9));
+                table.AddCell(CreateCell(value.Value.Value, false, null, null, Element.ALIGN_RIGHT, 9));
                 table.AddCell(CreateCell(value.Value.Symbol));
                 table.AddCell(CreateCell(string.Empty));
                 table.AddCell(CreateCell(string.Empty));
@@ -918,10 +918,10 @@ namespace Melmeno.Views
             for (int i = 0; i < values.Count / 2; i++)
             {
                 table.AddCell(CreateCell(values[i].Key));
-                table.AddCell(CreateCell(values[i].Value.Value, false, null, null, 2, 9));
+                table.AddCell(CreateCell(values[i].Value.Value, false, null, null, Element.ALIGN_RIGHT, 9));
                 table.AddCell(CreateCell(values[i].Value.Symbol));
                 table.AddCell(CreateCell(values[values.Count / 2 + i].Key));
-                table.AddCell(CreateCell(values[values.Count / 2 + i].Value.Value, false, null, null, 2, 9));
+                table.AddCell(CreateCell(values[values.Count / 2 + i].Value.Value, false, null, null, Element.ALIGN_RIGHT, 9));
                 table.AddCell(CreateCell(values[values.Count / 2 + i].Value.Symbol));
             }
 
@@ -948,7 +948,7 @@ namespace Melmeno.Views
             foreach (var value in values)
             {
                 table.AddCell(CreateCell(value.Key));
-                table.AddCell(CreateCell(value.Value.Value, false, null, null, 0, 9));
+                table.AddCell(CreateCell(value.Value.Value, false, null, null, Element.ALIGN_LEFT, 9));
             }
 
             var tablePara = CreateTable(1, 100);
@@ -978,7 +978,7 @@ namespace Melmeno.Views
                     table.AddCell(CreateCell(string.Empty));
                     rowNumber++;
                 }
-                table.AddCell(CreateCell(mHealthCheckResult.MeterInformation.Coefficients[i].ToString("F4"), false, null, null, 2, 9));
+                table.AddCell(CreateCell(mHealthCheckResult.MeterInformation.Coefficients[i].ToString("F4"), false, null, null, Element.ALIGN_RIGHT, 9));
                 table.AddCell(CreateCell(string.Empty));
             }
             var tablePara = CreateTable(1, 100);
@@ -1001,7 +1001,7 @@ namespace Melmeno.Views
             PdfPTable table = CreateTable(2, 50);
             foreach (var value in values)
             {
-                table.AddCell(CreateCell(value.Key, false, mLangMan, null, 0, 9));
+                table.AddCell(CreateCell(value.Key, false, mLangMan, null, Element.ALIGN_LEFT, 9));
                 table.AddCell(CreateCell(value.Value.Value));
             }
 
@@ -1026,7 +1026,7 @@ namespace Melmeno.Views
             PdfPTable table = CreateTable(2, 50);
             foreach (var value in values)
             {
-                table.AddCell(CreateCell(value.Key, false, mLangMan, null, 0, 9));
+                table.AddCell(CreateCell(value.Key, false, mLangMan, null, Element.ALIGN_LEFT, 9));
                 table.AddCell(CreateCell(value.Value.Value));
             }
 
@@ -1841,8 +1841,7 @@ namespace Melmeno.Views
 
         /// <summary>
         /// Pass langMan only when text is a resource key. With null, the text is printed as given,
-        /// which suits values and already-translated labels. An alignment of 0 means left, and the
-        /// value 2 used for numbers is iTextSharp's right alignment.
+        /// which suits values and already-translated labels. An alignment of 0 means left.
         /// </summary>
         private PdfPCell CreateCell(string text,bool boldText= false, LanguageManager langMan = null, BaseColor brush = null, int alignment = 0, int size = 9)
         {
