@@ -377,7 +377,7 @@ namespace Melmeno.Views
             mPdfDoc.Add(Chunk.Nextpage);
             mPdfDoc.Add(new Paragraph(" "));
 
-            // Path Perforamance, Path Signals, VOS Fingerprint / AGA Correction graphs images
+            // Path Performance, Path Signals, VOS Fingerprint / AGA Correction graphs images
             mPdfDoc.Add(GetDiagGraphImages());
 
             // Page break
@@ -455,10 +455,10 @@ namespace Melmeno.Views
             // VOS Vs Ratio AGA10
             GraphVOSRatioToAGA10 graphVosRatioToAga10 = new GraphVOSRatioToAGA10(mHealthCheckResult) { Height = 200, Width = 400 };
 
-            // Profile Facter Axial / Swirl
+            // Profile Factor Axial / Swirl
             GraphProfileFactor graphProfileFactorAxSw = new GraphProfileFactor(mHealthCheckResult, "Axial") { Height = 200, Width = 400 };
 
-            // Profile Facter Swirl / Axial
+            // Profile Factor Swirl / Axial
             GraphProfileFactor graphProfileFactorSwAx = new GraphProfileFactor(mHealthCheckResult, "Swirl") { Height = 200, Width = 400 };
 
             // Asymmetry
