@@ -166,16 +166,16 @@ namespace Melmeno.Views
             {
                 if (mHealthCheckResult == null)
                     return;
-                string mLastSavedReportName = "NoID";
+                string meterIdPart = "NoID";
                 if (mHealthCheckResult.MeterInformation.IdString != null)
-                    mLastSavedReportName = (mHealthCheckResult.MeterInformation.IdString);
+                    meterIdPart = mHealthCheckResult.MeterInformation.IdString;
                 // Each invalid file name character is replaced in turn. For example, the id "A/1"
                 // becomes "A_1". A null id becomes "NoID", while an empty id leaves the part
                 // between the underscores blank.
-                mLastSavedReportName = System.IO.Path.GetInvalidFileNameChars().Aggregate(mLastSavedReportName, (current, c) => current.Replace(c.ToString(), "_"));
+                meterIdPart = System.IO.Path.GetInvalidFileNameChars().Aggregate(meterIdPart, (current, c) => current.Replace(c.ToString(), "_"));
                 // The default name has the form Uni_<id>_<HH>h<MM>m_<date>. For example, 14:05
                 // gives "14h05m_".
-                String defaultFileName = "Uni_" + mLastSavedReportName + "_" +
+                String defaultFileName = "Uni_" + meterIdPart + "_" +
                                          mHealthCheckResult.ReportStartDate.Hour.ToString("00") + "h" +
                                          mHealthCheckResult.ReportStartDate.Minute.ToString("00") + "m_";
                 String datePart = string.Empty;
@@ -232,14 +232,14 @@ namespace Melmeno.Views
                 // The CSV takes the PDF path with its extension swapped. For example, "C:\r\a.pdf"
                 // becomes "C:\r\a" plus the CSV extension. A path without an extension is used
                 // whole.
-                string secondSaveFileName = saveFileName;
+                string csvFileName = saveFileName;
                 if (ext != null)
-                    secondSaveFileName = saveFileName.Substring(0, saveFileName.Length - ext.Length);
-                secondSaveFileName += Constants.FilesInfo.ReportCSVFileExtension;
+                    csvFileName = saveFileName.Substring(0, saveFileName.Length - ext.Length);
+                csvFileName += Constants.FilesInfo.ReportCSVFileExtension;
                 // The outcome of the CSV step alone picks the message text.
-                bool showMessageAfterSaveDump = mHealthCheckResult.SaveReport(secondSaveFileName);
+                bool csvSaved = mHealthCheckResult.SaveReport(csvFileName);
                 ViewService.Instance.ShowMessage(
-                    showMessageAfterSaveDump ? ("MelmeNo healthcheck report and data saved successfully.") : ("There is error while saving data. Please try again."),
+                    csvSaved ? ("MelmeNo healthcheck report and data saved successfully.") : ("There is error while saving data. Please try again."),
                     "Melmeno",
                     MessageButton.OK, MessageIcon.Information);
                 ViewModels.VMMain.ReportSaved = true;
@@ -264,10 +264,9 @@ namespace Melmeno.Views
             mPdfDoc = new Document(mPdfPageSize, 56, 56, 100, 42);
             mPdfStream = new MemoryStream();
             mPdfWriter = PdfWriter.GetInstance(mPdfDoc, mPdfStream);
-            var events = new PdfPageEventHandler(mHealthCheckResult, mLangMan);
             // The page event handler is attached before Open so it receives events for every page,
             // including the first.
-            mPdfWriter.PageEvent = events;
+            mPdfWriter.PageEvent = new PdfPageEventHandler(mHealthCheckResult, mLangMan);
             // Keeps mPdfStream open when the document is closed. The stream must still be readable
             // after Close to rewind it and hand it to the viewer.
             mPdfWriter.CloseStream = false;
@@ -288,7 +287,7 @@ namespace Melmeno.Views
             mPdfDoc.Add(GetSoftwareInfo());
 
             mPdfDoc.Add(GetParagraph("LblMeterPara", mLangMan, 12, true, 10));
-            mPdfDoc.Add(GetMeterParaMeters());
+            mPdfDoc.Add(GetMeterParameters());
 
             // Spool Piece Parameters
             mPdfDoc.Add(GetParagraph("LblSpoolPiecePara", mLangMan, 12, true, 10));
@@ -378,7 +377,7 @@ namespace Melmeno.Views
             mPdfDoc.Add(Chunk.Nextpage);
             mPdfDoc.Add(new Paragraph(" "));
 
-            // Path Perforamance, Path Signals, VOS Fingerprint / AGA Correction graphs images
+            // Path Performance, Path Signals, VOS Fingerprint / AGA Correction graphs images
             mPdfDoc.Add(GetDiagGraphImages());
 
             // Page break
@@ -386,7 +385,7 @@ namespace Melmeno.Views
             mPdfDoc.Add(new Paragraph(" "));
 
             // Turbulence, VOS and VOG graph images
-            mPdfDoc.Add(GetTurbulanceVosVogImages());
+            mPdfDoc.Add(GetTurbulenceVosVogImages());
 
             // Page break
             mPdfDoc.Add(Chunk.Nextpage);
@@ -456,17 +455,17 @@ namespace Melmeno.Views
             // VOS Vs Ratio AGA10
             GraphVOSRatioToAGA10 graphVosRatioToAga10 = new GraphVOSRatioToAGA10(mHealthCheckResult) { Height = 200, Width = 400 };
 
-            // Profile Facter Axial / Swirl
+            // Profile Factor Axial / Swirl
             GraphProfileFactor graphProfileFactorAxSw = new GraphProfileFactor(mHealthCheckResult, "Axial") { Height = 200, Width = 400 };
 
-            // Profile Facter Swirl / Axial
+            // Profile Factor Swirl / Axial
             GraphProfileFactor graphProfileFactorSwAx = new GraphProfileFactor(mHealthCheckResult, "Swirl") { Height = 200, Width = 400 };
 
             // Asymmetry
             GraphAsymmetry graphAsym = new GraphAsymmetry(mHealthCheckResult) { Height = 200, Width = 400 };
 
             // Swirl Angle
-            GraphSwirlAngle graphsSwAngle = new GraphSwirlAngle(mHealthCheckResult) { Height = 200, Width = 400 };
+            GraphSwirlAngle graphSwAngle = new GraphSwirlAngle(mHealthCheckResult) { Height = 200, Width = 400 };
 
             // Each profile factor copy checks one of its two toggles and collapses both. The
             // snapshot then shows a fixed mode without the controls.
@@ -516,19 +515,19 @@ namespace Melmeno.Views
             table.AddCell(GetCellWithImage(graphAsym, 200, 400, 55));
 
             // Swirl Angle
-            table.AddCell(GetCellWithImage(graphsSwAngle, 200, 400, 55));
+            table.AddCell(GetCellWithImage(graphSwAngle, 200, 400, 55));
             table.AddCell(CreateCell("GraphHeadAsymmetry", true, mLangMan, null, 1, 10));
             table.AddCell(CreateCell("GraphHeadSwAngle", true, mLangMan, null, 1, 10));
 
             return table;
         }
 
-        private PdfPTable GetTurbulanceVosVogImages()
+        private PdfPTable GetTurbulenceVosVogImages()
         {
             PdfPTable table = CreateTable(1,100);
             table.SpacingBefore = 10;
-            // Turbulance
-            GraphTurbulence graphTurbulance = new GraphTurbulence(mHealthCheckResult) { Height = 220, Width = 500 };
+            // Turbulence
+            GraphTurbulence graphTurbulence = new GraphTurbulence(mHealthCheckResult) { Height = 220, Width = 500 };
 
             // VOS
             GraphVOS graphVos = new GraphVOS(mHealthCheckResult) { Height = 220, Width = 500 };
@@ -537,8 +536,8 @@ namespace Melmeno.Views
             GraphVOG graphVog = new GraphVOG(mHealthCheckResult) { Height = 220, Width = 500 };
             
 
-            // Turbulance
-            table.AddCell(GetCellWithImage(graphTurbulance, 220, 500, 85));
+            // Turbulence
+            table.AddCell(GetCellWithImage(graphTurbulence, 220, 500, 85));
             table.AddCell(CreateCell("GraphHeadTurbulence", true, mLangMan, null, 1, 10));
             // An empty cell adds space between one graph's caption and the next image. None
             // follows the last caption.
@@ -585,7 +584,7 @@ namespace Melmeno.Views
             PdfPTable table = CreateTable(2, 50);
             foreach (var value in values)
             {
-                table.AddCell(CreateCell(value.Key, false, mLangMan, null, 0, 9));
+                table.AddCell(CreateCell(value.Key, false, mLangMan, null, Element.ALIGN_LEFT, 9));
                 table.AddCell(CreateCell(value.Value.Value));
             }
 
@@ -609,13 +608,13 @@ namespace Melmeno.Views
             PdfPTable table = CreateTable(2, 50);
             foreach (var value in values)
             {
-                table.AddCell(CreateCell(value.Key, false, mLangMan, null, 0, 9));
+                table.AddCell(CreateCell(value.Key, false, mLangMan, null, Element.ALIGN_LEFT, 9));
                 table.AddCell(CreateCell(value.Value.Value));
                 // Modbus master connections get an extra device ID row directly below the protocol
                 // row.
                 if (value.Value.Value == "ModbusMaster")
                 {
-                    table.AddCell(CreateCell("LabelDeviceID", false, mLangMan, null, 0, 9));
+                    table.AddCell(CreateCell("LabelDeviceID", false, mLangMan, null, Element.ALIGN_LEFT, 9));
                     table.AddCell(CreateCell(mHealthCheckResult.AppliedSetting.DeviceId.ToString()));
                 }
             }
@@ -625,20 +624,20 @@ namespace Melmeno.Views
             return tablePara;
         }
 
-        private PdfPTable GetMeterParaMeters()
+        private PdfPTable GetMeterParameters()
         {
-            string paraMeters = mLangMan.GetText("LblSetupPara");
+            string setupParameter = mLangMan.GetText("LblSetupPara");
             // The labels are numbered after the translated prefix. X4 pads each value to four hex
             // digits, so 255 prints as 0x00FF.
             List<KeyValuePair<string, ValueData>> values =
                    new List<KeyValuePair<string, ValueData>>
                     {
-                         new KeyValuePair<string, ValueData>(paraMeters + " 1", new ValueData("0x" + mHealthCheckResult.MeterInformation.Control.ToString("X4")))
-                    ,    new KeyValuePair<string, ValueData>(paraMeters + " 2", new ValueData("0x" + mHealthCheckResult.MeterInformation.DetThreshold.ToString("X4")))
-                    ,    new KeyValuePair<string, ValueData>(paraMeters + " 3", new ValueData("0x" + mHealthCheckResult.MeterInformation.DetCriterion.ToString("X4")))
-                    ,    new KeyValuePair<string, ValueData>(paraMeters + " 4", new ValueData("0x" + mHealthCheckResult.MeterInformation.OptocouplerControl.ToString("X4")))
-                    ,    new KeyValuePair<string, ValueData>(paraMeters + " 5", new ValueData("0x" + mHealthCheckResult.MeterInformation.ConfigCheckSum.ToString("X4")))
-                    ,    new KeyValuePair<string, ValueData>(paraMeters + " 6", new ValueData("0x" + mHealthCheckResult.MeterInformation.MiscellaneousControl.ToString("X4")))
+                         new KeyValuePair<string, ValueData>(setupParameter + " 1", new ValueData("0x" + mHealthCheckResult.MeterInformation.Control.ToString("X4")))
+                    ,    new KeyValuePair<string, ValueData>(setupParameter + " 2", new ValueData("0x" + mHealthCheckResult.MeterInformation.DetThreshold.ToString("X4")))
+                    ,    new KeyValuePair<string, ValueData>(setupParameter + " 3", new ValueData("0x" + mHealthCheckResult.MeterInformation.DetCriterion.ToString("X4")))
+                    ,    new KeyValuePair<string, ValueData>(setupParameter + " 4", new ValueData("0x" + mHealthCheckResult.MeterInformation.OptocouplerControl.ToString("X4")))
+                    ,    new KeyValuePair<string, ValueData>(setupParameter + " 5", new ValueData("0x" + mHealthCheckResult.MeterInformation.ConfigCheckSum.ToString("X4")))
+                    ,    new KeyValuePair<string, ValueData>(setupParameter + " 6", new ValueData("0x" + mHealthCheckResult.MeterInformation.MiscellaneousControl.ToString("X4")))
                     };
 
 
@@ -677,8 +676,8 @@ namespace Melmeno.Views
             CreateTableColumns(table, widths);
             foreach (var value in values)
             {
-                table.AddCell(CreateCell(value.Key, false, mLangMan, null, 0, 9));
-                table.AddCell(CreateCell(value.Value.Value, false, null, null, 2, 9));
+                table.AddCell(CreateCell(value.Key, false, mLangMan, null, Element.ALIGN_LEFT, 9));
+                table.AddCell(CreateCell(value.Value.Value, false, null, null, Element.ALIGN_RIGHT, 9));
                 table.AddCell(CreateCell(value.Value.Symbol));
                 table.AddCell(CreateCell(string.Empty));
                 table.AddCell(CreateCell(string.Empty));
@@ -701,10 +700,10 @@ namespace Melmeno.Views
             for (int i = 0; i < values.Count / 2; i++)
             {
                 table.AddCell(CreateCell(values[i].Key));
-                table.AddCell(CreateCell(values[i].Value.Value, false, null, null, 2, 9));
+                table.AddCell(CreateCell(values[i].Value.Value, false, null, null, Element.ALIGN_RIGHT, 9));
                 table.AddCell(CreateCell(values[i].Value.Symbol));
                 table.AddCell(CreateCell(values[values.Count / 2 + i].Key));
-                table.AddCell(CreateCell(values[values.Count / 2 + i].Value.Value, false, null, null, 2, 9));
+                table.AddCell(CreateCell(values[values.Count / 2 + i].Value.Value, false, null, null, Element.ALIGN_RIGHT, 9));
                 table.AddCell(CreateCell(values[values.Count / 2 + i].Value.Symbol));
             }
             PdfPTable tablePara = CreateTable(1, 100);
@@ -737,10 +736,10 @@ namespace Melmeno.Views
             for (int i = 0; i < values.Count / 2; i++)
             {
                 table.AddCell(CreateCell(values[i].Key));
-                table.AddCell(CreateCell(values[i].Value.Value, false, null, null, 2, 9));
+                table.AddCell(CreateCell(values[i].Value.Value, false, null, null, Element.ALIGN_RIGHT, 9));
                 table.AddCell(CreateCell(values[i].Value.Symbol));
                 table.AddCell(CreateCell(values[values.Count / 2 + i].Key));
-                table.AddCell(CreateCell(values[values.Count / 2 + i].Value.Value, false, null, null, 2, 9));
+                table.AddCell(CreateCell(values[values.Count / 2 + i].Value.Value, false, null, null, Element.ALIGN_RIGHT, 9));
                 table.AddCell(CreateCell(values[values.Count / 2 + i].Value.Symbol));
 
             }
@@ -753,7 +752,7 @@ namespace Melmeno.Views
             for (int i = 0; i < values.Count; i++)
             {
                 table.AddCell(CreateCell(values[i].Key, false, mLangMan));
-                table.AddCell(CreateCell(values[i].Value.Value, false, null, null, 2, 9));
+                table.AddCell(CreateCell(values[i].Value.Value, false, null, null, Element.ALIGN_RIGHT, 9));
                 table.AddCell(CreateCell(string.Empty));
                 table.AddCell(CreateCell(string.Empty));
                 table.AddCell(CreateCell(string.Empty));
@@ -791,18 +790,18 @@ namespace Melmeno.Views
                 {
                     if (mHealthCheckResult.MeterInformation.FreqOutUnit.ToUpper() == "CFH" || mHealthCheckResult.MeterInformation.FreqOutUnit.ToUpper() == "CMH")
                     {
-                        frqOutMode = ((FreqOutMode)FreqOutMode.QLine).ToString();
+                        frqOutMode = FreqOutMode.QLine.ToString();
                         unit = " - " + mHealthCheckResult.Symbols.Flow;
                     }
                     else
                     {
-                        frqOutMode = ((FreqOutMode)FreqOutMode.OFF).ToString();
+                        frqOutMode = FreqOutMode.OFF.ToString();
                     }
                     
                 }
                 else
                 {
-                    frqOutMode = ((FreqOutMode)FreqOutMode.OFF).ToString();
+                    frqOutMode = FreqOutMode.OFF.ToString();
                 }
             }
 
@@ -836,10 +835,10 @@ namespace Melmeno.Views
 
 
             PdfPTable table = CreateTable(2, 50);
-            foreach (var values1 in values)
+            foreach (var value in values)
             {
-                table.AddCell(CreateCell(values1.Key, false, mLangMan, null, 0, 9));
-                table.AddCell(CreateCell(values1.Value.Value));
+                table.AddCell(CreateCell(value.Key, false, mLangMan, null, Element.ALIGN_LEFT, 9));
+                table.AddCell(CreateCell(value.Value.Value));
             }
             var tablePara = CreateTable(1, 100);
             tablePara.SpacingBefore = 5;
@@ -868,10 +867,10 @@ namespace Melmeno.Views
             for (int i = 0; i < values.Count / 2; i++)
             {
                 table.AddCell(CreateCell(values[i].Key));
-                table.AddCell(CreateCell(values[i].Value.Value, false, null, null, 2, 9));
+                table.AddCell(CreateCell(values[i].Value.Value, false, null, null, Element.ALIGN_RIGHT, 9));
                 table.AddCell(CreateCell(string.Empty));
                 table.AddCell(CreateCell(values[values.Count / 2 + i].Key));
-                table.AddCell(CreateCell(values[values.Count / 2 + i].Value.Value, false, null, null, 2, 9));
+                table.AddCell(CreateCell(values[values.Count / 2 + i].Value.Value, false, null, null, Element.ALIGN_RIGHT, 9));
                 table.AddCell(CreateCell(string.Empty));
             }
             var tablePara = CreateTable(1, 100);
@@ -897,8 +896,8 @@ namespace Melmeno.Views
             // already translated text.
             foreach (var value in values)
             {
-                table.AddCell(CreateCell(value.Key, false, mLangMan, null, 0, 9));
-                table.AddCell(CreateCell(value.Value.Value, false, null, null, 2, 9));
+                table.AddCell(CreateCell(value.Key, false, mLangMan, null, Element.ALIGN_LEFT, 9));
+                table.AddCell(CreateCell(value.Value.Value, false, null, null, Element.ALIGN_RIGHT, 9));
                 table.AddCell(CreateCell(value.Value.Symbol));
                 table.AddCell(CreateCell(string.Empty));
                 table.AddCell(CreateCell(string.Empty));
@@ -919,10 +918,10 @@ namespace Melmeno.Views
             for (int i = 0; i < values.Count / 2; i++)
             {
                 table.AddCell(CreateCell(values[i].Key));
-                table.AddCell(CreateCell(values[i].Value.Value, false, null, null, 2, 9));
+                table.AddCell(CreateCell(values[i].Value.Value, false, null, null, Element.ALIGN_RIGHT, 9));
                 table.AddCell(CreateCell(values[i].Value.Symbol));
                 table.AddCell(CreateCell(values[values.Count / 2 + i].Key));
-                table.AddCell(CreateCell(values[values.Count / 2 + i].Value.Value, false, null, null, 2, 9));
+                table.AddCell(CreateCell(values[values.Count / 2 + i].Value.Value, false, null, null, Element.ALIGN_RIGHT, 9));
                 table.AddCell(CreateCell(values[values.Count / 2 + i].Value.Symbol));
             }
 
@@ -949,7 +948,7 @@ namespace Melmeno.Views
             foreach (var value in values)
             {
                 table.AddCell(CreateCell(value.Key));
-                table.AddCell(CreateCell(value.Value.Value, false, null, null, 0, 9));
+                table.AddCell(CreateCell(value.Value.Value, false, null, null, Element.ALIGN_LEFT, 9));
             }
 
             var tablePara = CreateTable(1, 100);
@@ -967,7 +966,7 @@ namespace Melmeno.Views
             // followed by alternating value columns of 14 and spacer columns of 5.
             float[] widths = new float[] { 20, 5, 14, 5, 14, 5, 14, 5, 14, 5 };
             CreateTableColumns(table, widths);
-            int n = 1;
+            int rowNumber = 1;
             for (int i = 0; i < mHealthCheckResult.MeterInformation.Coefficients.Count; i++)
             {
                 // A new row label starts every 4 coefficients. Each row is label, spacer, then 4
@@ -975,11 +974,11 @@ namespace Melmeno.Views
                 // give "Row 1" and "Row 2", with 4 values each.
                 if (i == 0 || i % 4 == 0)
                 {
-                    table.AddCell(CreateCell(coeffRow + " " + n));
+                    table.AddCell(CreateCell(coeffRow + " " + rowNumber));
                     table.AddCell(CreateCell(string.Empty));
-                    n++;
+                    rowNumber++;
                 }
-                table.AddCell(CreateCell(mHealthCheckResult.MeterInformation.Coefficients[i].ToString("F4"), false, null, null, 2, 9));
+                table.AddCell(CreateCell(mHealthCheckResult.MeterInformation.Coefficients[i].ToString("F4"), false, null, null, Element.ALIGN_RIGHT, 9));
                 table.AddCell(CreateCell(string.Empty));
             }
             var tablePara = CreateTable(1, 100);
@@ -1002,7 +1001,7 @@ namespace Melmeno.Views
             PdfPTable table = CreateTable(2, 50);
             foreach (var value in values)
             {
-                table.AddCell(CreateCell(value.Key, false, mLangMan, null, 0, 9));
+                table.AddCell(CreateCell(value.Key, false, mLangMan, null, Element.ALIGN_LEFT, 9));
                 table.AddCell(CreateCell(value.Value.Value));
             }
 
@@ -1014,20 +1013,20 @@ namespace Melmeno.Views
 
         private PdfPTable GetLowFlowCutOff()
         {
-            string strDisabled = mHealthCheckResult.MeterInformation.LowCutMode == 1
+            string cutOffMode = mHealthCheckResult.MeterInformation.LowCutMode == 1
                                      ? mLangMan.GetText("LblEnabled")
                                      : mLangMan.GetText("LblDisabled");
             List<KeyValuePair<string, ValueData>> values =
                    new List<KeyValuePair<string, ValueData>>
                     {
-                        new KeyValuePair<string, ValueData>("LblLowFlowCutOffMode", new ValueData(strDisabled))
+                        new KeyValuePair<string, ValueData>("LblLowFlowCutOffMode", new ValueData(cutOffMode))
                     ,   new KeyValuePair<string, ValueData>("LblLowFlowCutOffThreshold", new ValueData(mHealthCheckResult.MeterInformation.Threshold.ToString("F4") + " " + mHealthCheckResult.Symbols.Velocity))
                     };
 
             PdfPTable table = CreateTable(2, 50);
             foreach (var value in values)
             {
-                table.AddCell(CreateCell(value.Key, false, mLangMan, null, 0, 9));
+                table.AddCell(CreateCell(value.Key, false, mLangMan, null, Element.ALIGN_LEFT, 9));
                 table.AddCell(CreateCell(value.Value.Value));
             }
 
@@ -1054,18 +1053,18 @@ namespace Melmeno.Views
                 // The average is rounded to a whole percent before comparing. With a limit of
                 // 95.00, an average of 94.6 rounds to 95 and passes, while 94.4 rounds to 94 and
                 // alarms.
-                double aquiredSamplesAverage = Math.Round(performance.AcquiredSamplesAverage);
+                double acquiredSamplesAverage = Math.Round(performance.AcquiredSamplesAverage);
                 
                 table.AddCell(CreateCell((mLangMan.GetText("LblPercentAcceptedPulses") + " " + performance.PathName)));
                 table.AddCell(CreateCell((performanceLimit.ToString("F2") + " " + mHealthCheckResult.Symbols.Percent)));
-                table.AddCell(CreateCell((aquiredSamplesAverage + " " + mHealthCheckResult.Symbols.Percent)));
+                table.AddCell(CreateCell((acquiredSamplesAverage + " " + mHealthCheckResult.Symbols.Percent)));
                 table.AddCell(CreateCell(string.Empty));
                 // An alarm is raised only when the value is strictly below the limit, so a value
                 // equal to the limit passes.
-                table.AddCell(CreateCell((aquiredSamplesAverage < performanceLimit
+                table.AddCell(CreateCell((acquiredSamplesAverage < performanceLimit
 					? mLangMan.GetText("LblStatusAlarm")
 					: mLangMan.GetText("LblStatusPass")), true, null,
-					aquiredSamplesAverage < performanceLimit ? red : green));
+					acquiredSamplesAverage < performanceLimit ? red : green));
             }
             var tablePara = CreateTable(1, 100);
             tablePara.SpacingBefore = 5;
@@ -1214,14 +1213,14 @@ namespace Melmeno.Views
             CreateTableColumns(table, new float[] { 40f, 15f, 15f, 15f, 15f });
             CreateTableHeader(table, new[] { string.Empty, ("LblLimit"), ("LblMeasured"), ("LblValue"), ("LblStatus") }, mLangMan);
 
-            int[] swirlPaths = UsCalculations.GetSwirlPaths((int)mHealthCheckResult.MeterInformation.MeterType, false);
-            int[] axialPaths = UsCalculations.GetAxialPaths((int)mHealthCheckResult.MeterInformation.MeterType, false);
+            int[] swirlPaths = UsCalculations.GetSwirlPaths(mHealthCheckResult.MeterInformation.MeterType, false);
+            int[] axialPaths = UsCalculations.GetAxialPaths(mHealthCheckResult.MeterInformation.MeterType, false);
             // SPI Setup 3 Path Model
             if ((!(swirlPaths.Length > 0)) && (!(axialPaths.Length > 0)))
             {
                 // Same fallback as in the level-ratio sections: the lookup is keyed by path count
                 // with the flag set when the meter type maps to no paths.
-                swirlPaths = UsCalculations.GetSwirlPaths((int)mHealthCheckResult.MeterInformation.NumPaths, true);
+                swirlPaths = UsCalculations.GetSwirlPaths(mHealthCheckResult.MeterInformation.NumPaths, true);
             }
             // Profile factors are shown only with at least two swirl paths. Otherwise a single N/A
             // row fills the five columns.
@@ -1279,13 +1278,13 @@ namespace Melmeno.Views
             PdfPTable table = CreateTable(5);
             CreateTableColumns(table, new float[] { 40f, 15f, 15f, 15f, 15f });
             CreateTableHeader(table, new[] { string.Empty, ("LblLimit"), ("LblMeasured"), ("LblValue"), ("LblStatus") }, mLangMan);
-            int[] swirlPaths = UsCalculations.GetSwirlPaths((int)mHealthCheckResult.MeterInformation.MeterType, false);
-            int[] axialPaths = UsCalculations.GetAxialPaths((int)mHealthCheckResult.MeterInformation.MeterType, false);
+            int[] swirlPaths = UsCalculations.GetSwirlPaths(mHealthCheckResult.MeterInformation.MeterType, false);
+            int[] axialPaths = UsCalculations.GetAxialPaths(mHealthCheckResult.MeterInformation.MeterType, false);
             // SPI Setup 3 Path Model
             if (!(swirlPaths.Length > 0) && !(axialPaths.Length > 0) && mHealthCheckResult.MeterInformation.NumPaths > 0)
             {
                 // Unlike the other sections, this fallback also requires at least one path.
-                swirlPaths = UsCalculations.GetSwirlPaths((int)mHealthCheckResult.MeterInformation.NumPaths, true);
+                swirlPaths = UsCalculations.GetSwirlPaths(mHealthCheckResult.MeterInformation.NumPaths, true);
             }
             // The swirl angle is shown only with at least two swirl paths.
             if ((swirlPaths.Length >= 2))
@@ -1322,12 +1321,12 @@ namespace Melmeno.Views
             CreateTableColumns(table, new float[] { 40f, 15f, 15f, 15f, 15f });
             CreateTableHeader(table, new[] { string.Empty, ("LblLimit"), ("LblMeasured"), ("LblValue"), ("LblStatus") }, mLangMan);
 
-            int[] axialPath = UsCalculations.GetAxialPaths((int)mHealthCheckResult.MeterInformation.MeterType, false);
-            int[] swirlPath = UsCalculations.GetSwirlPaths((int)mHealthCheckResult.MeterInformation.MeterType, false);
+            int[] axialPath = UsCalculations.GetAxialPaths(mHealthCheckResult.MeterInformation.MeterType, false);
+            int[] swirlPath = UsCalculations.GetSwirlPaths(mHealthCheckResult.MeterInformation.MeterType, false);
             // only Multi chose the pairs same as "SPI Setup 3 Path Model"
             if ((!(swirlPath.Length > 0) && !(axialPath.Length > 0)))
             {
-                axialPath = UsCalculations.GetAxialPaths((int)mHealthCheckResult.MeterInformation.NumPaths, true);
+                axialPath = UsCalculations.GetAxialPaths(mHealthCheckResult.MeterInformation.NumPaths, true);
             }
             // Asymmetry needs at least two axial paths. Its limit and measured value print without
             // a unit symbol.
@@ -1364,10 +1363,10 @@ namespace Melmeno.Views
         /// must be coloured before it is translated. CreateCell translates it afterwards through
         /// mLangMan.
         /// </summary>
-        private static string CheckAGCLevel(double value, EAGCLevel axialLevel)
+        private static string CheckAGCLevel(double value, EAGCLevel level)
         {
             string result = string.Empty;
-            switch (axialLevel)
+            switch (level)
             {
                 case EAGCLevel.AxialLevel:
                     result = "LblStatusPass";
@@ -1416,19 +1415,17 @@ namespace Melmeno.Views
                     }
                     break;
                 case EAGCLevel.LimitLevel:
-                    double limitLevelRatioWarning = Constants.Limits.LimitLevelRatioWarning;
-                    double limitLevelRatioAlarm = Constants.Limits.LimitLevelRatioAlarm;
                     result = "LblStatusPass";
                     // Three bands: below the alarm limit gives an alarm, from the alarm limit up
                     // to the warning limit (both ends inclusive) gives a warning, and above the
                     // warning limit gives a pass. For example, with an alarm limit of 0.5 and a
                     // warning limit of 0.8, the value 0.5 is a warning, 0.49 an alarm and 0.81 a
                     // pass.
-                    if (value < limitLevelRatioAlarm)
+                    if (value < Constants.Limits.LimitLevelRatioAlarm)
                     {
                         result = "LblStatusAlarm";
                     }
-                    else if (value <= limitLevelRatioWarning && value >= limitLevelRatioAlarm)
+                    else if (value <= Constants.Limits.LimitLevelRatioWarning && value >= Constants.Limits.LimitLevelRatioAlarm)
                     {
                         result = "LblStatusWarning";
                     }
@@ -1448,14 +1445,14 @@ namespace Melmeno.Views
             CreateTableHeader(table, new[] { string.Empty, ("LblMinimum"), ("LblMaximum"), ("LblMeasured"), ("LblStatus") }, mLangMan);
 
             //SPI PERMANI SETUP & SPI SETUP 3 PATH
-            int[] axialPaths = UsCalculations.GetAxialPaths((int)mHealthCheckResult.MeterInformation.MeterType, false);
-            int[] swirlPaths = UsCalculations.GetSwirlPaths((int)mHealthCheckResult.MeterInformation.MeterType, false);
+            int[] axialPaths = UsCalculations.GetAxialPaths(mHealthCheckResult.MeterInformation.MeterType, false);
+            int[] swirlPaths = UsCalculations.GetSwirlPaths(mHealthCheckResult.MeterInformation.MeterType, false);
             if ((!(swirlPaths.Length > 0) && !(axialPaths.Length > 0)))
             {
                 // When the meter type maps to neither axial nor swirl paths, the lookup is
                 // repeated keyed by the path count with the flag set. This keeps the axial pair
                 // count and the list offset consistent with that layout.
-                axialPaths = UsCalculations.GetAxialPaths((int)mHealthCheckResult.MeterInformation.NumPaths, true);
+                axialPaths = UsCalculations.GetAxialPaths(mHealthCheckResult.MeterInformation.NumPaths, true);
             }
 
             // Counts ordered pairs among the axial paths, n*(n-1). For example, 3 axial paths give
@@ -1501,12 +1498,12 @@ namespace Melmeno.Views
             CreateTableColumns(table, new float[] { 40f, 15f, 15f, 15f, 15f });
             CreateTableHeader(table, new[] { string.Empty, ("LblMinimum"), ("LblMaximum"), ("LblMeasured"), ("LblStatus") }, mLangMan);
 
-            int[] swirlPaths = UsCalculations.GetSwirlPaths((int)mHealthCheckResult.MeterInformation.MeterType, false);
-            int[] axialPaths = UsCalculations.GetAxialPaths((int)mHealthCheckResult.MeterInformation.MeterType, false);
+            int[] swirlPaths = UsCalculations.GetSwirlPaths(mHealthCheckResult.MeterInformation.MeterType, false);
+            int[] axialPaths = UsCalculations.GetAxialPaths(mHealthCheckResult.MeterInformation.MeterType, false);
             // SPI Setup 3 Path Model
             if ((!(swirlPaths.Length > 0)) && (!(axialPaths.Length > 0)))
             {
-                swirlPaths = UsCalculations.GetSwirlPaths((int)mHealthCheckResult.MeterInformation.NumPaths, true);
+                swirlPaths = UsCalculations.GetSwirlPaths(mHealthCheckResult.MeterInformation.NumPaths, true);
             }
             // For example, 2 swirl paths give 2 ordered pairs (A/B and B/A), and fewer than 2 give
             // 0 and the N/A row.
@@ -1689,17 +1686,17 @@ namespace Melmeno.Views
             // An empty gas list leaves only the header, with no sum row.
             if (mHealthCheckResult.AppliedGasComposition.Gases.Count > 0)
             {
-                foreach (var t in mHealthCheckResult.AppliedGasComposition.Gases)
+                foreach (var gas in mHealthCheckResult.AppliedGasComposition.Gases)
                 {
-                    table.AddCell(CreateCell(t.Symbol));
-                    table.AddCell(CreateCell(t.Name));
-                    table.AddCell(CreateCell(t.MolPct.ToString("F4")));
+                    table.AddCell(CreateCell(gas.Symbol));
+                    table.AddCell(CreateCell(gas.Name));
+                    table.AddCell(CreateCell(gas.MolPct.ToString("F4")));
                 }
                 table.AddCell(CreateCell(string.Empty));
                 table.AddCell(CreateCell(("LblGasSum"), true, mLangMan));
                 // This sums the printed values. For example, entries of 95.0000 and 5.0000 give
                 // 100.0000.
-                double sum = mHealthCheckResult.AppliedGasComposition.Gases.Aggregate(0.0, (current, t) => (current + t.MolPct));
+                double sum = mHealthCheckResult.AppliedGasComposition.Gases.Aggregate(0.0, (current, gas) => (current + gas.MolPct));
                 table.AddCell(CreateCell(sum.ToString("F4"), true));
             }
             
@@ -1839,14 +1836,12 @@ namespace Melmeno.Views
         private Paragraph GetParagraph(string label, LanguageManager langMan, float fontSize = 9, bool isBold = false, float spacingBefore = 0)
         {
             var font = new Font(isBold ? mBaseFontBold : mBaseFont) { Size = fontSize };
-            var ph = new Paragraph((langMan == null) ? label : langMan.GetText(label), font) { SpacingBefore = spacingBefore };
-            return ph;
+            return new Paragraph((langMan == null) ? label : langMan.GetText(label), font) { SpacingBefore = spacingBefore };
         }
 
         /// <summary>
         /// Pass langMan only when text is a resource key. With null, the text is printed as given,
-        /// which suits values and already-translated labels. An alignment of 0 means left, and the
-        /// value 2 used for numbers is iTextSharp's right alignment.
+        /// which suits values and already-translated labels. An alignment of 0 means left.
         /// </summary>
         private PdfPCell CreateCell(string text,bool boldText= false, LanguageManager langMan = null, BaseColor brush = null, int alignment = 0, int size = 9)
         {
@@ -1854,12 +1849,11 @@ namespace Melmeno.Views
             // Each call gets a new Font from GetParagraph, so setting its colour affects only this
             // cell.
             ph.Font.Color = brush ?? BaseColor.Black;
-                var cell = new PdfPCell(ph)
-                {
-                    BorderWidth = 0,
-                    HorizontalAlignment = alignment == 0 ? Element.ALIGN_LEFT : alignment
-                };
-            return cell;
+            return new PdfPCell(ph)
+            {
+                BorderWidth = 0,
+                HorizontalAlignment = alignment == 0 ? Element.ALIGN_LEFT : alignment
+            };
         }
 
         /// <summary>
@@ -1906,7 +1900,7 @@ namespace Melmeno.Views
             // First column width
             widths[0] = firstColumnWidth;
             // Percent left for all other columns
-            int p = 100 - firstColumnWidth;
+            int percentLeft = 100 - firstColumnWidth;
             // Others columns width
             if (columns > 1)
             {
@@ -1914,14 +1908,13 @@ namespace Melmeno.Views
                 {
                     // The 1f makes the division floating point. For example, 35 / 4 is 8.75 rather
                     // than 8.
-                    widths[i] = p / (columns - 1f);
+                    widths[i] = percentLeft / (columns - 1f);
                 }
             }
-            PdfPTable table = new PdfPTable(widths)
+            return new PdfPTable(widths)
             {
                 WidthPercentage = 100
             };
-            return table;
         }
 
         /// <summary>
@@ -1950,20 +1943,20 @@ namespace Melmeno.Views
             encoder.Save(msPng);
             // The PNG round trip carries the alpha channel into System.Drawing so that the image
             // can be drawn onto an opaque canvas.
-            System.Drawing.Bitmap bitmapTransprent = new System.Drawing.Bitmap(msPng);
+            System.Drawing.Bitmap bitmapTransparent = new System.Drawing.Bitmap(msPng);
 
-            System.Drawing.Bitmap bitmapWithWhiteBackground = new System.Drawing.Bitmap(bitmapTransprent.Width, bitmapTransprent.Height);
+            System.Drawing.Bitmap bitmapWithWhiteBackground = new System.Drawing.Bitmap(bitmapTransparent.Width, bitmapTransparent.Height);
             System.Drawing.Graphics gfxWhiteBackground = System.Drawing.Graphics.FromImage(bitmapWithWhiteBackground);
             // Filling with white first makes the transparent chart background white in the PDF.
             gfxWhiteBackground.Clear(System.Drawing.Color.White);
-            gfxWhiteBackground.DrawImageUnscaled(bitmapTransprent, 0, 0, bitmapTransprent.Width, bitmapTransprent.Height);
+            gfxWhiteBackground.DrawImageUnscaled(bitmapTransparent, 0, 0, bitmapTransparent.Width, bitmapTransparent.Height);
             MemoryStream msBmp = new MemoryStream();
             // The returned bytes are BMP-encoded.
             bitmapWithWhiteBackground.Save(msBmp, System.Drawing.Imaging.ImageFormat.Bmp);
             byte[] bytes = msBmp.ToArray();
             gfxWhiteBackground.Dispose();
             bitmapWithWhiteBackground.Dispose();
-            bitmapTransprent.Dispose();
+            bitmapTransparent.Dispose();
             return bytes;
         }
 
