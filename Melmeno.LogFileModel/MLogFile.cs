@@ -790,24 +790,24 @@ namespace Melmeno.LogFileModel
                             // column number used below.
                             if (sString.IndexOf('\t') >= 0)
                             {
-                                var s1 = sString.Split(Convert.ToChar("\t"));
-                                columns.Add(new KeyValuePair<int, string>(Convert.ToInt32(s1[0]), s1[1]));
+                                var fields = sString.Split(Convert.ToChar("\t"));
+                                columns.Add(new KeyValuePair<int, string>(Convert.ToInt32(fields[0]), fields[1]));
                             }
                             else
                             {
-                                var s1 = sString.Split(Convert.ToChar(" "));
+                                var fields = sString.Split(Convert.ToChar(" "));
                                 // A row is decoded only when its field count equals the number of
                                 // columns defined. Lines with any other count, including leftover
                                 // header text, are ignored.
-                                if (s1.Count() == columns.Count())
+                                if (fields.Count() == columns.Count())
                                 {
                                     // We process data that is fully read in.
-                                    var obj = new UsObservation((ushort)pathCount);
+                                    var observation = new UsObservation((ushort)pathCount);
                                     foreach (var column in columns)
                                     {
-                                        // Column numbers are 1-based. Key 3 reads s1[2].
-                                        var no = column.Key - 1;
-                                        var numTp = 0.0;
+                                        // Column numbers are 1-based. Key 3 reads fields[2].
+                                        var fieldIndex = column.Key - 1;
+                                        var numDouble = 0.0;
                                         var numInt = (uint)0;
                                         var numLong = (long)0;
                                         // Labels not listed here are skipped. Each value that
@@ -815,224 +815,224 @@ namespace Melmeno.LogFileModel
                                         switch (column.Value)
                                         {
                                             case "Sample Rate; [Hz]":
-                                                uint.TryParse(s1[no], out numInt);
-                                                obj.SampRate = numInt;
+                                                uint.TryParse(fields[fieldIndex], out numInt);
+                                                observation.SampRate = numInt;
                                                 break;
                                             case "Valid Samples path 1":
-                                                uint.TryParse(s1[no], out numInt);
-                                                obj.ValidSamples[0] = numInt;
+                                                uint.TryParse(fields[fieldIndex], out numInt);
+                                                observation.ValidSamples[0] = numInt;
                                                 break;
                                             case "Valid Samples path 2":
-                                                uint.TryParse(s1[no], out numInt);
-                                                obj.ValidSamples[1] = numInt;
+                                                uint.TryParse(fields[fieldIndex], out numInt);
+                                                observation.ValidSamples[1] = numInt;
                                                 break;
                                             case "Valid Samples path 3":
-                                                uint.TryParse(s1[no], out numInt);
-                                                obj.ValidSamples[2] = numInt;
+                                                uint.TryParse(fields[fieldIndex], out numInt);
+                                                observation.ValidSamples[2] = numInt;
                                                 break;
                                             case "Valid Samples path 4":
-                                                uint.TryParse(s1[no], out numInt);
-                                                obj.ValidSamples[3] = numInt;
+                                                uint.TryParse(fields[fieldIndex], out numInt);
+                                                observation.ValidSamples[3] = numInt;
                                                 break;
                                             case "Valid Samples path 5":
-                                                uint.TryParse(s1[no], out numInt);
-                                                obj.ValidSamples[4] = numInt;
+                                                uint.TryParse(fields[fieldIndex], out numInt);
+                                                observation.ValidSamples[4] = numInt;
                                                 break;
                                             case "V.o.S.; [m/s]":
                                             case "V.o.S.; [ft/s]":
-                                                double.TryParse(s1[no], out numTp);
-                                                obj.SpdOfSnd = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.Velocity) : numTp;
+                                                double.TryParse(fields[fieldIndex], out numDouble);
+                                                observation.SpdOfSnd = isNeedUnitConvert ? UnitConverter.Switch(numDouble, parameters.Unit, EMeasurementTypes.Velocity) : numDouble;
                                                 break;
                                             case "Gas Velocity; [m/s]":
                                             case "Gas Velocity; [ft/s]":
-                                                double.TryParse(s1[no], out numTp);
-                                                obj.GasVel = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.Velocity) : numTp;
+                                                double.TryParse(fields[fieldIndex], out numDouble);
+                                                observation.GasVel = isNeedUnitConvert ? UnitConverter.Switch(numDouble, parameters.Unit, EMeasurementTypes.Velocity) : numDouble;
                                                 break;
                                             case "Vol. Flow (Line Cond.); [m3/h]":
                                             case "Vol. Flow (Line Cond.); [CFH]":
-                                                double.TryParse(s1[no], out numTp);
-                                                obj.LVFR = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.Flow) : numTp;
+                                                double.TryParse(fields[fieldIndex], out numDouble);
+                                                observation.LVFR = isNeedUnitConvert ? UnitConverter.Switch(numDouble, parameters.Unit, EMeasurementTypes.Flow) : numDouble;
                                                 break;
                                             case "SwirlAngle; [deg]":
-                                                double.TryParse(s1[no], out numTp);
-                                                obj.SwirlAngle = numTp;
+                                                double.TryParse(fields[fieldIndex], out numDouble);
+                                                observation.SwirlAngle = numDouble;
                                                 break;
                                             case "Pressure; [kPa]":
                                             case "Pressure; [psia]":
-                                                double.TryParse(s1[no], out numTp);
-                                                obj.PT = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.Pressure) : numTp;
+                                                double.TryParse(fields[fieldIndex], out numDouble);
+                                                observation.PT = isNeedUnitConvert ? UnitConverter.Switch(numDouble, parameters.Unit, EMeasurementTypes.Pressure) : numDouble;
                                                 break;
                                             case "Temperature; [K]":
                                             case "Temperature; [F]":
-                                                double.TryParse(s1[no], out numTp);
-                                                obj.TT = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.Temperature) : numTp;
+                                                double.TryParse(fields[fieldIndex], out numDouble);
+                                                observation.TT = isNeedUnitConvert ? UnitConverter.Switch(numDouble, parameters.Unit, EMeasurementTypes.Temperature) : numDouble;
                                                 break;
                                             case "Vol. Flow (Base Cond.); [m3/h]":
                                             case "Vol. Flow (Base Cond.); [CFH]":
-                                                double.TryParse(s1[no], out numTp);
-                                                obj.BFR = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.Flow) : numTp;
+                                                double.TryParse(fields[fieldIndex], out numDouble);
+                                                observation.BFR = isNeedUnitConvert ? UnitConverter.Switch(numDouble, parameters.Unit, EMeasurementTypes.Flow) : numDouble;
                                                 break;
 
                                             case "AGC Level (Trd.A) path 1":
-                                                uint.TryParse(s1[no], out numInt);
-                                                obj.AGCLevelA[0] = numInt;
+                                                uint.TryParse(fields[fieldIndex], out numInt);
+                                                observation.AGCLevelA[0] = numInt;
                                                 break;
                                             case "AGC Level (Trd.B) path 1":
-                                                uint.TryParse(s1[no], out numInt);
-                                                obj.AGCLevelB[0] = numInt;
+                                                uint.TryParse(fields[fieldIndex], out numInt);
+                                                observation.AGCLevelB[0] = numInt;
                                                 break;
                                             case "AGC Level (Trd.A) path 2":
-                                                uint.TryParse(s1[no], out numInt);
-                                                obj.AGCLevelA[1] = numInt;
+                                                uint.TryParse(fields[fieldIndex], out numInt);
+                                                observation.AGCLevelA[1] = numInt;
                                                 break;
                                             case "AGC Level (Trd.B) path 2":
-                                                uint.TryParse(s1[no], out numInt);
-                                                obj.AGCLevelB[1] = numInt;
+                                                uint.TryParse(fields[fieldIndex], out numInt);
+                                                observation.AGCLevelB[1] = numInt;
                                                 break;
                                             case "AGC Level (Trd.A) path 3":
-                                                uint.TryParse(s1[no], out numInt);
-                                                obj.AGCLevelA[2] = numInt;
+                                                uint.TryParse(fields[fieldIndex], out numInt);
+                                                observation.AGCLevelA[2] = numInt;
                                                 break;
                                             case "AGC Level (Trd.B) path 3":
-                                                uint.TryParse(s1[no], out numInt);
-                                                obj.AGCLevelB[2] = numInt;
+                                                uint.TryParse(fields[fieldIndex], out numInt);
+                                                observation.AGCLevelB[2] = numInt;
                                                 break;
                                             case "AGC Level (Trd.A) path 4":
-                                                uint.TryParse(s1[no], out numInt);
-                                                obj.AGCLevelA[3] = numInt;
+                                                uint.TryParse(fields[fieldIndex], out numInt);
+                                                observation.AGCLevelA[3] = numInt;
                                                 break;
                                             case "AGC Level (Trd.B) path 4":
-                                                uint.TryParse(s1[no], out numInt);
-                                                obj.AGCLevelB[3] = numInt;
+                                                uint.TryParse(fields[fieldIndex], out numInt);
+                                                observation.AGCLevelB[3] = numInt;
                                                 break;
                                             case "AGC Level (Trd.A) path 5":
-                                                uint.TryParse(s1[no], out numInt);
-                                                obj.AGCLevelA[4] = numInt;
+                                                uint.TryParse(fields[fieldIndex], out numInt);
+                                                observation.AGCLevelA[4] = numInt;
                                                 break;
                                             case "AGC Level (Trd.B) path 5":
-                                                uint.TryParse(s1[no], out numInt);
-                                                obj.AGCLevelB[4] = numInt;
+                                                uint.TryParse(fields[fieldIndex], out numInt);
+                                                observation.AGCLevelB[4] = numInt;
                                                 break;
                                             case "AGC Limit (Trd.A) path 1":
-                                                uint.TryParse(s1[no], out numInt);
-                                                obj.AGCLimitA[0] = numInt;
+                                                uint.TryParse(fields[fieldIndex], out numInt);
+                                                observation.AGCLimitA[0] = numInt;
                                                 break;
                                             case "AGC Limit (Trd.B) path 1":
-                                                uint.TryParse(s1[no], out numInt);
-                                                obj.AGCLimitB[0] = numInt;
+                                                uint.TryParse(fields[fieldIndex], out numInt);
+                                                observation.AGCLimitB[0] = numInt;
                                                 break;
                                             case "AGC Limit (Trd.A) path 2":
-                                                uint.TryParse(s1[no], out numInt);
-                                                obj.AGCLimitA[1] = numInt;
+                                                uint.TryParse(fields[fieldIndex], out numInt);
+                                                observation.AGCLimitA[1] = numInt;
                                                 break;
                                             case "AGC Limit (Trd.B) path 2":
-                                                uint.TryParse(s1[no], out numInt);
-                                                obj.AGCLimitB[1] = numInt;
+                                                uint.TryParse(fields[fieldIndex], out numInt);
+                                                observation.AGCLimitB[1] = numInt;
                                                 break;
                                             case "AGC Limit (Trd.A) path 3":
-                                                uint.TryParse(s1[no], out numInt);
-                                                obj.AGCLimitA[2] = numInt;
+                                                uint.TryParse(fields[fieldIndex], out numInt);
+                                                observation.AGCLimitA[2] = numInt;
                                                 break;
                                             case "AGC Limit (Trd.B) path 3":
-                                                uint.TryParse(s1[no], out numInt);
-                                                obj.AGCLimitB[2] = numInt;
+                                                uint.TryParse(fields[fieldIndex], out numInt);
+                                                observation.AGCLimitB[2] = numInt;
                                                 break;
                                             case "AGC Limit (Trd.A) path 4":
-                                                uint.TryParse(s1[no], out numInt);
-                                                obj.AGCLimitA[3] = numInt;
+                                                uint.TryParse(fields[fieldIndex], out numInt);
+                                                observation.AGCLimitA[3] = numInt;
                                                 break;
                                             case "AGC Limit (Trd.B) path 4":
-                                                uint.TryParse(s1[no], out numInt);
-                                                obj.AGCLimitB[3] = numInt;
+                                                uint.TryParse(fields[fieldIndex], out numInt);
+                                                observation.AGCLimitB[3] = numInt;
                                                 break;
                                             case "AGC Limit (Trd.A) path 5":
-                                                uint.TryParse(s1[no], out numInt);
-                                                obj.AGCLimitA[4] = numInt;
+                                                uint.TryParse(fields[fieldIndex], out numInt);
+                                                observation.AGCLimitA[4] = numInt;
                                                 break;
                                             case "AGC Limit (Trd.B) path 5":
-                                                uint.TryParse(s1[no], out numInt);
-                                                obj.AGCLimitB[4] = numInt;
+                                                uint.TryParse(fields[fieldIndex], out numInt);
+                                                observation.AGCLimitB[4] = numInt;
                                                 break;
                                             case "V.o.S. path 1; [m/s]":
                                             case "V.o.S. path 1; [ft/s]":
-                                                double.TryParse(s1[no], out numTp);
-                                                obj.SpeedOfSound[0] = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.Velocity) : numTp;
+                                                double.TryParse(fields[fieldIndex], out numDouble);
+                                                observation.SpeedOfSound[0] = isNeedUnitConvert ? UnitConverter.Switch(numDouble, parameters.Unit, EMeasurementTypes.Velocity) : numDouble;
                                                 break;
                                             case "V.o.S. path 2; [m/s]":
                                             case "V.o.S. path 2; [ft/s]":
-                                                double.TryParse(s1[no], out numTp);
-                                                obj.SpeedOfSound[1] = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.Velocity) : numTp;
+                                                double.TryParse(fields[fieldIndex], out numDouble);
+                                                observation.SpeedOfSound[1] = isNeedUnitConvert ? UnitConverter.Switch(numDouble, parameters.Unit, EMeasurementTypes.Velocity) : numDouble;
                                                 break;
                                             case "V.o.S. path 3; [m/s]":
                                             case "V.o.S. path 3; [ft/s]":
-                                                double.TryParse(s1[no], out numTp);
-                                                obj.SpeedOfSound[2] = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.Velocity) : numTp;
+                                                double.TryParse(fields[fieldIndex], out numDouble);
+                                                observation.SpeedOfSound[2] = isNeedUnitConvert ? UnitConverter.Switch(numDouble, parameters.Unit, EMeasurementTypes.Velocity) : numDouble;
                                                 break;
                                             case "V.o.S. path 4; [m/s]":
                                             case "V.o.S. path 4; [ft/s]":
-                                                double.TryParse(s1[no], out numTp);
-                                                obj.SpeedOfSound[3] = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.Velocity) : numTp;
+                                                double.TryParse(fields[fieldIndex], out numDouble);
+                                                observation.SpeedOfSound[3] = isNeedUnitConvert ? UnitConverter.Switch(numDouble, parameters.Unit, EMeasurementTypes.Velocity) : numDouble;
                                                 break;
                                             case "V.o.S. path 5; [m/s]":
                                             case "V.o.S. path 5; [ft/s]":
-                                                double.TryParse(s1[no], out numTp);
-                                                obj.SpeedOfSound[4] = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.Velocity) : numTp;
+                                                double.TryParse(fields[fieldIndex], out numDouble);
+                                                observation.SpeedOfSound[4] = isNeedUnitConvert ? UnitConverter.Switch(numDouble, parameters.Unit, EMeasurementTypes.Velocity) : numDouble;
                                                 break;
                                             case "V path 1; [m/s]":
                                             case "V path 1; [ft/s]":
-                                                double.TryParse(s1[no], out numTp);
-                                                obj.GasVelocity[0] = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.Velocity) : numTp;
+                                                double.TryParse(fields[fieldIndex], out numDouble);
+                                                observation.GasVelocity[0] = isNeedUnitConvert ? UnitConverter.Switch(numDouble, parameters.Unit, EMeasurementTypes.Velocity) : numDouble;
                                                 break;
                                             case "V path 2; [m/s]":
                                             case "V path 2; [ft/s]":
-                                                double.TryParse(s1[no], out numTp);
-                                                obj.GasVelocity[1] = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.Velocity) : numTp;
+                                                double.TryParse(fields[fieldIndex], out numDouble);
+                                                observation.GasVelocity[1] = isNeedUnitConvert ? UnitConverter.Switch(numDouble, parameters.Unit, EMeasurementTypes.Velocity) : numDouble;
                                                 break;
                                             case "V path 3; [m/s]":
                                             case "V path 3; [ft/s]":
-                                                double.TryParse(s1[no], out numTp);
-                                                obj.GasVelocity[2] = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.Velocity) : numTp;
+                                                double.TryParse(fields[fieldIndex], out numDouble);
+                                                observation.GasVelocity[2] = isNeedUnitConvert ? UnitConverter.Switch(numDouble, parameters.Unit, EMeasurementTypes.Velocity) : numDouble;
                                                 break;
                                             case "V path 4; [m/s]":
                                             case "V path 4; [ft/s]":
-                                                double.TryParse(s1[no], out numTp);
-                                                obj.GasVelocity[3] = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.Velocity) : numTp;
+                                                double.TryParse(fields[fieldIndex], out numDouble);
+                                                observation.GasVelocity[3] = isNeedUnitConvert ? UnitConverter.Switch(numDouble, parameters.Unit, EMeasurementTypes.Velocity) : numDouble;
                                                 break;
                                             case "V path 5; [m/s]":
                                             case "V path 5; [ft/s]":
-                                                double.TryParse(s1[no], out numTp);
-                                                obj.GasVelocity[4] = isNeedUnitConvert ? UnitConverter.Switch(numTp, parameters.Unit, EMeasurementTypes.Velocity) : numTp;
+                                                double.TryParse(fields[fieldIndex], out numDouble);
+                                                observation.GasVelocity[4] = isNeedUnitConvert ? UnitConverter.Switch(numDouble, parameters.Unit, EMeasurementTypes.Velocity) : numDouble;
                                                 break;
                                             case "Interval #":
-                                                long.TryParse(s1[no], out numLong);
-                                                obj.Interval = numLong;
+                                                long.TryParse(fields[fieldIndex], out numLong);
+                                                observation.Interval = numLong;
                                                 // The first Interval after a time line becomes the
                                                 // base for the dates that follow.
                                                 if (needsBaseInterval)
                                                 {
-                                                    baseInterval = obj.Interval;
+                                                    baseInterval = observation.Interval;
                                                     needsBaseInterval = false;
                                                 }
                                                 break;
                                             case "Diagnostic Bits path 1":
-                                                uint.TryParse(s1[no], out numInt);
-                                                obj.DiagBits[0] = numInt;
+                                                uint.TryParse(fields[fieldIndex], out numInt);
+                                                observation.DiagBits[0] = numInt;
                                                 break;
                                             case "Diagnostic Bits path 2":
-                                                uint.TryParse(s1[no], out numInt);
-                                                obj.DiagBits[1] = numInt;
+                                                uint.TryParse(fields[fieldIndex], out numInt);
+                                                observation.DiagBits[1] = numInt;
                                                 break;
                                             case "Diagnostic Bits path 3":
-                                                uint.TryParse(s1[no], out numInt);
-                                                obj.DiagBits[2] = numInt;
+                                                uint.TryParse(fields[fieldIndex], out numInt);
+                                                observation.DiagBits[2] = numInt;
                                                 break;
                                             case "Diagnostic Bits path 4":
-                                                uint.TryParse(s1[no], out numInt);
-                                                obj.DiagBits[3] = numInt;
+                                                uint.TryParse(fields[fieldIndex], out numInt);
+                                                observation.DiagBits[3] = numInt;
                                                 break;
                                             case "Diagnostic Bits path 5":
-                                                uint.TryParse(s1[no], out numInt);
-                                                obj.DiagBits[4] = numInt;
+                                                uint.TryParse(fields[fieldIndex], out numInt);
+                                                observation.DiagBits[4] = numInt;
                                                 break;
                                         }
                                     }
@@ -1044,9 +1044,9 @@ namespace Melmeno.LogFileModel
                                             // difference, counted in seconds. For example, logged
                                             // 10:00:00 with base 120 and Interval 135 gives
                                             // 10:00:15.
-                                            obj.Date = loggedTime.AddSeconds(obj.Interval - baseInterval);
+                                            observation.Date = loggedTime.AddSeconds(observation.Interval - baseInterval);
                                         }
-                                        ObservationArrived(obj);
+                                        ObservationArrived(observation);
                                     }
                                 }
                             }
@@ -1183,8 +1183,8 @@ namespace Melmeno.LogFileModel
                     }
                     else if (strTemp.Contains("TimingConstant"))
                     {
-                        int no = Convert.ToInt32(indexRegx.Match(strTemp).Groups[3].Value.Replace(",", string.Empty));
-                        parameters.TimingConstants[no] = Convert.ToUInt32(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
+                        int index = Convert.ToInt32(indexRegx.Match(strTemp).Groups[3].Value.Replace(",", string.Empty));
+                        parameters.TimingConstants[index] = Convert.ToUInt32(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
                     }
                     else if (strTemp.Contains("PulseLength"))
                     {
@@ -1200,22 +1200,22 @@ namespace Melmeno.LogFileModel
                     }
                     else if (strTemp.Contains("AxialProfiles"))
                     {
-                        int no = Convert.ToInt32(indexRegx.Match(strTemp).Groups[3].Value.Replace(",", string.Empty));
-                        parameters.AxialProfiles[no] = Convert.ToDouble(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
+                        int index = Convert.ToInt32(indexRegx.Match(strTemp).Groups[3].Value.Replace(",", string.Empty));
+                        parameters.AxialProfiles[index] = Convert.ToDouble(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
                     }
                     else if (strTemp.Contains("SwirlProfiles"))
                     {
-                        int no = Convert.ToInt32(indexRegx.Match(strTemp).Groups[3].Value.Replace(",", string.Empty));
-                        parameters.SwirlProfiles[no] = Convert.ToDouble(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
+                        int index = Convert.ToInt32(indexRegx.Match(strTemp).Groups[3].Value.Replace(",", string.Empty));
+                        parameters.SwirlProfiles[index] = Convert.ToDouble(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
                     }
                     else if (strTemp.Contains("Coefficients"))
                     {
-                        int no = Convert.ToInt32(indexRegx.Match(strTemp).Groups[3].Value.Replace(",", string.Empty));
+                        int index = Convert.ToInt32(indexRegx.Match(strTemp).Groups[3].Value.Replace(",", string.Empty));
                         // Coefficients are stored as a flat index, row-major. With 4 columns,
                         // index 9 goes to [2,1].
                         int columnCount = parameters.Coefficients.GetLength(1);
-                        int row = no / columnCount;
-                        int column = no % columnCount;
+                        int row = index / columnCount;
+                        int column = index % columnCount;
                         parameters.Coefficients[row, column] = Convert.ToDouble(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
                     }
                     else if (strTemp.Contains("Adjust"))
@@ -1332,8 +1332,8 @@ namespace Melmeno.LogFileModel
                     }
                     else if (strTemp.Contains("SubstitutionParameters"))
                     {
-                        int no = Convert.ToInt32(indexRegx.Match(strTemp).Groups[3].Value.Replace(",", string.Empty));
-                        parameters.SubstitutionParameters[no] = Convert.ToDouble(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
+                        int index = Convert.ToInt32(indexRegx.Match(strTemp).Groups[3].Value.Replace(",", string.Empty));
+                        parameters.SubstitutionParameters[index] = Convert.ToDouble(regx.Match(strTemp).Groups[5].Value.Replace(",", string.Empty));
                     }
                     else if (strTemp.Contains("MeterFactor"))
                     {
@@ -1392,11 +1392,11 @@ namespace Melmeno.LogFileModel
                     {
                         var value = strTemp.Split(new char[] { ',' });
                         // We process data that is fully read in.
-                        var obj = new UsObservation(5);
+                        var observation = new UsObservation(5);
                         for (var i = 0; i < value.Length; i++)
                         {
                             var numInt = (uint)0;
-                            var numTp = 0.0;
+                            var numDouble = 0.0;
                             isMoreProcess = true;
                             // The "AVG" summary row ends processing of that row and is not raised.
                             if (value[0].ToUpper() == "AVG")
@@ -1417,218 +1417,218 @@ namespace Melmeno.LogFileModel
                             }
                             else if (headers[i] == "Number of Paths")
                             {
-                                obj = new UsObservation(Convert.ToUInt16(value[i]));
-                                obj.NumPaths = Convert.ToUInt16(value[i]);
+                                observation = new UsObservation(Convert.ToUInt16(value[i]));
+                                observation.NumPaths = Convert.ToUInt16(value[i]);
                             }
                             else if (headers[i] == "Sample Rate")
                             {
                                 uint.TryParse(value[i], out numInt);
-                                obj.SampRate = numInt;
+                                observation.SampRate = numInt;
                             }
                             else if (headers[i] == "Number of valid samples path 1")
                             {
                                 uint.TryParse(value[i], out numInt);
-                                obj.ValidSamples[0] = numInt;
+                                observation.ValidSamples[0] = numInt;
                             }
                             else if (headers[i] == "Number of valid samples path 2")
                             {
                                 uint.TryParse(value[i], out numInt);
-                                obj.ValidSamples[1] = numInt;
+                                observation.ValidSamples[1] = numInt;
                             }
                             else if (headers[i] == "Number of valid samples path 3")
                             {
                                 uint.TryParse(value[i], out numInt);
-                                obj.ValidSamples[2] = numInt;
+                                observation.ValidSamples[2] = numInt;
                             }
                             else if (headers[i] == "Number of valid samples path 4")
                             {
                                 uint.TryParse(value[i], out numInt);
-                                obj.ValidSamples[3] = numInt;
+                                observation.ValidSamples[3] = numInt;
                             }
                             else if (headers[i] == "Number of valid samples path 5")
                             {
                                 uint.TryParse(value[i], out numInt);
-                                obj.ValidSamples[4] = numInt;
+                                observation.ValidSamples[4] = numInt;
                             }
                             else if (headers[i] == "AGC level transducer A path 1")
                             {
                                 uint.TryParse(value[i], out numInt);
-                                obj.AGCLevelA[0] = numInt;
+                                observation.AGCLevelA[0] = numInt;
                             }
                             else if (headers[i] == "AGC level transducer A path 2")
                             {
                                 uint.TryParse(value[i], out numInt);
-                                obj.AGCLevelA[1] = numInt;
+                                observation.AGCLevelA[1] = numInt;
                             }
                             else if (headers[i] == "AGC level transducer A path 3")
                             {
                                 uint.TryParse(value[i], out numInt);
-                                obj.AGCLevelA[2] = numInt;
+                                observation.AGCLevelA[2] = numInt;
                             }
                             else if (headers[i] == "AGC level transducer A path 4")
                             {
                                 uint.TryParse(value[i], out numInt);
-                                obj.AGCLevelA[3] = numInt;
+                                observation.AGCLevelA[3] = numInt;
                             }
                             else if (headers[i] == "AGC level transducer A path 5")
                             {
                                 uint.TryParse(value[i], out numInt);
-                                obj.AGCLevelA[4] = numInt;
+                                observation.AGCLevelA[4] = numInt;
                             }
                             else if (headers[i] == "AGC level transducer B path 1")
                             {
                                 uint.TryParse(value[i], out numInt);
-                                obj.AGCLevelB[0] = numInt;
+                                observation.AGCLevelB[0] = numInt;
                             }
                             else if (headers[i] == "AGC level transducer B path 2")
                             {
                                 uint.TryParse(value[i], out numInt);
-                                obj.AGCLevelB[1] = numInt;
+                                observation.AGCLevelB[1] = numInt;
                             }
                             else if (headers[i] == "AGC level transducer B path 3")
                             {
                                 uint.TryParse(value[i], out numInt);
-                                obj.AGCLevelB[2] = numInt;
+                                observation.AGCLevelB[2] = numInt;
                             }
                             else if (headers[i] == "AGC level transducer B path 4")
                             {
                                 uint.TryParse(value[i], out numInt);
-                                obj.AGCLevelB[3] = numInt;
+                                observation.AGCLevelB[3] = numInt;
                             }
                             else if (headers[i] == "AGC level transducer B path 5")
                             {
                                 uint.TryParse(value[i], out numInt);
-                                obj.AGCLevelB[4] = numInt;
+                                observation.AGCLevelB[4] = numInt;
                             }
                             else if (headers[i] == "AGC limit transducer A path 1")
                             {
                                 uint.TryParse(value[i], out numInt);
-                                obj.AGCLimitA[0] = numInt;
+                                observation.AGCLimitA[0] = numInt;
                             }
                             else if (headers[i] == "AGC limit transducer A path 2")
                             {
                                 uint.TryParse(value[i], out numInt);
-                                obj.AGCLimitA[1] = numInt;
+                                observation.AGCLimitA[1] = numInt;
                             }
                             else if (headers[i] == "AGC limit transducer A path 3")
                             {
                                 uint.TryParse(value[i], out numInt);
-                                obj.AGCLimitA[2] = numInt;
+                                observation.AGCLimitA[2] = numInt;
                             }
                             else if (headers[i] == "AGC limit transducer A path 4")
                             {
                                 uint.TryParse(value[i], out numInt);
-                                obj.AGCLimitA[3] = numInt;
+                                observation.AGCLimitA[3] = numInt;
                             }
                             else if (headers[i] == "AGC limit transducer A path 5")
                             {
                                 uint.TryParse(value[i], out numInt);
-                                obj.AGCLimitA[4] = numInt;
+                                observation.AGCLimitA[4] = numInt;
                             }
                             else if (headers[i] == "AGC limit transducer B path 1")
                             {
                                 uint.TryParse(value[i], out numInt);
-                                obj.AGCLimitB[0] = numInt;
+                                observation.AGCLimitB[0] = numInt;
                             }
                             else if (headers[i] == "AGC limit transducer B path 2")
                             {
                                 uint.TryParse(value[i], out numInt);
-                                obj.AGCLimitB[1] = numInt;
+                                observation.AGCLimitB[1] = numInt;
                             }
                             else if (headers[i] == "AGC limit transducer B path 3")
                             {
                                 uint.TryParse(value[i], out numInt);
-                                obj.AGCLimitB[2] = numInt;
+                                observation.AGCLimitB[2] = numInt;
                             }
                             else if (headers[i] == "AGC limit transducer B path 4")
                             {
                                 uint.TryParse(value[i], out numInt);
-                                obj.AGCLimitB[3] = numInt;
+                                observation.AGCLimitB[3] = numInt;
                             }
                             else if (headers[i] == "AGC limit transducer B path 5")
                             {
                                 uint.TryParse(value[i], out numInt);
-                                obj.AGCLimitB[4] = numInt;
+                                observation.AGCLimitB[4] = numInt;
                             }
                             else if (headers[i] == "Gas velocity after profile correction")
                             {
-                                double.TryParse(value[i], out numTp);
-                                obj.GasVel = numTp;
+                                double.TryParse(value[i], out numDouble);
+                                observation.GasVel = numDouble;
                             }
                             else if (headers[i] == "Velocity of sound in path 1")
                             {
-                                double.TryParse(value[i], out numTp);
-                                obj.SpeedOfSound[0] = numTp;
+                                double.TryParse(value[i], out numDouble);
+                                observation.SpeedOfSound[0] = numDouble;
                             }
                             else if (headers[i] == "Velocity of sound in path 2")
                             {
-                                double.TryParse(value[i], out numTp);
-                                obj.SpeedOfSound[1] = numTp;
+                                double.TryParse(value[i], out numDouble);
+                                observation.SpeedOfSound[1] = numDouble;
                             }
                             else if (headers[i] == "Velocity of sound in path 3")
                             {
-                                double.TryParse(value[i], out numTp);
-                                obj.SpeedOfSound[2] = numTp;
+                                double.TryParse(value[i], out numDouble);
+                                observation.SpeedOfSound[2] = numDouble;
                             }
                             else if (headers[i] == "Velocity of sound in path 4")
                             {
-                                double.TryParse(value[i], out numTp);
-                                obj.SpeedOfSound[3] = numTp;
+                                double.TryParse(value[i], out numDouble);
+                                observation.SpeedOfSound[3] = numDouble;
                             }
                             else if (headers[i] == "Velocity of sound in path 5")
                             {
-                                double.TryParse(value[i], out numTp);
-                                obj.SpeedOfSound[4] = numTp;
+                                double.TryParse(value[i], out numDouble);
+                                observation.SpeedOfSound[4] = numDouble;
                             }
                             else if (headers[i] == "Gas velocity in path 1")
                             {
-                                double.TryParse(value[i], out numTp);
-                                obj.GasVelocity[0] = numTp;
+                                double.TryParse(value[i], out numDouble);
+                                observation.GasVelocity[0] = numDouble;
                             }
                             else if (headers[i] == "Gas velocity in path 2")
                             {
-                                double.TryParse(value[i], out numTp);
-                                obj.GasVelocity[1] = numTp;
+                                double.TryParse(value[i], out numDouble);
+                                observation.GasVelocity[1] = numDouble;
                             }
                             else if (headers[i] == "Gas velocity in path 3")
                             {
-                                double.TryParse(value[i], out numTp);
-                                obj.GasVelocity[2] = numTp;
+                                double.TryParse(value[i], out numDouble);
+                                observation.GasVelocity[2] = numDouble;
                             }
                             else if (headers[i] == "Gas velocity in path 4")
                             {
-                                double.TryParse(value[i], out numTp);
-                                obj.GasVelocity[3] = numTp;
+                                double.TryParse(value[i], out numDouble);
+                                observation.GasVelocity[3] = numDouble;
                             }
                             else if (headers[i] == "Gas velocity in path 5")
                             {
-                                double.TryParse(value[i], out numTp);
-                                obj.GasVelocity[4] = numTp;
+                                double.TryParse(value[i], out numDouble);
+                                observation.GasVelocity[4] = numDouble;
                             }
                             else if (headers[i] == "Diagnostic information for path 1")
                             {
                                 uint.TryParse(value[i], out numInt);
-                                obj.DiagBits[0] = numInt;
+                                observation.DiagBits[0] = numInt;
                             }
                             else if (headers[i] == "Diagnostic information for path 2")
                             {
                                 uint.TryParse(value[i], out numInt);
-                                obj.DiagBits[1] = numInt;
+                                observation.DiagBits[1] = numInt;
                             }
                             else if (headers[i] == "Diagnostic information for path 3")
                             {
                                 uint.TryParse(value[i], out numInt);
-                                obj.DiagBits[2] = numInt;
+                                observation.DiagBits[2] = numInt;
                             }
                             else if (headers[i] == "Diagnostic information for path 4")
                             {
                                 uint.TryParse(value[i], out numInt);
-                                obj.DiagBits[3] = numInt;
+                                observation.DiagBits[3] = numInt;
                             }
                             else if (headers[i] == "Diagnostic information for path 5")
                             {
                                 uint.TryParse(value[i], out numInt);
-                                obj.DiagBits[4] = numInt;
+                                observation.DiagBits[4] = numInt;
                             }
                             else if (headers[i] == "Calculated efficiency for path 1" ||
                                      headers[i] == "Calculated efficiency for path 2" ||
@@ -1639,42 +1639,42 @@ namespace Melmeno.LogFileModel
                             }
                             else if (headers[i] == "Line Flow Rate")
                             {
-                                double.TryParse(value[i], out numTp);
-                                obj.LVFR = numTp;
+                                double.TryParse(value[i], out numDouble);
+                                observation.LVFR = numDouble;
                             }
                             else if (headers[i] == "Temperature")
                             {
-                                double.TryParse(value[i], out numTp);
-                                obj.TT = numTp;
+                                double.TryParse(value[i], out numDouble);
+                                observation.TT = numDouble;
                             }
                             else if (headers[i] == "Pressure")
                             {
-                                double.TryParse(value[i], out numTp);
-                                obj.PT = numTp;
+                                double.TryParse(value[i], out numDouble);
+                                observation.PT = numDouble;
                             }
                             else if (headers[i] == "Swirl Angle")
                             {
-                                double.TryParse(value[i], out numTp);
-                                obj.SwirlAngle = numTp;
+                                double.TryParse(value[i], out numDouble);
+                                observation.SwirlAngle = numDouble;
                             }
                             else if (headers[i] == "Speed of sound")
                             {
-                                double.TryParse(value[i], out numTp);
-                                obj.SpdOfSnd = numTp;
+                                double.TryParse(value[i], out numDouble);
+                                observation.SpdOfSnd = numDouble;
                             }
                             else if (headers[i] == "Observation Time")
                             {
                                 // Convert.ToDateTime uses the thread's invariant culture, so the
                                 // date must be in a layout that culture accepts. Otherwise the
                                 // exception ends the whole load.
-                                obj.Date = Convert.ToDateTime(value[i]);
+                                observation.Date = Convert.ToDateTime(value[i]);
                             }
                         }
                         // isMoreProcess reflects the last column checked, so a row that ends in an
                         // empty value or that started with AVG is not raised.
                         if ((ObservationArrived != null) && isMoreProcess)
                         {
-                            ObservationArrived(obj);
+                            ObservationArrived(observation);
                         }
                     }
                 }
