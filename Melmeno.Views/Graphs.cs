@@ -255,9 +255,9 @@ namespace Melmeno.Views
         /// </summary>
         public GraphTurbulence(MeterHealthCheck healthCheck)
         {
-            XYChart chart = GraphCharts.PerPath(healthCheck, healthCheck.TurbulanceTest.TurbulanceView, string.Empty,
-                                                "TurbulanceValues", "TurbulanceLimit", string.Empty);
-            chart.MaxLabel = healthCheck.TurbulanceTest.MaxLabel;
+            XYChart chart = GraphCharts.PerPath(healthCheck, healthCheck.TurbulenceTest.TurbulenceView, string.Empty,
+                                                "TurbulenceValues", "TurbulenceLimit", string.Empty);
+            chart.MaxLabel = healthCheck.TurbulenceTest.MaxLabel;
             this.Content = chart;
         }
     }

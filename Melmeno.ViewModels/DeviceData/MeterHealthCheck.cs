@@ -114,10 +114,10 @@ namespace Melmeno.ViewModels.DeviceData
         public UsAGCTest PathAGCTest { get; set; }
 
         /// <summary>
-        /// Gets or sets the turbulance test.
+        /// Gets or sets the turbulence test.
         /// </summary>
-        /// <value>The turbulance test.</value>
-        public UsTurbulanceTest TurbulanceTest { get; set; }
+        /// <value>The turbulence test.</value>
+        public UsTurbulenceTest TurbulenceTest { get; set; }
 
         /// <summary>
         /// Gets or sets the asymmetry test.
@@ -297,7 +297,7 @@ namespace Melmeno.ViewModels.DeviceData
                     this.HealthCheckObservations,
                     this.LangMan);
 
-                this.TurbulanceTest = new UsTurbulanceTest(
+                this.TurbulenceTest = new UsTurbulenceTest(
                     this.MeterInformation,
                     this.HealthCheckObservations,
                     this.LangMan);

@@ -14,11 +14,11 @@ namespace Melmeno.ViewModels.DeviceData
     /// Builds one turbulence row per health-check observation, each computed from a rolling window
     /// of at most five recent velocity rows.
     /// </summary>
-    public class UsTurbulanceTest
+    public class UsTurbulenceTest
     {
         private string m_MaxLabel;
-        private ObservableCollection<Turbulance> m_Turbulances;
-        private CollectionViewSource m_TurbulanceView;
+        private ObservableCollection<Turbulence> m_Turbulences;
+        private CollectionViewSource m_TurbulenceView;
 
         public string MaxLabel
         {
@@ -26,24 +26,24 @@ namespace Melmeno.ViewModels.DeviceData
             set { this.m_MaxLabel = value; }
         }
 
-        public ObservableCollection<Turbulance> Turbulances
+        public ObservableCollection<Turbulence> Turbulences
         {
-            get { return this.m_Turbulances; }
-            set { this.m_Turbulances = value; }
+            get { return this.m_Turbulences; }
+            set { this.m_Turbulences = value; }
         }
 
-        public CollectionViewSource TurbulanceView
+        public CollectionViewSource TurbulenceView
         {
-            get { return this.m_TurbulanceView; }
-            set { this.m_TurbulanceView = value; }
+            get { return this.m_TurbulenceView; }
+            set { this.m_TurbulenceView = value; }
         }
 
-        public UsTurbulanceTest(MeterParameters meterInformation, ObservableCollection<MeterObservation> healthCheckObservations, LanguageManager langMan)
+        public UsTurbulenceTest(MeterParameters meterInformation, ObservableCollection<MeterObservation> healthCheckObservations, LanguageManager langMan)
         {
             try
             {
                 this.MaxLabel = langMan.GetText("LegendMAX");
-                this.Turbulances = new ObservableCollection<Turbulance>();
+                this.Turbulences = new ObservableCollection<Turbulence>();
                 List<double[]> last_five_rows = new List<double[]>();
                 // Rows come out in the same order as the observations, so the chart's time axis
                 // follows the collection order.
@@ -67,9 +67,9 @@ namespace Melmeno.ViewModels.DeviceData
                         path_turbs[path] = UsCalculations.CalculateTurbulence(windowVelocities);
                     }
                     // The limit is fixed at 1 for every row rather than read from settings.
-                    this.Turbulances.Add(new Turbulance { TurbulanceLimit = 1, TurbulanceValues = path_turbs });
+                    this.Turbulences.Add(new Turbulence { TurbulenceLimit = 1, TurbulenceValues = path_turbs });
                 }
-                this.TurbulanceView = new CollectionViewSource { Source = this.Turbulances };
+                this.TurbulenceView = new CollectionViewSource { Source = this.Turbulences };
             }
             catch (Exception ex)
             {
@@ -77,21 +77,21 @@ namespace Melmeno.ViewModels.DeviceData
             }
         }
 
-        public struct Turbulance
+        public struct Turbulence
         {
-            private double m_turbulanceLimit;
-            private double[] m_turbulanceValues;
+            private double m_turbulenceLimit;
+            private double[] m_turbulenceValues;
 
-            public double TurbulanceLimit
+            public double TurbulenceLimit
             {
-                get { return this.m_turbulanceLimit; }
-                set { this.m_turbulanceLimit = value; }
+                get { return this.m_turbulenceLimit; }
+                set { this.m_turbulenceLimit = value; }
             }
 
-            public double[] TurbulanceValues
+            public double[] TurbulenceValues
             {
-                get { return this.m_turbulanceValues; }
-                set { this.m_turbulanceValues = value; }
+                get { return this.m_turbulenceValues; }
+                set { this.m_turbulenceValues = value; }
             }
         }
     }
